@@ -1,0 +1,9 @@
+namespace Draridex.Commons.Downloader.Scheduler
+{
+    internal enum TaskExecutionResult
+    {
+        Success,
+        Failure,
+        Aborted
+    }
+}

@@ -1,0 +1,13 @@
+using System;
+
+namespace Html.Downloader.Engine.Classifying
+{
+	/// <summary>
+	/// Identity and display name of a classificator.
+	/// </summary>
+	public interface IClassificatorInfo
+	{
+		Guid Id { get; }
+		string Name { get; }
+	}
+}

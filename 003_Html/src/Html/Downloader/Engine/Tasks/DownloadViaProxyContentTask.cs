@@ -1,0 +1,49 @@
+using System;
+using MDownloader.Extensibility;
+using MDownloader.Hostings;
+using MDownloader.Hostings.Common;
+using Draridex.Commons.Downloader.Scheduler;
+
+namespace Html.Downloader.Engine.Tasks
+{
+	internal sealed class DownloadViaProxyContentTask : DownloadContentTask
+	{
+		private readonly HostingProxy proxy;
+		public DownloadViaProxyContentTask(DownloadItem item, ItemResource source, IHostingInfo provider, HostingProxy proxy)
+			: base(item, source, provider)
+		{
+			this.proxy = proxy;
+		}
+		protected override String GetTaskName()
+		{
+			return String.Format("{0} via {1}", base.GetTaskName(), proxy.Address);
+		}
+		/// <summary>
+		/// Gives each proxy/provider pair its own family. Each byte is the sum of the two bytes
+		/// halved with truncation: 0xFF and 0x01 give 0x7F + 0x00 = 0x7F. Swapping proxy and
+		/// provider gives the same Guid.
+		/// </summary>
+		protected override Guid GetIsolationFamily()
+		{
+			Byte[] pa = proxy.Id.ToByteArray();
+			Byte[] ha = provider.Id.ToByteArray();
+			Byte[] ga = new Byte[pa.Length];
+			for (Int32 i = 0; i < ga.Length; i++)
+			{
+				ga[i] = (Byte)(pa[i] / 2 + ha[i] / 2);
+			}
+			return new Guid(ga);
+		}
+		protected override TaskImportance GetImportance()
+		{
+			return TaskImportance.Essential;
+		}
+		protected override ResourceData GetData(IHostingsService gateway, IResumptionInfoFactory resumption)
+		{
+			// Routes the request through this proxy's address and port, keeping the caller's
+			// resumption factory.
+			DownloadSpecification specs = new DownloadSpecification(new Proxy(proxy.Address, proxy.Port), resumption);
+			return gateway.GetResourceData(resource, specs);
+		}
+	}
+}

@@ -1,0 +1,56 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Html.Engine.Browsing;
+using Html.Engine.Domain;
+using Html.Engine.Domain.Core;
+
+namespace MDownloader.Extensibility.Core.Helpers
+{
+    public static class PageHelper
+    {
+        private static string RegexPattern = @"(http|https):\/\/[\w\-_]+(\.[\w\-_]+)+([\w\-\.,@?^=%&amp;:/~\+#]*[\w\-\@?^=%&amp;/~\+#])?";
+
+        /// <summary>
+        /// Loads the page and gathers absolute link targets plus any web addresses written in its
+        /// visible text, without duplicates.
+        /// </summary>
+        public static Uri[] FindLinks(IBrowser browser, string url)
+        {
+            Page page = browser.NavigateTo(url);
+
+            Regex regex = new Regex(RegexPattern);
+            Uri dummy = null;
+
+            // Relative link targets are skipped, so only absolute ones become Uri values here.
+            var absoluteLinks = from link in page.GetLinks()
+                                where link.Target != null
+                                where link.Target.IsAbsolute()
+                                select new Uri(link.Target.Location);
+
+            // Text inside style elements is left out so style sheet content is not scanned for
+            // addresses.
+            var literals = from literal in page.GetDescendants()
+                           where literal.Type == ElementType.Literal
+                           where literal.Owner != null
+                           where literal.Owner.Type != ElementType.Style
+                           select (Literal)literal;
+
+            // Each literal is split into lines so a match never spans a line break; empty lines
+            // are dropped.
+            var textLinks = from literal in literals
+                            from line in literal.Content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
+                            select new { literal, line } into @as
+                            select new { @as.literal, match = regex.Match(@as.line) } into @as
+                            where @as.match.Success
+                            from Capture capture in @as.match.Captures
+                            select new { @as, capture } into @as
+                            where Uri.TryCreate(@as.capture.Value, UriKind.Absolute, out dummy)
+                            select new Uri(@as.capture.Value);
+
+            // Distinct uses Uri equality, so an address found both as a link and in text appears
+            // once.
+            return absoluteLinks.Concat(textLinks).Distinct().ToArray();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using System;
+using System.Linq;
+using System.Text.RegularExpressions;
+
+namespace MDownloader.Extensibility.Core.Helpers
+{
+    public static class TextHelper
+    {
+        private static string RegexPattern = @"http(s)?://([\w+?\.\w+])+([a-zA-Z0-9\~\!\@\#\$\%\^\&amp;\*\(\)_\-\=\+\\\/\?\.\:\;\'\,]*)?";
+
+        public static Uri[] FindLinks(string text)
+        {
+            string[] parts = text.Split(new[] { "http://" }, StringSplitOptions.None);
+            Uri dummy = null;
+
+            var links = from part in parts
+                        select new
+                        {
+                            part,
+                            result = Regex.Match("http://" + part, RegexPattern)
+                        } into @as
+                        from Capture capture in @as.result.Captures
+                        select new { @as, capture } into @as
+                        where Uri.TryCreate(@as.capture.Value, UriKind.Absolute, out dummy)
+                        select new Uri(@as.capture.Value, UriKind.Absolute);
+
+            return links.ToArray();
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace MDownloader.Engine.Common {
+	/// <summary>
+	/// The values rise with urgency, from Low to High.
+	/// </summary>
+	public enum DownloadPriority {
+		Low = 0,
+		Normal = 1,
+		High = 2,
+	}
+}
