@@ -5,7 +5,6 @@ namespace Draridex.Commons.Downloader
   using System.Runtime.CompilerServices;
   using System.Threading;
   using Draridex.Commons.Downloader.Scheduler;
-  using Draridex.Commons.Threading;
 
   /// <summary>
   /// Asbtract implementation of a asynchronous downloader.

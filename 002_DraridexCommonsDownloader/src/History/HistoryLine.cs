@@ -3,7 +3,6 @@ namespace Draridex.Commons.Downloader.History
   using System;
   using System.Collections.Generic;
   using System.Runtime.CompilerServices;
-  using Draridex.Commons.Threading;
   using System.Linq;
 
   /// <summary>

@@ -2,7 +2,6 @@ namespace Draridex.Commons.Downloader.History
 {
   using System;
   using System.Collections.Generic;
-  using Draridex.Commons.Threading;
   using System.Linq;
 
   /// <summary>

@@ -5,7 +5,6 @@ namespace Draridex.Commons.Downloader.History
   using System.Linq;
   using System.Runtime.CompilerServices;
   using Draridex.Commons.Repository;
-  using Draridex.Commons.Threading;
 
   /// <summary>
   /// Implementation of an history service.

@@ -122,7 +122,7 @@ namespace Draridex.Commons.Downloader.Scheduler
                 var status = _repository.GetDetails((TTask)task);
                 // The status object is updated in place on each call, so callers share whatever
                 // GetDetails returns.
-                status.Status = _executor.IsWorking(task) ? TaskStatus.Executing : TaskStatus.Pending;
+                status.Status = _executor.IsWorking(task) ? TaskStatus.Working : TaskStatus.Queued;
                 status.SetPostponeTime(_postpones.GetPostponeTime(task));
                 return status;
             }

@@ -31,14 +31,15 @@ namespace Draridex.Commons.IoC.Impl {
             components.Add(id, component);
         }
         /// <summary>
-        /// Lazy path. The factory registered for exactly T runs once, and a missing factory throws
-        /// KeyNotFoundException. Its result is cached under T and T's interfaces.
+        /// Lazy path. The factory registered for T runs once, and a missing factory throws
+        /// KeyNotFoundException. Its result is cached under every key the factory was registered
+        /// under, so resolving it through another of them finds the same instance.
         /// </summary>
         public T GetService<T>() {
             if (!services.ContainsKey(typeof(T))) {
                 Delegate factory = factories[typeof(T)];
                 Object service = factory.DynamicInvoke(this);
-                foreach(Type type in GetAllCustomInterfaces(typeof(T))) {
+                foreach(Type type in GetAllCustomInterfaces(factory.GetType().GetGenericArguments()[1])) {
                     services.Add(type, service);                    
                 }
             }
