@@ -451,9 +451,12 @@ namespace Draridex.Commons.Downloader
         }
         finally
         {
-          // Rearms the timer even after an exception. This runs regardless of status, so a tick
-          // already running while Stop or Pause is called arms the timer again afterwards.
-          this.timer.Change(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1));
+          // Rearms the timer even after an exception, unless Stop or Pause (which hold the same
+          // lock) ran meanwhile.
+          lock (this)
+          {
+            if (status == EngineStatus.Started) this.timer.Change(TimeSpan.FromSeconds(1), TimeSpan.FromSeconds(1));
+          }
         }
       }
     }

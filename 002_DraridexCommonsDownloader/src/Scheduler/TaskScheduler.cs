@@ -252,15 +252,11 @@ namespace Draridex.Commons.Downloader.Scheduler
             return ConcurrencyController.GetNumberOfConcurrentlyExecutedTasks();
         }
 
-        /// <summary>
-        /// With no controller, each family falls back to the overall default of 10, not to
-        /// DefaultNumberOfConcurrentlyExecutedInFamily.
-        /// </summary>
         private int GetNumberOfConcurrentlyExecutedTasks(Guid family)
         {
             if (ConcurrencyController == null)
             {
-                return DefaultNumberOfConcurrentlyExecutedTasks;
+                return DefaultNumberOfConcurrentlyExecutedInFamily;
             }
             
             return ConcurrencyController.GetNumberOfConcurrentlyExecutedTasks(family);
@@ -314,12 +310,13 @@ namespace Draridex.Commons.Downloader.Scheduler
 
             #region TaskFamily
 
-            // An Exclusive task qualifies only while both its isolation family and its task family
-            // are below their concurrency limits. Each isolation family then offers its
+            // An Exclusive task qualifies only while all working tasks, its isolation family and its
+            // task family are below their concurrency limits. Each isolation family then offers its
             // best-ranked candidate, and the best of those across families is taken.
             var readyIsolate = _repository.GetByPredicate(x => x.IsolationLevel == TaskIsolation.Exclusive)
                 .Where(item => !_executor.IsWorking(item))
                 .Where(item => !_postpones.IsPresent(item))
+                .Where(item => _executor.GetNumberOfWorkingTasks(x => true) < GetNumberOfConcurrentlyExecutedTasks())
                 .Where(item =>
                        _executor.GetNumberOfWorkingTasks(x => x.IsolationFamily == item.IsolationFamily)
                        < GetNumberOfConcurrentlyExecutedTasks(item.IsolationFamily))
@@ -433,14 +430,13 @@ namespace Draridex.Commons.Downloader.Scheduler
                 switch (result)
                 {
                     // A Success result with the task still in the repository means it never called
-                    // Complete or Cancel, so it is reported as postponed and stays queued. The
-                    // reported one-minute period is fixed here, independent of any postpone time
-                    // actually recorded.
+                    // Complete or Cancel, so it is reported as postponed and stays queued, with the
+                    // time left until its recorded postpone (zero if none).
                     case TaskExecutionResult.Success:
                         if (_repository.Contains(task))
                         {
                             // Postponed
-                            OnTaskPostponed(task, TimeSpan.FromMinutes(1));
+                            OnTaskPostponed(task, (_postpones.GetPostponeTime(task) - DateTime.Now) ?? TimeSpan.Zero);
                         }
                         else
                         {
