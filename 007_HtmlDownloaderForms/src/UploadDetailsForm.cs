@@ -237,7 +237,7 @@ namespace Html.Downloader.Forms
 
         #region IExceptionHandler
 
-        [MethodSynchronizer(MethodSynchronizerMode.Asynchronous)]
+        [MethodSynchronizer(MethodSynchronizerMode.BeginInvoke)]
         void IExceptionHandler.Handle(Exception ex)
         {
             MessageBox.Show(this, ex.Message, Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
