@@ -6,10 +6,6 @@ namespace Draridex.Commons.Aspects.WinForms.Synchronization {
 		/// Default shares the value 1 with Invoke, so it blocks like Invoke and reads back as
 		/// either name.
 		/// </summary>
-		Default     = 1,
-		/// <summary>
-		/// Synchronizes through the object that declares the method, blocking like Invoke.
-		/// </summary>
-		UseParentObject = 2
+		Default     = 1
 	}
 }

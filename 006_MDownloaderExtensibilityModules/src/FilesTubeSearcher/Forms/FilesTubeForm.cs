@@ -289,7 +289,7 @@ namespace MDownloader.Extensibility.Modules.FilesTubeSearcher.Forms
         }
 
         [ExceptionHandled]
-        [MethodSynchronizer(MethodSynchronizerMode.UseParentObject)]
+        [MethodSynchronizer(MethodSynchronizerMode.Default)]
         private void OnExtendCompleted(FilesTubeQuery query, FilesTubeResult result, ListViewItem[] items)
         {
             // The shown count is the new page plus rows already listed plus rows hidden by the
@@ -335,7 +335,7 @@ namespace MDownloader.Extensibility.Modules.FilesTubeSearcher.Forms
         }
 
         [ExceptionHandled]
-        [MethodSynchronizer(MethodSynchronizerMode.UseParentObject)]
+        [MethodSynchronizer(MethodSynchronizerMode.Default)]
         private void OnSearchCompleted(FilesTubeQuery query, FilesTubeResult result, ListViewItem[] items)
         {
             gbResults.Text = string.Format("{0} ({1} of {2})", gbResultsHeader, result.Count, result.Total);
@@ -445,7 +445,7 @@ namespace MDownloader.Extensibility.Modules.FilesTubeSearcher.Forms
             LoadFiles();
         }
 
-        [MethodSynchronizer(MethodSynchronizerMode.UseParentObject)]
+        [MethodSynchronizer(MethodSynchronizerMode.Default)]
         private void OnEntryStateChanged(object sender, EventArgs e)
         {
             FilesTubeEntry entry = (FilesTubeEntry)sender;
