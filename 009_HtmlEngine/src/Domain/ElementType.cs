@@ -16,6 +16,7 @@ namespace Html.Engine.Domain
         Form,
         Script,
         Frame,
-        FrameSet
+        FrameSet,
+        Style
     }
 }

@@ -7,14 +7,22 @@ namespace Html.Engine.Serialization
 {
     internal sealed class PageBuilder : IPageBuilder
     {
+        private Page page;
+
+        /// <summary>
+        /// A null parent makes the child, a page, the root that Build returns.
+        /// </summary>
         public void AddChild(Element parent, Element child)
         {
-            throw new NotImplementedException();
+            if (parent == null)
+                page = (Page)child;
+            else
+                parent.AddChild(child);
         }
 
         public Page Build()
         {
-            throw new NotImplementedException();
+            return page;
         }
 
         public Style[] ParseInlineStyle(String data)
@@ -25,7 +33,7 @@ namespace Html.Engine.Serialization
 
             return data
                 .Split(new Char[] { ';' }, StringSplitOptions.RemoveEmptyEntries)
-                .Select(style => new { style = style, parts = style.Split(new Char[] { ':' }, StringSplitOptions.RemoveEmptyEntries) })
+                .Select(style => new { style = style, parts = style.Split(new Char[] { ':' }, 2, StringSplitOptions.RemoveEmptyEntries) })
                 .Where(e => e.parts.Length == 2)
                 .Select((e) => new Style(e.parts.ElementAt(0).Trim(), e.parts.ElementAt(1).Trim()))
                 .ToArray();

@@ -47,7 +47,7 @@ namespace Html.Engine.Serialization.Maps
         private const String HttpEquivKey = "http-equiv";
         private const String NameKey = "name";
         private const String ContentKey = "content";
-        private const String SchemaKey = "schema";
+        private const String SchemaKey = "scheme";
         private const String LanguageKey = "language";
         private const String HyperlinkKey = "href";
         private const String TypeKey = "type";

@@ -104,11 +104,15 @@ namespace Html.Engine.Serialization.Maps
         }
 
         /// <summary>
-        /// Makes sure the table always has a last row and a last cell, creating them when missing,
-        /// so content inside th or td goes to the current cell.
+        /// Content at or below a th or td goes to the current cell, created with its row when
+        /// missing; content at any other path, such as a caption, goes to the table itself.
         /// </summary>
         public override Domain.Element GetCurrentElement(Domain.Element element, IDeserializationContext context)
         {
+            String path = GetRowPath(context) + ".";
+            if (!path.StartsWith("tr.th.") && !path.StartsWith("tr.td."))
+                return base.GetCurrentElement(element, context);
+
             Table table = (Table)element;
             Row row = table.GetRows().LastOrDefault();
 
@@ -120,18 +124,12 @@ namespace Html.Engine.Serialization.Maps
             if (cell == null)
                 cell = table.AddCell(row);
 
-            // Only the direct "tr.th" and "tr.td" paths are routed to the cell; any other path
-            // falls back to the base element.
-            if (JoinPath(context.GetPath()) == "tr.th" ||
-                JoinPath(context.GetPath()) == "tr.td")
-                return cell;
-            else
-                return base.GetCurrentElement(element, context);
+            return cell;
         }
 
         public override void Process(Element element, IDeserializationContext context)
         {
-            switch (JoinPath(context.GetPath()))
+            switch (GetRowPath(context))
             {
                 case ("tr"):
                     this.ProcessRow((Table)element, context);
@@ -149,6 +147,15 @@ namespace Html.Engine.Serialization.Maps
                     this.ProcessCaption((Table)element, context);
                     break;
             }
+        }
+
+        /// <summary>
+        /// The path with a leading thead, tbody or tfoot left out, so their rows count as the
+        /// table's own.
+        /// </summary>
+        private static String GetRowPath(IDeserializationContext context)
+        {
+            return JoinPath(context.GetPath().SkipWhile(x => x == "thead" || x == "tbody" || x == "tfoot").ToArray());
         }
 
         private void ProcessRow(Table table, IDeserializationContext context)

@@ -4,8 +4,8 @@ using Html.Engine.Serialization;
 namespace Html.Engine.Serialization.Optimalizators
 {
     /// <summary>
-    /// A td is handled as a whole, and a td may not hold a tr or another td, so a stray opening tag
-    /// closes the open cell.
+    /// A td or th is handled as a whole, and may not hold a tr or another cell, so a stray opening
+    /// tag closes the open cell.
     /// </summary>
     public sealed class TableDataOptimalizator : IOptimalizator
     {
@@ -14,6 +14,7 @@ namespace Html.Engine.Serialization.Optimalizators
             switch (name)
             {
                 case ("td"):
+                case ("th"):
                     return OptimalizatorHint.Entire;
             }
 
@@ -26,6 +27,7 @@ namespace Html.Engine.Serialization.Optimalizators
             {
                 case("tr"):
                 case("td"):
+                case("th"):
                     return true;
             }
 
