@@ -18,7 +18,7 @@ namespace MDownloader.Extensibility.Common
         /// <summary>
         /// A null timeout leaves the choice of timeout to the implementation.
         /// </summary>
-        IBrowser CreateBrowser(TimeSpan? timeout);
+        IBrowser CreateBrowser(TimeSpan? timeout = null);
         ProviderInfo[] GetAvailableProviders();
         ProviderInfo Classify(Uri location);
         Resource Analyze(Engine.Common.ProviderInfo provider, Uri location);
