@@ -178,7 +178,7 @@ See http://example.com/text.rar here
                 return new StreamReader(resource.OpenStream()).ReadToEnd();
         }
 
-        private static void Write(HttpListenerResponse response, string contentType, byte[] body)
+        internal static void Write(HttpListenerResponse response, string contentType, byte[] body)
         {
             response.ContentType = contentType;
             response.ContentLength64 = body.Length;
@@ -189,7 +189,7 @@ See http://example.com/text.rar here
         /// <summary>
         /// An HttpListener on a free port of 127.0.0.1 that answers every request with the handler.
         /// </summary>
-        private sealed class Server : IDisposable
+        internal sealed class Server : IDisposable
         {
             private readonly HttpListener listener = new HttpListener();
 

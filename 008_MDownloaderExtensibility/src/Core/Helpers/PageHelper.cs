@@ -9,7 +9,7 @@ namespace MDownloader.Extensibility.Core.Helpers
 {
     public static class PageHelper
     {
-        private static string RegexPattern = @"(http|https):\/\/[\w\-_]+(\.[\w\-_]+)+([\w\-\.,@?^=%&amp;:/~\+#]*[\w\-\@?^=%&amp;/~\+#])?";
+        private static string RegexPattern = @"(http|https):\/\/[\w\-_]+(\.[\w\-_]+)+([\w\-\.,@?^=%&:/~\+#]*[\w\-\@?^=%&/~\+#])?";
 
         /// <summary>
         /// Loads the page and gathers absolute link targets plus any web addresses written in its
@@ -41,7 +41,8 @@ namespace MDownloader.Extensibility.Core.Helpers
             var textLinks = from literal in literals
                             from line in literal.Content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
                             select new { literal, line } into @as
-                            select new { @as.literal, match = regex.Match(@as.line) } into @as
+                            from Match match in regex.Matches(@as.line)
+                            select new { @as.literal, match } into @as
                             where @as.match.Success
                             from Capture capture in @as.match.Captures
                             select new { @as, capture } into @as

@@ -10,14 +10,14 @@ namespace MDownloader.Extensibility.Core.Helpers
 
         public static Uri[] FindLinks(string text)
         {
-            string[] parts = text.Split(new[] { "http://" }, StringSplitOptions.None);
+            string[] parts = Regex.Split(text, "(?=https?://)");
             Uri dummy = null;
 
             var links = from part in parts
                         select new
                         {
                             part,
-                            result = Regex.Match("http://" + part, RegexPattern)
+                            result = Regex.Match(part, RegexPattern)
                         } into @as
                         from Capture capture in @as.result.Captures
                         select new { @as, capture } into @as
