@@ -325,26 +325,10 @@ namespace Tests.Aspects
             Assert.Equal("new", seen);
         }
 
-        private sealed class Titled
-        {
-            private string title = "old";
-
-            [RaisesChanging(Types = new[] { typeof(CancelEventArgs) }, EventNames = new[] { "TitleChanging" })]
-            [RaisesChanged(Types = new[] { typeof(EventArgs) }, EventNames = new[] { "TitleChanged" })]
-            public string Title
-            {
-                get { return title; }
-                set { title = value; }
-            }
-
-            public event CancelEventHandler TitleChanging;
-            public event EventHandler TitleChanged;
-        }
-
         [Fact]
         public void CancelledTitleChangingKeepsOldTitleAndRaisesNoChanged()
         {
-            var titled = new Titled();
+            var titled = new Html.Engine.Domain.Page { Title = "old" };
             var calls = new List<string>();
             bool cancel = false;
             titled.TitleChanging += (sender, e) => { calls.Add("changing " + titled.Title); e.Cancel = cancel; };
