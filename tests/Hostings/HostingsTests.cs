@@ -22,6 +22,15 @@ using Xunit;
 
 namespace Tests.Hostings
 {
+	/// <summary>
+	/// One test sets the process-wide default proxy, so these run apart from other test classes.
+	/// </summary>
+	[CollectionDefinition("Default proxy", DisableParallelization = true)]
+	public sealed class DefaultProxyCollection
+	{
+	}
+
+	[Collection("Default proxy")]
 	public sealed class HostingsTests : IDisposable
 	{
 		private static readonly byte[] Data = Enumerable.Range(0, 1000).Select(i => (byte)(i % 251)).ToArray();

@@ -111,6 +111,9 @@ namespace MDownloader.Hostings
 			request.Timeout = Timeout;
 			if (proxy != null)
 				request.Proxy = new WebProxy(proxy.Address, proxy.Port);
+			// The default of 2 connections per host would hold a request back, until it times out,
+			// while uploads or a download to the same site are running.
+			request.ServicePoint.ConnectionLimit = 16;
 			return request;
 		}
 
