@@ -1,9 +1,10 @@
 // Stand-in for the web sites the program talks to, since this machine has no network and those sites
 // are gone: the hosting sites rapidshare.com, megaupload.com and uploading.com, the FilesTube API and
 // its details pages, orlydb.com, pre.scenedb.org, the CodePlex release feed read by the auto-update
-// service, and RSS feeds. It runs as an HTTP proxy on this machine (start: Sites.exe PORT [DATA], then
-// http_proxy=http://127.0.0.1:PORT) and answers each request by its target host and path, computing
-// the answer from the files in DATA (default: the data folder beside Sites.csproj).
+// service, and RSS feeds. It runs as an HTTP proxy on this machine (start: Sites.exe PORT [DATA [UPLOADS]],
+// then http_proxy=http://127.0.0.1:PORT) and answers each request by its target host and path, computing
+// the answer from the files in DATA (default: the data folder beside Sites.csproj). Files uploaded to the
+// hosting sites are kept in UPLOADS (default: sites-uploads in the temporary folder).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -19,12 +20,14 @@ namespace Sites
     {
         public static string Data { get; private set; }
 
+        public static string Uploads { get; private set; }
+
         private static int Main(string[] args)
         {
             int port;
             if (args.Length < 1 || !int.TryParse(args[0], out port))
             {
-                Console.Error.WriteLine("usage: Sites.exe PORT [DATA-FOLDER]");
+                Console.Error.WriteLine("usage: Sites.exe PORT [DATA-FOLDER [UPLOAD-FOLDER]]");
                 return 2;
             }
             // bin/<Configuration>/net48 sits three levels below stubs/Sites.
@@ -36,6 +39,8 @@ namespace Sites
                 Console.Error.WriteLine("Sites: no data folder " + Data);
                 return 2;
             }
+            Uploads = Path.GetFullPath(args.Length > 2 ? args[2] : Path.Combine(Path.GetTempPath(), "sites-uploads"));
+            Directory.CreateDirectory(Uploads);
 
             var listener = new HttpListener();
             // Mono matches a prefix against the target host of a proxied request ("GET http://host/..."),
@@ -43,7 +48,7 @@ namespace Sites
             // away callers from other machines.
             listener.Prefixes.Add("http://*:" + port + "/");
             listener.Start();
-            Console.WriteLine("Sites: proxy on 127.0.0.1:{0}, data {1}", port, Data);
+            Console.WriteLine("Sites: proxy on 127.0.0.1:{0}, data {1}, uploads {2}", port, Data, Uploads);
 
             while (true)
             {
