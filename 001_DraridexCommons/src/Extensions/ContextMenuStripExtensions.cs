@@ -25,6 +25,14 @@ namespace Draridex.Commons.Extensions
 			binder.AddCommand(item, command);
 		}
 
+		/// <summary>
+		/// Binds without a data selector of its own; the menu's first binding supplies it.
+		/// </summary>
+		public static void Bind(this ContextMenuStrip target, ToolStripMenuItem item, ICommand command)
+		{
+			target.Bind(null, item, command);
+		}
+
         public static void Bind(this ContextMenuStrip target, IDataSelector dataSelector, ToolStripMenuItem item, ICommandBuilder<ContextMenuStrip,ToolStripItem> builder)
         {
             OpeningBinder binder = (OpeningBinder)target.Tag;

@@ -117,7 +117,8 @@ namespace Draridex.Commons.Extensions.Binders.MainMenuStripElement
 			{
 				if (!joinItem.Builder.IsStatic())
 					joinItem.Item.DropDownItems.Clear();
-				joinItem.Item.DropDownItems.AddRange(joinItem.Builder.Build(data, strip));
+				// A builder whose Build failed returns null; the submenu then stays empty.
+				joinItem.Item.DropDownItems.AddRange(joinItem.Builder.Build(data, strip) ?? new ToolStripItem[0]);
 				initialized.Add(joinItem.Item);
 
 				// Built items may carry commands, so their own submenu needs the opening hook as
