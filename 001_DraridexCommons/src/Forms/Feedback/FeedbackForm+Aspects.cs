@@ -63,7 +63,8 @@ namespace Draridex.Commons.Forms.Feedback
         [Asynchronous, ExceptionHandled]
         private void OnReport(Draridex.Commons.Diagnostics.Feedback feedback)
         {
-            base.OnReport(feedback);
+            service.Report(feedback);
+            OnReportCompleted();
         }
 
         [ExceptionHandled]

@@ -181,7 +181,7 @@ namespace Draridex.Commons.Forms.Logging
 		private void InitializeComponent()
 		{
 			this.components = new System.ComponentModel.Container();
-			this.lvLogs = new Draridex.Commons.Forms.Logging.FlickerlessListView();
+			this.lvLogs = new Draridex.Commons.Forms.FlickerlessListView();
 			this.chContent = new System.Windows.Forms.ColumnHeader();
 			this.ctxMain = new System.Windows.Forms.ContextMenuStrip(this.components);
 			this.ctxMainCopy = new System.Windows.Forms.ToolStripMenuItem();

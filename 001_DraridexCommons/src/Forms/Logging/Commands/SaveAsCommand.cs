@@ -49,7 +49,7 @@ namespace Draridex.Commons.Forms.Logging.Commands
         // Missing attachment files are skipped instead of failing the whole save.
         var logs =
           from entry in entries
-          select new { entry, tags = from tag in entry.Source.Tags select new XElement("Tag", tag) } into data
+          select new { entry, tags = from tag in entry.Source.Tags select new XElement("Tag", new XAttribute("id", tag.Id), new XAttribute("name", tag.Name)) } into data
           select new { data.entry, data.tags, attachments = from attachment in data.entry.GetAttachments() where !string.IsNullOrEmpty(attachment.Location) && File.Exists(attachment.Location) select new XElement("Attachment", new XAttribute("name", attachment.Name), GetData(attachment.Location)) } into data
           select new XElement(
             "Entry",
