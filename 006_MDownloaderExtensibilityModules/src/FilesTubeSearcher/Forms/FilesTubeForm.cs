@@ -16,6 +16,7 @@ using Draridex.Commons.Extensions;
 using Draridex.Commons.Extensions.Commands;
 using Draridex.Commons.Forms;
 
+using MDownloader.Engine.Common;
 using MDownloader.Extensibility.Modules.FilesTubeSearcher.Engine;
 using MDownloader.Extensibility.Modules.FilesTubeSearcher.Forms.Commands;
 

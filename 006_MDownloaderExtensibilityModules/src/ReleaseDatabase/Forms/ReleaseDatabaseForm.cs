@@ -83,7 +83,7 @@ namespace MDownloader.Extensibility.Modules.ReleaseDatabase.Forms {
       string group = release.Group;
 
       // With no group factory in the tag, items are added ungrouped.
-      IGroupFactory grouper = this.lvReleases.GetTag<IGroupFactory>();
+      IGroupFactory grouper = this.lvReleases.GetTag<IGroupFactory>("GROUP_FACTORY");
 
       ListViewItem item = new ListViewItem(new[] { title, category, published, group });
       item.Tag = release;

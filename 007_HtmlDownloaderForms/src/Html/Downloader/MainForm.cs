@@ -342,11 +342,11 @@ namespace Html.Downloader
             var downloaded =
                 new DataSize(
                     default(DataSizeMode),
-                    historyService.Get(Constants.DownloadHistoryLineId).Aggregate<long>(x => x.Sum(y => y)));
+                    historyService.Get(Constants.DownloadHistoryLineId, null, null).Aggregate<long>(x => x.Sum(y => y)));
             var uploaded =
                 new DataSize(
                     default(DataSizeMode),
-                    historyService.Get(Constants.UploadHistoryLineId).Aggregate<long>(x => x.Sum(y => y)));
+                    historyService.Get(Constants.UploadHistoryLineId, null, null).Aggregate<long>(x => x.Sum(y => y)));
             // Sums the last 30 seconds of history and divides by 30 to get an average per second,
             // truncated. For example, 3,000,000 summed over the window shows as 100,000.
             var downloadSpeed =

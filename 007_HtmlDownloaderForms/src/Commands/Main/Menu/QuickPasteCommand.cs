@@ -1,7 +1,7 @@
 using System.Windows.Forms;
 using Html.Downloader.Engine;
 using MDownloader.Extensibility;
-using MDownloader.Extensibility.WellKnownModules;
+using static MDownloader.Extensibility.WellKnownModules;
 using Draridex.Commons.Extensions.Commands;
 
 namespace Html.Downloader.Forms.Commands.Main.Menu
