@@ -6,5 +6,6 @@ namespace MDownloader.Engine.Common {
 		Low = 0,
 		Normal = 1,
 		High = 2,
+		Higher = 3,
 	}
 }

@@ -7,5 +7,7 @@ namespace MDownloader.Engine.Common {
 		Disabled = 1,
 		Incompatible = 2,
 		Removed = 3,
+		Cancelled = 4,
+		Banned = 5,
 	}
 }

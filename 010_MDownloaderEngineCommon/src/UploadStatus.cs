@@ -7,6 +7,7 @@ namespace MDownloader.Engine.Common {
 		Queued = 1,
 		Working = 2,
 		Finished = 3,
-		Failed = 4
+		Failed = 4,
+		Exporting = 5
 	}
 }

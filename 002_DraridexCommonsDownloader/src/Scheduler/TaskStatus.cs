@@ -6,6 +6,7 @@ namespace Draridex.Commons.Downloader.Scheduler
     public enum TaskStatus
     {
         Queued,
-        Working
+        Working,
+        Failed
     }
 }

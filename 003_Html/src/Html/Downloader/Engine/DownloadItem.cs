@@ -137,7 +137,7 @@ namespace Html.Downloader.Engine
             {
                 // A known size from any non-banned source wins outright; the first one in list
                 // order is used, even if other known sources report a different value.
-                var knownSizes = from source in this.sources where source.Status != ResourceStatus.Banned && source.Size.Mode == DataSizeMode.Known select source.Size;
+                var knownSizes = from source in this.sources where source.Status != ResourceStatus.Banned && source.Size.Mode == DataSizeMode.Exact select source.Size;
                 var unknownSizes = from source in this.sources where source.Status != ResourceStatus.Banned select source.Size;
                 var firstKnownSize = knownSizes.FirstOrDefault();
                 // The average is taken over every non-banned source, known or not, so it only
@@ -429,7 +429,7 @@ namespace Html.Downloader.Engine
         /// </summary>
         public bool IsDownloading()
         {
-            return this.status == DownloadStatus.Working;
+            return this.status == DownloadStatus.Downloading;
         }
         /// <summary>
         /// Returns whether the download is currently downloading or waiting.
@@ -438,7 +438,7 @@ namespace Html.Downloader.Engine
         {
             // Queued counts as working, so a queued download is busy here but not downloading for
             // IsDownloading.
-            return this.status == DownloadStatus.Working || this.status == DownloadStatus.Queued;
+            return this.status == DownloadStatus.Downloading || this.status == DownloadStatus.Queued;
         }
         /// <summary>
         /// Handles events.

@@ -299,13 +299,13 @@ namespace Html.Downloader.Engine
     }
 
     public bool IsUploading()
-    { return Status == UploadStatus.Uploading; }
+    { return Status == UploadStatus.Working; }
 
     /// <summary>
     /// Exporting counts as working but not as uploading.
     /// </summary>
     public bool IsWorking()
-    { return Status == UploadStatus.Uploading || Status == UploadStatus.Exporting; }
+    { return Status == UploadStatus.Working || Status == UploadStatus.Exporting; }
 
     #region Links event management
 

@@ -186,7 +186,7 @@ namespace Html.Downloader.Engine.Impl
             DownloadItem item = items.Get<DownloadItem>(entry.Id);
             ItemResource resource = item.GetSource(source.Id);
 
-            resource.Status = ResourceStatus.Enabled;
+            resource.Status = ResourceStatus.Working;
             // Enabling or disabling a source can change the overall item status, so it is
             // recalculated before the UI is notified.
             item.Status = statusCalculator.CalculateStatus(item);
@@ -291,7 +291,7 @@ namespace Html.Downloader.Engine.Impl
             {
                 // The check and the scheduling happen under the item's lock, so two Start calls
                 // cannot both register tasks for the same item.
-                if (item.Status == DownloadStatus.Working || item.Status == DownloadStatus.Queued)
+                if (item.Status == DownloadStatus.Downloading || item.Status == DownloadStatus.Queued)
                     return;
 
                 Schedule(sources);
@@ -304,7 +304,7 @@ namespace Html.Downloader.Engine.Impl
             var taskFactory = new TaskFactory(container.GetService<Draridex.Commons.Analytics.IAnalyticsService>());
             // Only enabled sources get tasks. Each enabled source gets three groups: direct, proxy
             // and aggregate tasks.
-            var filtered = sources.Where(x => x.Status == ResourceStatus.Enabled).ToArray();
+            var filtered = sources.Where(x => x.Status == ResourceStatus.Working).ToArray();
             var hostings = serverManager.GetAvailableProviders();
             var taskCollection = taskFactory.CreateDownloadTasks(configuration.Connections, filtered, hostings);
             var proxyTasks = taskFactory.CreateDownloadViaProxyTasks(configuration.Connections, filtered, hostings, hostingProxyProvider);
@@ -352,7 +352,7 @@ namespace Html.Downloader.Engine.Impl
             {
                 // Only a working or queued item has tasks to cancel. Output is flushed after the
                 // tasks are removed, so buffered data reaches storage.
-                if (item.Status != DownloadStatus.Working && item.Status != DownloadStatus.Queued)
+                if (item.Status != DownloadStatus.Downloading && item.Status != DownloadStatus.Queued)
                     return;
 
                 // Tasks are grouped by the item's Id as family. This also keys the per-item limit
@@ -594,7 +594,7 @@ namespace Html.Downloader.Engine.Impl
         {
             return new Dictionary<DownloadStatus, System.Drawing.Color>
             {
-                { DownloadStatus.Working, configuration.General.GetColorForStatus("DOWNLOADING") },
+                { DownloadStatus.Downloading, configuration.General.GetColorForStatus("DOWNLOADING") },
                 { DownloadStatus.Failed, configuration.General.GetColorForStatus("FAILED") },
                 { DownloadStatus.Finished, configuration.General.GetColorForStatus("FINISHED") },
                 { DownloadStatus.Queued, configuration.General.GetColorForStatus("QUEUED") },
@@ -879,7 +879,7 @@ namespace Html.Downloader.Engine.Impl
                 if (result == null)
                     return null;
 
-                var resource = new Resource(provider.Id, result.Name, result.Size, location, ResourceStatus.Enabled);
+                var resource = new Resource(provider.Id, result.Name, result.Size, location, ResourceStatus.Working);
                 
                 return resource;
             }
@@ -988,7 +988,7 @@ namespace Html.Downloader.Engine.Impl
 
                 // A new source joins a running item straight away. A stopped item picks it up on
                 // its next Start.
-                if (item.Status == DownloadStatus.Working || item.Status == DownloadStatus.Queued)
+                if (item.Status == DownloadStatus.Downloading || item.Status == DownloadStatus.Queued)
                 {
                     Schedule(e.Source);
                 }
@@ -1006,7 +1006,7 @@ namespace Html.Downloader.Engine.Impl
 
                 // A source that is enabled again on a running item is scheduled only if it has no
                 // tasks yet, so tasks are not duplicated.
-                if (e.Source.Status == ResourceStatus.Enabled && item.IsWorking() && !item.ContainsTask(e.Source))
+                if (e.Source.Status == ResourceStatus.Working && item.IsWorking() && !item.ContainsTask(e.Source))
                 {
                     Schedule(e.Source);
                 }
@@ -1154,7 +1154,7 @@ namespace Html.Downloader.Engine.Impl
                         return 1;
 
                     // define the number of tasks acc. to precalculated task volume
-                    if (download.Size.Mode == DataSizeMode.Bytes)
+                    if (download.Size.Mode == DataSizeMode.Exact)
                     {
                         long? size = download.Size.GetBytes();
                         long progress = download.Output.GetProgress();
@@ -1201,7 +1201,7 @@ namespace Html.Downloader.Engine.Impl
             {
                 AttachEvents(downloadItem);
 
-                if (downloadItem.Size.Mode == DataSizeMode.Bytes)
+                if (downloadItem.Size.Mode == DataSizeMode.Exact)
                 {
                     // Items whose output already holds all bytes are completed into the
                     // destination folder at load time. Only items with a known byte size are

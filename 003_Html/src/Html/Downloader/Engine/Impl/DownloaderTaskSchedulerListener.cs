@@ -217,7 +217,7 @@ namespace Html.Downloader.Engine.Impl
         eventsRaiser.OnItemChanged(entryBuilder.BuildEntry(itemTagged.Tag));
         // ItemFailed is raised only when cancelling leaves the whole item failed. ItemChanged is
         // always raised first.
-        if (itemTagged.Tag.Status == DownloadStatus.FAILED)
+        if (itemTagged.Tag.Status == DownloadStatus.Failed)
         {
           eventsRaiser.OnItemFailed(entryBuilder.BuildEntry(itemTagged.Tag));
         }
@@ -227,7 +227,7 @@ namespace Html.Downloader.Engine.Impl
         uploadItemTagged.Tag.RemoveTask(info);
         uploadItemTagged.Tag.Status = statusCalculator.CalculateStatus(uploadItemTagged.Tag);
         eventsRaiser.OnItemChanged(entryBuilder.BuildEntry(uploadItemTagged.Tag));
-        if (uploadItemTagged.Tag.Status == UploadStatus.FAILED)
+        if (uploadItemTagged.Tag.Status == UploadStatus.Failed)
         {
           eventsRaiser.OnItemFailed(entryBuilder.BuildEntry(uploadItemTagged.Tag));
         }

@@ -8,6 +8,7 @@ using MDownloader.Engine.Common;
 using Draridex.Commons.IoC;
 using Draridex.Commons.Downloader.Scheduler;
 using Draridex.Commons.Downloader.History;
+using TaskPriority = MDownloader.Engine.Common.TaskPriority;
 
 namespace Html.Downloader.Engine.Impl
 {
@@ -45,7 +46,7 @@ namespace Html.Downloader.Engine.Impl
 
     public UploadEntry BuildEntry(UploadItem item)
     {
-      DataSize size = new DataSize(DataSizeMode.Bytes, item.Size);
+      DataSize size = new DataSize(DataSizeMode.Exact, item.Size);
 
       // Join is an inner join: a point whose provider is not in the available providers is dropped
       // from the entry, and its links vanish with it.
@@ -83,8 +84,8 @@ namespace Html.Downloader.Engine.Impl
       var providers = hosting.Select(e => new ProviderInfo(e.hosting.Id, e.hosting.Name, GetFlags(e.hosting)));
 
       // Scheduler status is reduced to two states: anything not Operational is shown as Stopped.
-      var mappedTasks = tasks.Select(task => new {task, status=taskScheduler.GetStatus(task)}).Select(e => new { e, working = e.status.Status == Draridex.Commons.Downloader.Scheduler.TaskStatus.Operational }).Select(e =>
-        new TaskInfo(Guid.Empty, e.e.task.Name, null, e.working ? MDownloader.Engine.Common.TaskStatus.Operational : MDownloader.Engine.Common.TaskStatus.Stopped, TaskPriority.Normal));
+      var mappedTasks = tasks.Select(task => new {task, status=taskScheduler.GetStatus(task)}).Select(e => new { e, working = e.status.Status == Draridex.Commons.Downloader.Scheduler.TaskStatus.Working }).Select(e =>
+        new TaskInfo(Guid.Empty, e.e.task.Name, null, e.working ? MDownloader.Engine.Common.TaskStatus.Working : MDownloader.Engine.Common.TaskStatus.Queued, TaskPriority.Normal));
 
       var mappedClassifications =
         classificator.Classify(item, classificators).Select(classification =>
@@ -128,13 +129,13 @@ namespace Html.Downloader.Engine.Impl
 
       // GetBytes().Value throws if the size has no byte value, so the item size must be known when
       // progress is read.
-      return new Progress(item.Size.GetBytes().Value, item.Status == DownloadStatus.Complete, parts.ToArray());
+      return new Progress(item.Size.GetBytes().Value, item.Status == DownloadStatus.Finished, parts.ToArray());
     }
 
     private Progress GetProgress(UploadItem item)
     {
       // Upload progress is one part starting at offset zero covering the whole work size.
-      return new Progress(item.WorkSize, item.Status == UploadStatus.Complete, new[] { new ProgressData(0, item.Progress) });
+      return new Progress(item.WorkSize, item.Status == UploadStatus.Finished, new[] { new ProgressData(0, item.Progress) });
     }
 
     private Speed GetSpeed(DownloadItem item)

@@ -18,20 +18,20 @@ namespace Html.Downloader.Engine.Impl
         {
             // The completion check is skipped for names ending in ".md". EndsWith here is case-
             // and culture-sensitive.
-            if (item.Size.Mode == DataSizeMode.Known && !item.Output.Filename.EndsWith(".md"))
-                if (item.Output.IsCompleted(item.Size.GetBytes().Value)) return DownloadStatus.Completed;
+            if (item.Size.Mode == DataSizeMode.Exact && !item.Output.Filename.EndsWith(".md"))
+                if (item.Output.IsCompleted(item.Size.GetBytes().Value)) return DownloadStatus.Finished;
 
             if (item.GetSources().Any())
             {
-                // Reports NoResources only when every source is exhausted and at least one of them
-                // failed.
-                if (item.GetSources().All(x => x.Status == ResourceStatus.ProviderFailed || x.Status == ResourceStatus.NoRemaining))
-                    if (item.GetSources().Any(x => x.Status == ResourceStatus.ProviderFailed)) return DownloadStatus.NoResources;
+                // Reports Failed when every source is dead (not found or incompatible, as the
+                // provider answered, or cancelled after too many trials) and at least one of them
+                // was rejected by its provider.
+                if (item.GetSources().All(x => x.Status == ResourceStatus.Removed || x.Status == ResourceStatus.Incompatible || x.Status == ResourceStatus.Cancelled))
+                    if (item.GetSources().Any(x => x.Status == ResourceStatus.Removed || x.Status == ResourceStatus.Incompatible)) return DownloadStatus.Failed;
             }
-            // With no sources, All is true, so an item without sources reports Damaged. It also
-            // catches sources that all ran out with none failed, which falls through from the
-            // check above.
-            if (item.GetSources().All(x => x.Status == ResourceStatus.NoRemaining)) return DownloadStatus.Damaged;
+            // With no sources, All is true, so an item without sources reports Failed. It also
+            // catches sources that were all cancelled, which falls through from the check above.
+            if (item.GetSources().All(x => x.Status == ResourceStatus.Cancelled)) return DownloadStatus.Failed;
             
             var foundQueued = false;
 
@@ -46,13 +46,13 @@ namespace Html.Downloader.Engine.Impl
                 if (statusInfo.Any())
                 {
                     // The first failed task returns at once, so later sources are never examined.
-                    if (statusInfo.Any(x => x.Status == TaskStatus.Failed)) return DownloadStatus.TaskableFailed;
+                    if (statusInfo.Any(x => x.Status == TaskStatus.Failed)) return DownloadStatus.Failed;
                 }
 
                 if (downloadTasks.Any()) foundQueued = true;
             }
 
-            return foundQueued ? DownloadStatus.Downloading : DownloadStatus.Waiting;
+            return foundQueued ? DownloadStatus.Downloading : DownloadStatus.Stopped;
         }
 
         public UploadStatus CalculateStatus(UploadItem item)
@@ -64,14 +64,14 @@ namespace Html.Downloader.Engine.Impl
 
             if (taskInfos.Any())
             {
-                if (taskInfos.Any(x => x.Status == TaskStatus.Failed)) return UploadStatus.Damaged;
+                if (taskInfos.Any(x => x.Status == TaskStatus.Failed)) return UploadStatus.Failed;
             }
 
-            if (tasks.Any()) return UploadStatus.Uploading;
+            if (tasks.Any()) return UploadStatus.Working;
             // With no tasks and no links, this reports Uploaded.
-            if (links.All(x => x.Download != null)) return UploadStatus.Uploaded;
+            if (links.All(x => x.Download != null)) return UploadStatus.Finished;
 
-            return UploadStatus.Waiting;
+            return UploadStatus.Stopped;
         }
     }
 }

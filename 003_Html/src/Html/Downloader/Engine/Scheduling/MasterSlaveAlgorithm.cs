@@ -29,7 +29,7 @@ namespace Html.Downloader.Engine.Scheduling
 					if ((items_size != null) && (items_size > 40 * 1024 * 1024))
 					{
 						Boolean has_free_rapidshare_resource = item.GetSources()
-							.Any(x => x.Status == ResourceStatus.Active && x.Provider == ProviderInfo.Rapidshare);
+							.Any(x => x.Status == ResourceStatus.Working && x.Provider == ProviderInfo.Rapidshare);
 						if (isMegauploadCase)
 						{
 							// Megaupload and Uploading tasks get the special score only while an
@@ -79,7 +79,7 @@ namespace Html.Downloader.Engine.Scheduling
 		{
 			get
 			{
-				return TaskSchedulerAlgorithmScope.Global;
+				return TaskSchedulerAlgorithmScope.TaskFamily | TaskSchedulerAlgorithmScope.IsolationFamily;
 			}
 		}
 	}

@@ -52,7 +52,7 @@ namespace Html.Downloader.Engine.Scheduling
 
 		public TaskSchedulerAlgorithmScope Scope
 		{
-			get { return TaskSchedulerAlgorithmScope.Unsorted; }
+			get { return TaskSchedulerAlgorithmScope.IsolationFamily; }
 		}
 	}
 }

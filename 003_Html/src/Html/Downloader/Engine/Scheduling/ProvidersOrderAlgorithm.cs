@@ -35,7 +35,7 @@ namespace Html.Downloader.Engine.Scheduling
 
 		public TaskSchedulerAlgorithmScope Scope
 		{
-			get { return TaskSchedulerAlgorithmScope.Unsorted; }
+			get { return TaskSchedulerAlgorithmScope.IsolationFamily; }
 		}
 
 		public long Calculate(TaskBase[] tasks, TaskBase task)

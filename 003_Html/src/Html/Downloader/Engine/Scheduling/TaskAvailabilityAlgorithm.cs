@@ -28,7 +28,7 @@ namespace Html.Downloader.Engine.Scheduling
 
 		public TaskSchedulerAlgorithmScope Scope
 		{
-			get { return TaskSchedulerAlgorithmScope.OwnerFabric; }
+			get { return TaskSchedulerAlgorithmScope.TaskFamily; }
 		}
 
 		public long Calculate(TaskBase[] tasks, TaskBase task)

@@ -5,7 +5,8 @@ using Draridex.Commons.Downloader.Scheduler;
 namespace Html.Downloader.Engine.Scheduling
 {
 	/// <summary>
-	/// Maps priority to 1..5, Deferred lowest and Critical highest; unknown values score as Normal.
+	/// Maps priority to 1..5, Highest 1 and Lowest 5, as the scheduler runs the lowest score first;
+	/// unknown values score as Normal.
 	/// All fit the 3-bit width.
 	/// </summary>
 	internal sealed class TaskPriorityAlgorithm : ITaskSchedulerAlgorithm<TaskBase>, ITaskSchedulerAlgorithmInfo
@@ -27,23 +28,23 @@ namespace Html.Downloader.Engine.Scheduling
 
 		public TaskSchedulerAlgorithmScope Scope
 		{
-			get { return TaskSchedulerAlgorithmScope.OwnerFabric; }
+			get { return TaskSchedulerAlgorithmScope.TaskFamily; }
 		}
 
 		public long Calculate(TaskBase[] tasks, TaskBase task)
 		{
 			switch (task.Priority)
 			{
-				case TaskPriority.Critical:
-					return 5;
+				case TaskPriority.Highest:
+					return 1;
 				case TaskPriority.High:
-					return 4;
+					return 2;
 				case TaskPriority.Normal:
 					return 3;
 				case TaskPriority.Low:
-					return 2;
-				case TaskPriority.Deferred:
-					return 1;
+					return 4;
+				case TaskPriority.Lowest:
+					return 5;
 				default:
 					return 3;
 			}

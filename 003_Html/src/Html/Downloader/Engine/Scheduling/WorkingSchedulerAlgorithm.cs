@@ -36,7 +36,7 @@ namespace Html.Downloader.Engine.Scheduling
 
 		public TaskSchedulerAlgorithmScope Scope
 		{
-			get { return TaskSchedulerAlgorithmScope.OwnerFabric; }
+			get { return TaskSchedulerAlgorithmScope.TaskFamily; }
 		}
 	}
 }

@@ -10,6 +10,7 @@ using MDownloader.Engine.Common;
 using MDownloader.Hostings;
 using MDownloader.Hostings.Common;
 using MDownloader.Hostings.Exceptions;
+using TaskPriority = Draridex.Commons.Downloader.Scheduler.TaskPriority;
 
 namespace Html.Downloader.Engine.Tasks
 {
@@ -66,7 +67,7 @@ namespace Html.Downloader.Engine.Tasks
                 this.item = item;
                 // A known complete size is passed as the limit; otherwise null lets the output
                 // choose a range with no length bound.
-                part = item.Output.GetPartToDownload(item.Size.Mode == DataSizeMode.Complete ? (long?)item.Size.GetBytes().Value : null, resumable ? ItemOutputMode.Begin : ItemOutputMode.Any, weight);
+                part = item.Output.GetPartToDownload(item.Size.Mode == DataSizeMode.Exact ? (long?)item.Size.GetBytes().Value : null, resumable ? ItemOutputMode.Any : ItemOutputMode.Beginning, weight);
                 if (part == null)
                     throw new ResumptionRequiredException();
             }
@@ -134,7 +135,7 @@ namespace Html.Downloader.Engine.Tasks
                 if (!generated)
                 {
                     generated = true;
-                    part = item.Output.GetPartToDownload(item.Size.Mode == DataSizeMode.Complete ? (long?)item.Size.GetBytes().Value : null, resumable ? ItemOutputMode.Begin : ItemOutputMode.Any, weight);
+                    part = item.Output.GetPartToDownload(item.Size.Mode == DataSizeMode.Exact ? (long?)item.Size.GetBytes().Value : null, resumable ? ItemOutputMode.Any : ItemOutputMode.Beginning, weight);
                 }
                 if (part == null)
                     throw new PostponeException(50);
@@ -261,7 +262,7 @@ namespace Html.Downloader.Engine.Tasks
         /// </summary>
         protected override TaskIsolation GetIsolation()
         {
-            return TaskIsolation.Synchronized;
+            return TaskIsolation.Exclusive;
         }
 
         /// <summary>
@@ -292,7 +293,7 @@ namespace Html.Downloader.Engine.Tasks
         {
             // Done when the item is complete or when its known size is fully covered by the
             // output.
-            return (item.Status == DownloadStatus.Complete || item.Size.Mode == DataSizeMode.Complete && item.Output.IsCompleted(item.Size.GetBytes().Value));
+            return (item.Status == DownloadStatus.Finished || item.Size.Mode == DataSizeMode.Exact && item.Output.IsCompleted(item.Size.GetBytes().Value));
         }
 
         /// <summary>
@@ -322,15 +323,15 @@ namespace Html.Downloader.Engine.Tasks
                 {
                     if (!item.Output.HasEnding(size.Value))
                     {
-                        var sources = item.GetSources().Where(source => source.Status == ResourceStatus.Normal).Where(source => source.Provider == ProviderInfo.Rapidshare);
+                        var sources = item.GetSources().Where(source => source.Status == ResourceStatus.Working).Where(source => source.Provider == ProviderInfo.Rapidshare);
                         if (sources.Any())
                             return new EndEaterResumptionFactory(item, weight);
                     }
                 }
             }
 
-            // Hosts without resuming claim a range at once with Any mode; resuming hosts claim a
-            // Begin range only when the offset is first asked for.
+            // Hosts without resuming claim a range at once that must start at 0 (Beginning mode);
+            // resuming hosts claim any range only when the offset is first asked for.
             if (!provider.Operations.IsResumingSupported())
             {
                 return new PredefinedResmptionFactory(item, false, weight);
@@ -359,7 +360,7 @@ namespace Html.Downloader.Engine.Tasks
                     // source with resuming support exists.
                     if (item.Output.HasBeginning() && !resumable)
                     {
-                        var hostings = item.GetSources().Where(source => source.Status == ResourceStatus.Normal).Join(gateway.GetAvailableProviders(), source => source.Provider, provider => provider.Id, (source, provider) => new { source, provider }).Where(e => e.provider.Operations.IsResumingSupported());
+                        var hostings = item.GetSources().Where(source => source.Status == ResourceStatus.Working).Join(gateway.GetAvailableProviders(), source => source.Provider, provider => provider.Id, (source, provider) => new { source, provider }).Where(e => e.provider.Operations.IsResumingSupported());
                         throw new ResumptionRequiredException { CanBeResumed = hostings.Select(e => e.source).Any() };
                     }
                     else
@@ -377,8 +378,8 @@ namespace Html.Downloader.Engine.Tasks
                             // the size learned here becomes this source's size.
                             if (progress.Start == 0 && progress.End == null)
                             {
-                                var size = new DataSize(DataSizeMode.Complete, data.Size);
-                                if (item.Size.Mode == DataSizeMode.Complete && size.GetBytes() != item.Size.GetBytes())
+                                var size = new DataSize(DataSizeMode.Exact, data.Size);
+                                if (item.Size.Mode == DataSizeMode.Exact && size.GetBytes() != item.Size.GetBytes())
                                     throw new IncompatibleSourceException();
                                 else
                                     resource.Size = size;
@@ -391,7 +392,7 @@ namespace Html.Downloader.Engine.Tasks
                             {
                                 throw new IncompatibleSourceException();
                             }
-                            else if (resource.Size.Mode == DataSizeMode.None)
+                            else if (resource.Size.GetBytes() == null)
                             {
                                 resource.Size = item.Size;
                             }
@@ -420,7 +421,7 @@ namespace Html.Downloader.Engine.Tasks
             }
             catch (IncompatibleSourceException ex)
             {
-                resource.Status = ResourceStatus.Invalid;
+                resource.Status = ResourceStatus.Incompatible;
                 Analytics.RegisterException(ex, String.Empty);
                 throw;
             }
@@ -518,7 +519,7 @@ namespace Html.Downloader.Engine.Tasks
         /// </summary>
         bool IsChanceToResume(IHostingInfo[] hostings)
         {
-            var availableHostings = item.GetSources().Where(source => source.Status != ResourceStatus.Invalid).Join(hostings, source => source.Provider, hosting => hosting.Id, (source, hosting) => new { source, hosting }).Where(e => e.hosting.Operations.IsResumingSupported()).Select(e => e.hosting);
+            var availableHostings = item.GetSources().Where(source => source.Status != ResourceStatus.Incompatible).Join(hostings, source => source.Provider, hosting => hosting.Id, (source, hosting) => new { source, hosting }).Where(e => e.hosting.Operations.IsResumingSupported()).Select(e => e.hosting);
             return availableHostings.Any();
         }
 

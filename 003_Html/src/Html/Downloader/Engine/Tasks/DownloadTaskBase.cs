@@ -32,7 +32,7 @@ namespace Html.Downloader.Engine.Tasks
 				{
 					case MDownloader.Engine.Common.DownloadPriority.Higher:
 						{
-							return TaskPriority.Higher;
+							return TaskPriority.Highest;
 						}
 					case MDownloader.Engine.Common.DownloadPriority.High:
 						{

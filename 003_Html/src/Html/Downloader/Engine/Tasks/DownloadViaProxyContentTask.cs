@@ -36,7 +36,7 @@ namespace Html.Downloader.Engine.Tasks
 		}
 		protected override TaskImportance GetImportance()
 		{
-			return TaskImportance.Essential;
+			return TaskImportance.Important;
 		}
 		protected override ResourceData GetData(IHostingsService gateway, IResumptionInfoFactory resumption)
 		{

@@ -10,6 +10,7 @@ using MDownloader.Hostings.Exceptions;
 using Draridex.Commons.Downloader;
 using PostponeException = MDownloader.Hostings.Exceptions.PostponeException;
 using TimeoutException = MDownloader.Hostings.Exceptions.TimeoutException;
+using TaskPriority = Draridex.Commons.Downloader.Scheduler.TaskPriority;
 
 namespace Html.Downloader.Engine.Tasks
 {
@@ -41,12 +42,12 @@ namespace Html.Downloader.Engine.Tasks
 
 		protected override TaskImportance GetImportance()
 		{
-			return TaskImportance.Immediate;
+			return TaskImportance.Important;
 		}
 
 		protected override TaskIsolation GetIsolation()
 		{
-			return TaskIsolation.RequiresIsolation;
+			return TaskIsolation.Exclusive;
 		}
 
 		/// <summary>
@@ -122,7 +123,7 @@ namespace Html.Downloader.Engine.Tasks
 			{
 				// The source is flagged before rethrowing, so it stays marked as missing whatever
 				// the caller does with the exception.
-				this.source.Status = ResourceStatus.NotExisting;
+				this.source.Status = ResourceStatus.Removed;
 				throw;
 			}
 		}

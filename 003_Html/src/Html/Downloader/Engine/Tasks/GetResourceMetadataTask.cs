@@ -6,6 +6,7 @@ using MDownloader.Engine.Common;
 using MDownloader.Hostings;
 using MDownloader.Hostings.Common;
 using MDownloader.Hostings.Exceptions;
+using TaskPriority = Draridex.Commons.Downloader.Scheduler.TaskPriority;
 
 namespace Html.Downloader.Engine.Tasks
 {
@@ -62,12 +63,12 @@ namespace Html.Downloader.Engine.Tasks
 
 		protected override TaskImportance GetImportance()
 		{
-			return TaskImportance.Urgent;
+			return TaskImportance.Important;
 		}
 
 		protected override TaskIsolation GetIsolation()
 		{
-			return TaskIsolation.Load;
+			return TaskIsolation.Free;
 		}
 
 		/// <summary>
@@ -126,7 +127,7 @@ namespace Html.Downloader.Engine.Tasks
 
 				// The size mode records whether the hosting reported an exact or an approximate
 				// size.
-				var sizeMode = result.IsSizeApproximate() ? DataSizeMode.Approximate : DataSizeMode.Equal;
+				var sizeMode = result.IsSizeApproximate() ? DataSizeMode.Approximate : DataSizeMode.Exact;
 				this.size = new DataSize(sizeMode, result.Size);
 				this.name = result.Name;
 

@@ -4,9 +4,7 @@ using System.Linq;
 using MDownloader.Engine.Common;
 
 using Draridex.Commons.Analytics;
-using Draridex.Commons.Specialized.Hosting;
 using MDownloader.Engine.Configuring;
-using MDownloader.Engine.Tasks;
 using MDownloader.Hostings;
 using MDownloader.Hostings.Common;
 using Html.Engine;

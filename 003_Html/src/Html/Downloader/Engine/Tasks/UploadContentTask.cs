@@ -13,6 +13,7 @@ using MDownloader.Hostings.Exceptions;
 using UploadResult = MDownloader.Hostings.Common.UploadResult;
 using UploadSpecification = MDownloader.Hostings.Common.UploadSpecification;
 using Draridex.Commons.Extensions;
+using TaskPriority = Draridex.Commons.Downloader.Scheduler.TaskPriority;
 
 namespace Html.Downloader.Engine.Tasks
 {

@@ -33,12 +33,12 @@ namespace Html.Downloader.Engine.Tasks
 
 		protected override TaskImportance GetImportance()
 		{
-			return TaskImportance.Delayed;
+			return TaskImportance.Background;
 		}
 
 		protected override TaskIsolation GetIsolation()
 		{
-			return TaskIsolation.DoesNotRequireIsolation;
+			return TaskIsolation.Free;
 		}
 
 		protected override Guid GetIsolationFamily()
