@@ -4,9 +4,14 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Text;
 using System.Threading;
+using Draridex.Commons.Configuration;
+using Draridex.Commons.Downloader;
 using Html.Downloader.Engine;
 using MDownloader.Engine.Common;
+using MDownloader.Hostings;
+using MDownloader.Hostings.Common;
 using Xunit;
 
 namespace Tests.Engine
@@ -16,7 +21,11 @@ namespace Tests.Engine
 	{
 		private static readonly byte[] Data = Enumerable.Range(0, 600000).Select(i => (byte)(i % 253)).ToArray();
 		private readonly ConcurrentQueue<long> starts = new ConcurrentQueue<long>();
-		private int delay;
+		private volatile int delay;
+		private volatile bool gone;
+		private volatile bool hold;
+		private volatile bool holding;
+		private byte[] uploaded;
 
 		[Fact]
 		public void AddedLinksBecomeItemsWithTheirSourcesAndTheSameFileElsewhereJoinsThem()
@@ -54,15 +63,250 @@ namespace Tests.Engine
 			}
 		}
 
+		[Fact]
+		public void StoppedDownloadResumesFromWhereItStopped()
+		{
+			delay = 40;
+			using (var host = new EngineHost(Answer))
+			{
+				var entry = host.Add("report.bin", true, "http://rapidshare.com/files/1/report.bin");
+				EngineHost.Until(() => host.Download(entry.Id).Progress.Value.GetBytes() > 100000);
+				host.Engine.Stop(entry);
+				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Stopped);
+				var stopped = host.Download(entry.Id).Progress.Value.GetBytes();
+
+				delay = 0;
+				host.Engine.Start(host.Download(entry.Id));
+				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Finished);
+				Assert.Equal(new[] { 0L, stopped.Value }, starts);
+				Assert.Equal(Data, File.ReadAllBytes(host.Download(entry.Id).Destination));
+			}
+		}
+
+		[Fact]
+		public void PausedEngineStartsNoTaskUntilResumed()
+		{
+			using (var host = new EngineHost(Answer))
+			{
+				var entry = host.Add("report.bin", false, "http://rapidshare.com/files/1/report.bin");
+				host.Engine.Pause();
+				Assert.Equal(EngineStatus.Paused, host.Engine.Status);
+				host.Engine.Start(entry);
+				Thread.Sleep(2500);
+				Assert.Empty(starts);
+
+				host.Engine.Resume();
+				Assert.Equal(EngineStatus.Started, host.Engine.Status);
+				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Finished);
+			}
+		}
+
+		[Fact]
+		public void ItemsArePrioritisedRenamedReorderedMergedAndRemovedWithTheirSources()
+		{
+			using (var host = new EngineHost(Answer))
+			{
+				var a = host.Add("a.bin", false, "http://rapidshare.com/files/1/a.bin", "http://rapidshare.com/files/2/a.bin");
+				var b = host.Add("b.bin", false, "http://uploading.com/files/u1/b.bin/");
+				host.Engine.SetPriority(a, DownloadPriority.High);
+				host.Engine.SetName(a, "c.bin");
+				host.Engine.Downloads.SetOrder(new[] { b, a });
+				Assert.Equal(new object[] { "c.bin", DownloadPriority.High, 2 }, new object[] { host.Download(a.Id).Name, host.Download(a.Id).Priority, host.Download(a.Id).Index });
+				Assert.Equal(1, host.Download(b.Id).Index);
+
+				var first = a.Resources[0];
+				Assert.Equal(ResourceStatus.Disabled, host.Engine.DisableSource(a, first).Resources[0].Status);
+				Assert.Equal(ResourceStatus.Working, host.Engine.EnableSource(a, first).Resources[0].Status);
+				Assert.Equal(new[] { first.Id }, host.Engine.RemoveSource(a, a.Resources[1]).Resources.Select(x => x.Id));
+
+				var merged = host.Engine.MergeSources(b, a);
+				Assert.Equal(new[] { ProviderInfo.Rapidshare, ProviderInfo.Uploading }, merged.Resources.Select(x => x.Provider));
+				Assert.Equal(new[] { a.Id }, host.Downloads.Select(x => x.Id));
+
+				host.Engine.Remove(merged);
+				Assert.Empty(host.Downloads);
+			}
+		}
+
+		[Fact]
+		public void OutputIsSavedAsACopyRelocatedAndCleared()
+		{
+			delay = 40;
+			var elsewhere = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			Directory.CreateDirectory(elsewhere);
+			using (var host = new EngineHost(Answer))
+			{
+				var entry = host.Add("report.bin", true, "http://rapidshare.com/files/1/report.bin");
+				EngineHost.Until(() => host.Download(entry.Id).Progress.Value.GetBytes() > 100000);
+				host.Engine.Stop(entry);
+				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Stopped);
+				var done = host.Download(entry.Id).Progress.Value.GetBytes().Value;
+
+				var copy = Path.Combine(elsewhere, "copy.bin");
+				host.Engine.Downloads.SaveOutputAs(entry, copy);
+				Assert.Equal(Data.Take((int)done), File.ReadAllBytes(copy));
+
+				host.Engine.Downloads.RelocateTo(entry, elsewhere);
+				host.Engine.Downloads.ClearOuput(host.Download(entry.Id));
+				Assert.Equal(0, host.Download(entry.Id).Progress.Value.GetBytes());
+				Assert.Equal(new[] { "copy.bin" }, Directory.GetFiles(elsewhere).Select(Path.GetFileName));
+
+				delay = 0;
+				host.Engine.Start(host.Download(entry.Id));
+				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Finished);
+				Assert.Equal(Path.Combine(elsewhere, "report.bin"), host.Download(entry.Id).Destination);
+				Assert.Equal(Data, File.ReadAllBytes(Path.Combine(elsewhere, "report.bin")));
+				Assert.Equal(new[] { 0L, 0L }, starts);
+			}
+			Directory.Delete(elsewhere, true);
+		}
+
+		[Fact]
+		public void QueueIsLoadedAgainAfterARestart()
+		{
+			delay = 40;
+			var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			DownloadEntry before;
+			using (var host = new EngineHost(Answer, folder))
+			{
+				var entry = host.Add("report.bin", true, "http://rapidshare.com/files/1/report.bin", "http://uploading.com/files/u1/report.bin/");
+				host.Engine.SetPriority(entry, DownloadPriority.Low);
+				host.Engine.SetName(entry, "renamed.bin");
+				EngineHost.Until(() => host.Download(entry.Id).Progress.Value.GetBytes() > 100000);
+				host.Shut();
+				before = host.Download(entry.Id);
+			}
+
+			delay = 0;
+			using (var host = new EngineHost(Answer, folder))
+			{
+				var after = host.Downloads.Single();
+				Assert.Equal(new object[] { before.Id, "renamed.bin", DownloadPriority.Low, DownloadStatus.Stopped, before.Progress.Value, before.Destination },
+					new object[] { after.Id, after.Name, after.Priority, after.Status, after.Progress.Value, after.Destination });
+				Assert.Equal(before.Resources.Select(x => x.Location), after.Resources.Select(x => x.Location));
+
+				host.Engine.Start(after);
+				EngineHost.Until(() => host.Download(after.Id).Status == DownloadStatus.Finished);
+				Assert.Equal(Data, File.ReadAllBytes(host.Download(after.Id).Destination));
+			}
+			Directory.Delete(folder, true);
+		}
+
+		[Fact]
+		public void UploadGivesItsLinksAndAStoppedUploadIsRemoved()
+		{
+			using (var host = new EngineHost(Answer, null, config => ((IConfigurationSection)config).GetSubsections().OfType<AccountsSection>().Single(x => x.Id == ProviderInfo.Uploading)
+				.SetAccounts(new[] { new HostingAccount(Guid.NewGuid(), "joe", "secret") })))
+			{
+				var file = Path.Combine(host.Folder, "up.bin");
+				File.WriteAllBytes(file, Data);
+				var hosting = host.Engine.GetAvailableFileHostingProviders().Single(x => x.Id == ProviderInfo.Uploading);
+				var account = host.Container.GetService<IHostingsService>().GetAvailableAccounts(hosting).Single();
+				var specification = new UploadEntrySpecification("mine");
+				specification.AddFiles(new[] { new UploadFile(Guid.NewGuid(), "up.bin", file, new DataSize(DataSizeMode.Exact, Data.Length)) });
+				specification.AddPoints(new[] { new UploadPoint(Guid.NewGuid(), new ProviderInfo(hosting.Id, hosting.Name, ProviderFlag.None), new AccountInfo(account.Id, account.Login)) });
+
+				var upload = host.Engine.Uploads.Create(specification);
+				host.Engine.Uploads.Start(upload);
+				EngineHost.Until(() => Upload(host, upload.Id).Status == UploadStatus.Finished);
+				Assert.Equal(new Uri("http://uploading.com/files/up1/up.bin/"), Upload(host, upload.Id).GetLinks().Single().Value);
+				Assert.Equal(Data, uploaded);
+
+				hold = true;
+				var held = host.Engine.Uploads.Create(specification);
+				host.Engine.Uploads.Start(held);
+				EngineHost.Until(() => holding);
+				host.Engine.Uploads.Stop(held);
+				hold = false;
+				EngineHost.Until(() => Upload(host, held.Id).Status == UploadStatus.Stopped);
+				host.Engine.Uploads.Remove(held);
+				Assert.Equal(new[] { upload.Id }, host.Engine.GetAllEntries(EntryDirection.Upload).Select(x => x.Id));
+			}
+		}
+
+		[Fact]
+		public void ListenersHearWhatHappensToItemsAndToTheConfiguration()
+		{
+			delay = 40;
+			using (var host = new EngineHost(Answer))
+			{
+				var heard = new ConcurrentQueue<string>();
+				var events = host.Engine.Events;
+				events.ItemAdded += (s, e) => heard.Enqueue("added");
+				events.ItemRemoved += (s, e) => heard.Enqueue("removed");
+				events.ItemQueued += (s, e) => heard.Enqueue("queued");
+				events.ItemStarted += (s, e) => heard.Enqueue("started");
+				events.ItemStopped += (s, e) => heard.Enqueue("stopped");
+				events.ItemChanged += (s, e) => heard.Enqueue("changed");
+				events.ItemFinished += (s, e) => heard.Enqueue("finished");
+				events.ConfigurationChanged += (s, e) => heard.Enqueue("configuration");
+
+				var entry = host.Add("report.bin", true, "http://rapidshare.com/files/1/report.bin");
+				EngineHost.Until(() => host.Download(entry.Id).Progress.Value.GetBytes() > 0);
+				host.Engine.Stop(entry);
+				EngineHost.Until(() => heard.Contains("stopped"));
+				delay = 0;
+				host.Engine.Start(host.Download(entry.Id));
+				EngineHost.Until(() => heard.Contains("finished"));
+				host.Engine.Remove(host.Download(entry.Id));
+				host.Engine.UpdateConfiguration();
+				Assert.Equal(new[] { "added", "queued", "started", "stopped", "finished", "removed", "configuration" },
+					heard.Where(x => x != "changed").Distinct());
+				Assert.Contains("changed", heard);
+			}
+		}
+
+		[Fact]
+		public void DeadLinksMarkTheirSourcesRemovedAndTheItemFailed()
+		{
+			using (var host = new EngineHost(Answer))
+			{
+				var failed = new ConcurrentQueue<Entry>();
+				host.Engine.Events.ItemFailed += (s, e) => failed.Enqueue(e.Target);
+				var entry = host.Add("report.bin", false, "http://rapidshare.com/files/1/report.bin", "http://uploading.com/files/u1/report.bin/");
+				gone = true;
+				host.Engine.Start(entry);
+				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Failed);
+				Assert.All(host.Download(entry.Id).Resources, x => Assert.Equal(ResourceStatus.Removed, x.Status));
+				EngineHost.Until(() => failed.Any(x => x.Id == entry.Id));
+			}
+		}
+
+		private static UploadEntry Upload(EngineHost host, Guid id)
+		{
+			return host.Engine.GetAllEntries(EntryDirection.Upload).Cast<UploadEntry>().Single(x => x.Id == id);
+		}
+
 		/// <summary>
-		/// The sites of the providers: a share link /files/N/NAME of each serves Data, with
-		/// "Range: bytes=START-", slowed by delay milliseconds per 16 kB.
+		/// The sites of the providers: a share link /files/N/NAME/ of each serves Data as NAME,
+		/// with "Range: bytes=START-", slowed by delay milliseconds per 16 kB, until gone; an
+		/// upload of joe's keeps the data and answers its links, or waits while held.
 		/// </summary>
 		private void Answer(HttpListenerContext context)
 		{
 			var request = context.Request;
 			var response = context.Response;
-			if (!request.Url.AbsolutePath.StartsWith("/files/") || request.Url.AbsolutePath.Contains("gone"))
+			if (request.Url.AbsolutePath == "/upload")
+			{
+				var body = new MemoryStream();
+				request.InputStream.CopyTo(body);
+				if (request.Headers["Authorization"] != "Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("joe:secret")))
+				{
+					response.StatusCode = 401;
+					return;
+				}
+				holding = hold;
+				for (var i = 0; hold && i < 100; i++)
+					Thread.Sleep(100);
+				if (hold)
+					return;
+				uploaded = body.ToArray();
+				var name = request.QueryString["name"];
+				var links = Encoding.UTF8.GetBytes("download=http://uploading.com/files/up1/" + name + "/\ndelete=http://uploading.com/delete/up1\n");
+				response.OutputStream.Write(links, 0, links.Length);
+				return;
+			}
+			if (!request.Url.AbsolutePath.StartsWith("/files/") || gone)
 			{
 				response.StatusCode = 404;
 				return;
@@ -70,7 +314,7 @@ namespace Tests.Engine
 			var range = request.Headers["Range"];
 			var start = range == null ? 0 : int.Parse(range.Substring(6).TrimEnd('-'));
 			response.StatusCode = start > 0 ? 206 : 200;
-			response.AddHeader("Content-Disposition", "attachment; filename=\"report.bin\"");
+			response.AddHeader("Content-Disposition", "attachment; filename=\"" + request.Url.Segments.Last().TrimEnd('/') + "\"");
 			response.ContentLength64 = Data.Length - start;
 			if (request.HttpMethod != "GET")
 				return;

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MDownloader.Engine.Common;
 using Draridex.Commons.Downloader.Scheduler;
+using MDownloader.Aspects;
 
 namespace Html.Downloader.Engine
 {
@@ -106,6 +107,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the download folder.
         /// </summary>
+        [NotifyChanged("FolderChanged")]
         public string Folder
         {
             // Folder and Location never return null; a null assignment is stored as an empty
@@ -116,6 +118,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the download location.
         /// </summary>
+        [NotifyChanged("LocationChanged")]
         public string Location
         {
             get { return this.location ?? string.Empty; }
@@ -151,6 +154,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the downloaded bytes count.
         /// </summary>
+        [NotifyChanged("ProgressChanged")]
         public long Progress
         {
             get { return this.progress; }
@@ -159,6 +163,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the download priority.
         /// </summary>
+        [NotifyChanged("PriorityChanged")]
         public DownloadPriority Priority
         {
             get { return this.priority; }
@@ -167,6 +172,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the download status.
         /// </summary>
+        [NotifyChanged("StatusChanged")]
         public DownloadStatus Status
         {
             get { return this.status; }

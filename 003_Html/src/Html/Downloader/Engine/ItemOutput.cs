@@ -420,8 +420,8 @@ namespace Html.Downloader.Engine
 		private string GetDefaultOutput(string path, DownloadItem item)
 		{
 			var i = 1;
-			var orgPath = path;
-			var newPath = String.IsNullOrEmpty(item.Location) ? path : item.Location;
+			var orgPath = String.IsNullOrEmpty(item.Location) ? path : item.Location;
+			var newPath = orgPath;
 			if (!string.IsNullOrEmpty(item.Folder))
 				newPath = orgPath = Path.Combine(orgPath, String.Join("_", item.Folder.Split(Path.GetInvalidFileNameChars())));
 			newPath = orgPath = Path.Combine(orgPath, String.Join("_", item.Name.Split(Path.GetInvalidFileNameChars())));

@@ -170,12 +170,12 @@ namespace Html.Downloader.Engine
 		[MethodImpl(MethodImplOptions.Synchronized)]
 		public void SaveAs(String filename, params String[] parts)
 		{
-			// A single part is moved rather than copied. Cached streams are closed first so the
-			// file is not held open during the move.
+			// A single part is copied, so saving an unfinished download keeps its part. Cached
+			// streams are closed first so the file is not held open during the copy.
 			if (parts.Length == 1)
 			{
 				CleanUp();
-				File.Move(parts[0], filename);
+				File.Copy(parts[0], filename);
 				return;
 			}
 			Byte[] buffer = new Byte[65536];

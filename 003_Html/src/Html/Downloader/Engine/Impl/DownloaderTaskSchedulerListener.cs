@@ -169,9 +169,13 @@ namespace Html.Downloader.Engine.Impl
           }
         }
         itemTagged.Tag.Status = statusCalculator.CalculateStatus(itemTagged.Tag);
-        // A completed download raises only ItemChanged, because another task of the item may still
-        // be running. Uploads raise ItemFinished straight away.
+        // A completed download raises ItemFinished only once the whole item is finished, because
+        // another task of the item may still be running. Uploads raise ItemFinished straight away.
         eventsRaiser.OnItemChanged(entryBuilder.BuildEntry(itemTagged.Tag));
+        if (itemTagged.Tag.Status == DownloadStatus.Finished)
+        {
+          eventsRaiser.OnItemFinished(entryBuilder.BuildEntry(itemTagged.Tag));
+        }
       }
       if (uploadItemTagged != null && uploadItemTagged.Tag != null)
       {
@@ -246,12 +250,21 @@ namespace Html.Downloader.Engine.Impl
         itemTagged.Tag.Stamp = stamp;
         itemTagged.Tag.Status = statusCalculator.CalculateStatus(itemTagged.Tag);
         eventsRaiser.OnItemChanged(entryBuilder.BuildEntry(itemTagged.Tag));
+        // ItemStopped is raised once an abort leaves the item with no task running.
+        if (itemTagged.Tag.Status == DownloadStatus.Stopped)
+        {
+          eventsRaiser.OnItemStopped(entryBuilder.BuildEntry(itemTagged.Tag));
+        }
       }
       if (uploadItemTagged != null && uploadItemTagged.Tag != null)
       {
         uploadItemTagged.Tag.RemoveTask(info);
         uploadItemTagged.Tag.Status = statusCalculator.CalculateStatus(uploadItemTagged.Tag);
         eventsRaiser.OnItemChanged(entryBuilder.BuildEntry(uploadItemTagged.Tag));
+        if (uploadItemTagged.Tag.Status == UploadStatus.Stopped)
+        {
+          eventsRaiser.OnItemStopped(entryBuilder.BuildEntry(uploadItemTagged.Tag));
+        }
       }
     }
 
