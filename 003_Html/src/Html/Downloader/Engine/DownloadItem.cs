@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using MDownloader.Engine.Common;
 using Draridex.Commons.Downloader.Scheduler;
+using MDownloader.Aspects;
 
 namespace Html.Downloader.Engine
 {
@@ -106,6 +107,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the download folder.
         /// </summary>
+        [NotifyChanged("FolderChanged")]
         public string Folder
         {
             // Folder and Location never return null; a null assignment is stored as an empty
@@ -116,6 +118,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the download location.
         /// </summary>
+        [NotifyChanged("LocationChanged")]
         public string Location
         {
             get { return this.location ?? string.Empty; }
@@ -137,7 +140,7 @@ namespace Html.Downloader.Engine
             {
                 // A known size from any non-banned source wins outright; the first one in list
                 // order is used, even if other known sources report a different value.
-                var knownSizes = from source in this.sources where source.Status != ResourceStatus.Banned && source.Size.Mode == DataSizeMode.Known select source.Size;
+                var knownSizes = from source in this.sources where source.Status != ResourceStatus.Banned && source.Size.Mode == DataSizeMode.Exact select source.Size;
                 var unknownSizes = from source in this.sources where source.Status != ResourceStatus.Banned select source.Size;
                 var firstKnownSize = knownSizes.FirstOrDefault();
                 // The average is taken over every non-banned source, known or not, so it only
@@ -151,6 +154,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the downloaded bytes count.
         /// </summary>
+        [NotifyChanged("ProgressChanged")]
         public long Progress
         {
             get { return this.progress; }
@@ -159,6 +163,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the download priority.
         /// </summary>
+        [NotifyChanged("PriorityChanged")]
         public DownloadPriority Priority
         {
             get { return this.priority; }
@@ -167,6 +172,7 @@ namespace Html.Downloader.Engine
         /// <summary>
         /// Gets or sets the download status.
         /// </summary>
+        [NotifyChanged("StatusChanged")]
         public DownloadStatus Status
         {
             get { return this.status; }
@@ -429,7 +435,7 @@ namespace Html.Downloader.Engine
         /// </summary>
         public bool IsDownloading()
         {
-            return this.status == DownloadStatus.Working;
+            return this.status == DownloadStatus.Downloading;
         }
         /// <summary>
         /// Returns whether the download is currently downloading or waiting.
@@ -438,7 +444,7 @@ namespace Html.Downloader.Engine
         {
             // Queued counts as working, so a queued download is busy here but not downloading for
             // IsDownloading.
-            return this.status == DownloadStatus.Working || this.status == DownloadStatus.Queued;
+            return this.status == DownloadStatus.Downloading || this.status == DownloadStatus.Queued;
         }
         /// <summary>
         /// Handles events.
