@@ -165,8 +165,7 @@ namespace MDownloader.Extensibility.Modules.FilesTubeSearcher.Engine
 		}
 
 		/// <summary>
-		/// Flags are combined with |=; the setter is not synchronized and does not raise
-		/// StateChanged.
+		/// Flags are combined with |=; the setter is not synchronized and raises StateChanged.
 		/// </summary>
 		public FilesTubeEntryState State
 		{
@@ -177,6 +176,8 @@ namespace MDownloader.Extensibility.Modules.FilesTubeSearcher.Engine
 			set
 			{
 				this.state = value;
+				EventHandler handler = StateChanged;
+				if (handler != null) handler(this, EventArgs.Empty);
 			}
 		}
 

@@ -256,7 +256,7 @@ namespace MDownloader.Extensibility.Modules.FilesTubeSearcher.Engine
             }
             catch (Exception ex)
             {
-                OnExceptionOccured(ex, entry.Source.ToString());
+                OnExceptionOccured(ex, entry.Location.ToString());
             }
             finally
             {

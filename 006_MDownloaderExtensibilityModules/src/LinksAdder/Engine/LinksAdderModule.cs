@@ -81,7 +81,7 @@ namespace MDownloader.Extensibility.Modules.LinksAdder.Engine
                 this.context.Queue(new ResourceQueueSpecification(link.Resource.Name, default(string), default(OriginInfo))
                     {
                         Autostart = autostart
-                    }, link.Resource);
+                    }, new[] { link.Resource });
             }
         }
 
