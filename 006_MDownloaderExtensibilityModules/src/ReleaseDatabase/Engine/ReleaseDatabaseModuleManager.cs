@@ -57,9 +57,7 @@ namespace MDownloader.Extensibility.Modules.ReleaseDatabase.Engine
 
         ModuleFlags IModuleManager.GetFlags()
         {
-            // AllowMultiple lets several release database windows be open at once, each sharing
-            // the same module and searcher.
-            return ModuleFlags.AllowMultiple | ModuleFlags.IncludeIntoWindowsMenu;
+            return ModuleFlags.Configurable | ModuleFlags.IconProvider;
         }
 
         Form IModuleManager.Show(IWin32Window owner)

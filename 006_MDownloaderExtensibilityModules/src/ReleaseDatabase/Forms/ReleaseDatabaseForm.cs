@@ -32,13 +32,14 @@ namespace MDownloader.Extensibility.Modules.ReleaseDatabase.Forms {
       // ---------------------------------------------------------------------------------------------------
       ctxReleases.Bind(lvReleases.ToSelector(), ctxReleasesCopy, new CopyCommand(this, lvReleases));
       ctxReleases.Bind(lvReleases.ToSelector(), ctxReleasesSearch, new SearchForItCommand(this, searcher, lvReleases));
-      ctxReleases.Bind(lvReleases.ToSelector(), ctxReleasesGroupByCategory, new GroupByCategoryCommand(this, lvReleases));
+      var groupByCategory = new GroupByCategoryCommand(this, lvReleases);
+      ctxReleases.Bind(lvReleases.ToSelector(), ctxReleasesGroupByCategory, groupByCategory);
       ctxReleases.Bind(lvReleases.ToSelector(), ctxReleasesGroupByGroup, new GroupByGroupCommand(this, lvReleases));
       // ---------------------------------------------------------------------------------------------------
       this.lvReleases.ListViewItemSorter = new ReleaseComparer();
       // This applies category grouping at startup to match the Category menu item, which is
       // checked by default.
-      new GroupByCategoryCommand(this, lvReleases).Execute(null);
+      groupByCategory.Execute(null);
     }
 
     protected override void OnClosing(CancelEventArgs e) {
