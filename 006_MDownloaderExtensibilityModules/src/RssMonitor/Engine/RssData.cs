@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using Draridex.Commons.Configuration;
-using Draridex.Commons.Linq;
 using Resource = MDownloader.Engine.Common.Resource;
 
 namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
@@ -32,6 +31,13 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
             get { return state; }
             set {
                 state = value;
+                Raise(StateChanged);
+            }
+        }
+
+        private void Raise(EventHandler handler) {
+            if (handler != null) {
+                handler(this, EventArgs.Empty);
             }
         }
     }
@@ -90,6 +96,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
             get { return name; }
             set {
                 name = value;
+                Raise(NameChanged);
             }
         }
 
@@ -97,6 +104,13 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
             get { return state; }
             set {
                 state = value;
+                Raise(StateChanged);
+            }
+        }
+
+        private void Raise(EventHandler handler) {
+            if (handler != null) {
+                handler(this, EventArgs.Empty);
             }
         }
 
@@ -109,10 +123,9 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
             get {
                 // A precise size from any resource wins; otherwise the average of all resource
                 // sizes is used, and Unknown when neither is available.
-                var precise = resources.Select(x => x.Size)
-                                       .FirstOrDefault(x => x.Mode == MDownloader.Engine.Common.DataSizeMode.Precise);
-                var average = MDownloader.Engine.Common.DataSize.Average(resources.Select(x => x.Size)
-                                                                                   .ToArray());
+                var sizes = GetResources().Select(x => x.Size).ToArray();
+                var precise = sizes.FirstOrDefault(x => x.Mode == MDownloader.Engine.Common.DataSizeMode.Exact);
+                var average = sizes.All(x => x.GetBytes() != null) ? MDownloader.Engine.Common.DataSize.Average(sizes) : null;
                 return precise ?? average ?? MDownloader.Engine.Common.DataSize.Unknown;
             }
         }
@@ -122,16 +135,24 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
             return resources.ToArray();
         }
 
-        [MethodImpl(MethodImplOptions.Synchronized)]
+        /// <summary>
+        /// The events are raised outside the lock: their handlers may wait on the UI thread, which
+        /// reads the resources.
+        /// </summary>
         public void AddResource(Resource resource) {
-            resources.Add(resource);
+            lock (this) {
+                resources.Add(resource);
+            }
             OnResourceAdded(resource);
         }
 
-        [MethodImpl(MethodImplOptions.Synchronized)]
         public void RemoveResource(Resource resource) {
+            bool removed;
+            lock (this) {
+                removed = resources.Remove(resource);
+            }
             // The removed event fires only when the resource was actually in the list.
-            if (resources.Remove(resource)) {
+            if (removed) {
                 OnResourceRemoved(resource);
             }
         }
@@ -157,5 +178,57 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
     internal class RssEntryInfo {
         public String Name { get; set; }
         public Uri Location { get; set; }
+    }
+
+    /// <summary>
+    /// The stored entries of one channel; EntryChanged reports any change of an entry, its links,
+    /// files or infos.
+    /// </summary>
+    internal sealed class RssData {
+        private readonly Guid channel;
+        private readonly List<RssEntry> entries = new List<RssEntry>();
+
+        public RssData(Guid channel) {
+            this.channel = channel;
+        }
+
+        public event EventHandler<RssEntryEventArgs> EntryAdded;
+        public event EventHandler<RssEntryEventArgs> EntryChanged;
+        public event EventHandler<RssEntryEventArgs> EntryRemoved;
+
+        public Guid Channel {
+            get { return channel; }
+        }
+
+        /// <summary>
+        /// MinValue: the channel is due at once.
+        /// </summary>
+        public DateTime Updated { get; set; }
+
+        /// <summary>
+        /// No states: every entry, archived ones too.
+        /// </summary>
+        public RssEntry[] GetEntries(params RssEntryState[] states) {
+            lock (entries) {
+                return entries.Where(x => states.Length == 0 || states.Contains(x.State)).ToArray();
+            }
+        }
+
+        public void AddEntry(RssEntry entry) {
+            lock (entries) {
+                entries.Add(entry);
+            }
+            Raise(EntryAdded, entry);
+        }
+
+        internal void OnEntryChanged(RssEntry entry) {
+            Raise(EntryChanged, entry);
+        }
+
+        private void Raise(EventHandler<RssEntryEventArgs> handler, RssEntry entry) {
+            if (handler != null) {
+                handler(this, new RssEntryEventArgs(entry));
+            }
+        }
     }
 }

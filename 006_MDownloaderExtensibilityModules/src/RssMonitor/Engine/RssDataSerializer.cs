@@ -7,7 +7,6 @@ using System.Xml;
 using System.Xml.Linq;
 using Draridex.Commons.Configuration;
 using Draridex.Commons.Configuration.Updates;
-using Draridex.Commons.Linq;
 using Draridex.Commons.Repository;
 using Resource = MDownloader.Engine.Common.Resource;
 
@@ -228,7 +227,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
         private void Serialize(XContainer container,
                                Resource resource) {
             // The resource's live status is not stored; on load every resource comes back as
-            // Disconnected.
+            // Working.
             XElement element = new XElement("Resource",
                                             new XAttribute("id",
                                                            resource.Id),
@@ -388,7 +387,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
                                 name,
                                 size,
                                 location,
-                                MDownloader.Engine.Common.ResourceStatus.Disconnected);
+                                MDownloader.Engine.Common.ResourceStatus.Working);
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
             return entries.Select(entry => new
                                                {
                                                    entry,
-                                                   providerCondition = entry.GetFiles(RssFileState.Downloaded).SelectMany(resource => resource.GetResources(), (resource, source) => new { resource, source }).Where(e => e.source.Provider == specification.Provider.Id).Select(e => e.resource)
+                                                   providerCondition = entry.GetFiles(RssFileState.Active).SelectMany(resource => resource.GetResources(), (resource, source) => new { resource, source }).Where(e => e.source.Provider == specification.Provider.Id).Select(e => e.resource)
                                                })
                 .Select(c => new
                                  {
@@ -29,7 +29,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
                 .Where(e => String.IsNullOrEmpty(specification.TitleFragment) || e.c.entry.Title.ToLower().Contains(specification.TitleFragment.ToLower()) || e.filesCondition.Any())
                 .Where(e => specification.MinimumPublicationTime == null || e.c.entry.Published > specification.MinimumPublicationTime.Value)
                 .Where(e => specification.Provider == null || e.c.providerCondition.Any())
-                .Where(e => specification.MinimumTotalSize == DataSize.Zero || e.c.entry.GetTotalSize(RssFileState.Downloaded) >= specification.MinimumTotalSize)
+                .Where(e => specification.MinimumTotalSize == DataSize.Zero || e.c.entry.GetTotalSize(RssFileState.Active) >= specification.MinimumTotalSize)
                 .Where(e => !specification.HideEmptyEntries || e.c.entry.GetFiles().Length > 0)
                 .Select(e => e.c.entry);
         }

@@ -339,6 +339,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
             // A channel is due when its last update plus channelDelay lies in the past. With a
             // zero delay, it is due on every tick.
             var channels = from channel in data
+                           where this.channels.Any(x => x.Id == channel.Channel)
                            where channel.Updated + channelDelay < DateTime.Now
                            select channel;
             // The list is a snapshot, so setting Updated inside the loop does not change which

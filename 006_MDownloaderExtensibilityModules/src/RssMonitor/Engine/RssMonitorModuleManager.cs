@@ -84,9 +84,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
         /// </summary>
         /// <returns>Flags of module.</returns>
         ModuleFlags IModuleManager.GetFlags() {
-            // The module is declared both Transient and Singleton; the host decides what this
-            // combination means.
-            const ModuleFlags flags = ModuleFlags.Transient | ModuleFlags.Singleton;
+            const ModuleFlags flags = ModuleFlags.Configurable | ModuleFlags.IconProvider;
             return flags;
         }
 

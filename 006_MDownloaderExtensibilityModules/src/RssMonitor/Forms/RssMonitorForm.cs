@@ -13,7 +13,6 @@ using Draridex.Commons.Extensions;
 using Draridex.Commons.Extensions.Commands;
 using Draridex.Commons.Forms;
 using PostSharp.Patterns.Contracts;
-using Draridex.Commons.Reflection;
 
 namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 {
@@ -201,7 +200,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 				var source =
 					module.GetAvailableChannels()
 					.SelectMany(
-						channel => module.GetChannelData(channel).GetEntries(RssEntryState.Normal),
+						channel => module.GetChannelData(channel).GetEntries(RssEntryState.Active),
 						(channel, entry) => entry
 					);
 				
@@ -256,7 +255,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 				{
 					var entry		= (RssEntry) item.Tag;
 					var files		=
-						entry.GetFiles(RssFileState.Normal)
+						entry.GetFiles(RssFileState.Active)
 						.OrderBy(file => file.Name)
 						.Select(file => BuildItem(file))
 						.ToArray();
@@ -486,7 +485,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 				
 				// Text is megabytes and becomes bytes, for example 1.5 gives 1.5 * 1024 * 1024 =
 				// 1572864.
-				return new DataSize(DataSizeMode.BinaryHighPrecision, Convert.ToInt64(Math.Round(value * 1024 * 1024, 0)));
+				return new DataSize(DataSizeMode.Exact, Convert.ToInt64(Math.Round(value * 1024 * 1024, 0)));
 			}
 			
 			private ListViewItem BuildItem(RssFile file)
@@ -507,7 +506,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 				
 				var data = new string[] {
 					file.Name,
-					file.Size.ToString(DataSizeFormat.Megabyte),
+					file.Size.ToString(DataSizeFormat.Megabytes),
 					string.Join("; ", prov_names.Distinct().ToArray()).Trim()
 				};
 				
@@ -520,9 +519,9 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 			{
 				var title = entry.Title;
 				var published = entry.Published.ToString();
-				var size = entry.GetTotalSize(RssFileState.Normal).ToString(DataSizeFormat.Megabyte);
-				var providers = entry.GetProvidersCount(RssFileState.Normal).ToString();
-				var links = entry.GetLinksCount(RssFileState.Normal).ToString();
+				var size = entry.GetTotalSize(RssFileState.Active).ToString(DataSizeFormat.Megabytes);
+				var providers = entry.GetProvidersCount(RssFileState.Active).ToString();
+				var links = entry.GetLinksCount(RssFileState.Active).ToString();
 				
 				var data = new string[] {
 					title, published, size, providers, links
@@ -557,9 +556,9 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 					
 					// Sub-item indices follow the column order: 2 total size, 3 providers, 4
 					// links. Title and publication time are not refreshed.
-					item.SubItems[2].Text = entry.GetTotalSize(RssFileState.Normal).ToString(DataSizeFormat.Megabyte);
-					item.SubItems[3].Text = entry.GetProvidersCount(RssFileState.Normal).ToString();
-					item.SubItems[4].Text = entry.GetLinksCount(RssFileState.Normal).ToString();
+					item.SubItems[2].Text = entry.GetTotalSize(RssFileState.Active).ToString(DataSizeFormat.Megabytes);
+					item.SubItems[3].Text = entry.GetProvidersCount(RssFileState.Active).ToString();
+					item.SubItems[4].Text = entry.GetLinksCount(RssFileState.Active).ToString();
 					
 					this.lvEntries.ResumeLayout();
 				}
@@ -592,7 +591,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 				this.lvFiles.SuspendLayout();
 				
 				// Column 1 is size and 2 is providers, as in BuildItem(RssFile).
-				item.SubItems[1].Text = file.Size.ToString(DataSizeFormat.Megabyte);
+				item.SubItems[1].Text = file.Size.ToString(DataSizeFormat.Megabytes);
 				item.SubItems[2].Text = string.Join("; ", prov_names.Distinct().ToArray()).Trim();
 				
 				this.lvFiles.ResumeLayout();
