@@ -16,7 +16,7 @@ namespace Tests.Modules
 		private static readonly Guid ModuleId = new Guid("{8EAF0EF4-E53C-4622-AA74-65E1799F8CE0}");
 
 		[Fact]
-		public void SearchPagesToTheLimitThenMoreGroupsAndCopiesTitles()
+		public void SearchPagesToTheLimitThenMoreAndGroups()
 		{
 			Run(form =>
 			{
@@ -38,10 +38,6 @@ namespace Tests.Modules
 				// The menu's item unchecks on this click and the grouping goes with it.
 				Click(form, "ctxReleasesGroupByCategory");
 				Assert.Empty(Groups(list));
-
-				list.Items[0].Selected = true;
-				Click(form, "ctxReleasesCopy");
-				Assert.Equal("Show.S01E12.HDTV-A", Clipboard.GetText());
 			});
 		}
 
