@@ -84,7 +84,6 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
         /// </summary>
         /// <returns>Flags of module.</returns>
         ModuleFlags IModuleManager.GetFlags() {
-            // A settings page and an icon; no components.
             const ModuleFlags flags = ModuleFlags.Configurable | ModuleFlags.IconProvider;
             return flags;
         }
