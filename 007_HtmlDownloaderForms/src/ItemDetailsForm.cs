@@ -53,8 +53,8 @@ namespace Html.Downloader.Forms
         {
             tbIdentifier.Text   = details.Entry.Id.ToString();
             tbName.Text         = details.Entry.Name;
-            tbSize.Text         = details.Entry.Size.ToString(DataSizeFormat.MB);
-            tbProgress.Text     = details.Entry.Progress.Value.ToString(DataSizeFormat.MB);
+            tbSize.Text         = details.Entry.Size.ToString(DataSizeFormat.Megabytes);
+            tbProgress.Text     = details.Entry.Progress.Value.ToString(DataSizeFormat.Megabytes);
             tbStatus.Text       = details.Entry.Status.ToString();
 
             tbOrigin.Text   = details.Entry.Origin;
@@ -149,7 +149,7 @@ namespace Html.Downloader.Forms
         {
             var name        = resource.Name;
             var provider    = details.GetProviderFor(resource).Name;
-            var size        = resource.Size.ToString(DataSizeFormat.MB);
+            var size        = resource.Size.ToString(DataSizeFormat.Megabytes);
             var status      = resource.Status.ToString();
 
             return new ListViewItem(new [] { name, provider, size, status }) { Tag = resource };
@@ -207,7 +207,7 @@ namespace Html.Downloader.Forms
             }
             // Progress goes straight from the event to the text box without fetching details
             // again. RefreshMetadata leaves this box alone.
-            tbProgress.Text = e.Progress.Value.ToString(DataSizeFormat.MB);
+            tbProgress.Text = e.Progress.Value.ToString(DataSizeFormat.Megabytes);
         }
 
         private void Refresh(DownloadEntryDetails old)
@@ -218,7 +218,7 @@ namespace Html.Downloader.Forms
         }
         private void RefreshMetadata()
         {
-            tbSize.Text   = details.Entry.Size.ToString(DataSizeFormat.MB);
+            tbSize.Text   = details.Entry.Size.ToString(DataSizeFormat.Megabytes);
             tbStatus.Text = details.Entry.Status.ToString();
         }
         private void RefreshResources(DownloadEntryDetails old)

@@ -122,34 +122,34 @@ namespace Html.Downloader.Forms
 
         private IDictionary<DownloadStatus, Color> FixColouring(IDictionary<DownloadStatus, Color> colouring)
         {
-            if (!colouring.ContainsKey(DownloadStatus.PROCESSING))
+            if (!colouring.ContainsKey(DownloadStatus.Downloading))
             {
-                colouring.Add(DownloadStatus.PROCESSING, Color.Empty);
+                colouring.Add(DownloadStatus.Downloading, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.ERROR))
+            if (!colouring.ContainsKey(DownloadStatus.Failed))
             {
-                colouring.Add(DownloadStatus.ERROR, Color.Empty);
+                colouring.Add(DownloadStatus.Failed, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.FINISHED))
+            if (!colouring.ContainsKey(DownloadStatus.Finished))
             {
-                colouring.Add(DownloadStatus.FINISHED, Color.Empty);
+                colouring.Add(DownloadStatus.Finished, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.REFERER_NOT_FOUND))
+            if (!colouring.ContainsKey(DownloadStatus.Removed))
             {
-                colouring.Add(DownloadStatus.REFERER_NOT_FOUND, Color.Empty);
+                colouring.Add(DownloadStatus.Removed, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.STOP))
+            if (!colouring.ContainsKey(DownloadStatus.Stopped))
             {
-                colouring.Add(DownloadStatus.STOP, Color.Empty);
+                colouring.Add(DownloadStatus.Stopped, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.WAITING))
+            if (!colouring.ContainsKey(DownloadStatus.Queued))
             {
-                colouring.Add(DownloadStatus.WAITING, Color.Empty);
+                colouring.Add(DownloadStatus.Queued, Color.Empty);
             }
 
             return colouring;
@@ -280,7 +280,7 @@ namespace Html.Downloader.Forms
                                         e.status,
                                         e.size,
                                         e.progress,
-                                        speed = e.entry.Speed.ToString(SpeedFormat.Text)
+                                        speed = e.entry.Speed.ToString(SpeedFormat.KilobytesPerSecond)
                                     }).Select(e => new
                                     {
                                         e.entry,
@@ -657,9 +657,9 @@ namespace Html.Downloader.Forms
                     current.Item.SubItems[5].Text = current.Entry.Estimate.ToString();
                 }
 
-                if (current.Entry.Status != UploadStatus.PROCESSING)
+                if (current.Entry.Status != UploadStatus.Working)
                 {
-                    current.Item.SubItems[4].Text = Speed.Zero.ToString(SpeedFormat.Text);
+                    current.Item.SubItems[4].Text = Speed.Zero.ToString(SpeedFormat.KilobytesPerSecond);
                     current.Item.SubItems[5].Text = string.Empty;
                 }
 

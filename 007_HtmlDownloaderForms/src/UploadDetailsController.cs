@@ -276,7 +276,7 @@ namespace Html.Downloader.Forms
                 var path = Path.GetFullPath(filename);
                 // FileInfo.Length throws if the file does not exist. Files processed earlier in
                 // the loop stay added.
-                var size = new DataSize(DataSizeMode.Bytes, new FileInfo(filename).Length);
+                var size = new DataSize(DataSizeMode.Exact, new FileInfo(filename).Length);
 
                 // Each call gets a new Guid, so adding the same path twice gives two separate
                 // files.

@@ -91,9 +91,9 @@ namespace Html.Downloader.Forms.Options {
             // There is no default branch, so an unknown value leaves the radio buttons as they
             // were.
             switch (section.ProxyPreferences) {
-                case ConnectionsSection.Preferences.ProxyDirect: rbProxyAndDirect.Checked = true; break;
-                case ConnectionsSection.Preferences.DirectionOnly: rbDirectionOnly.Checked = true; break;
-                case ConnectionsSection.Preferences.ProxyOnly: rbProxyOnly.Checked = true; break;
+                case ConnectionsSection.Preferences.DirectlyAndViaProxy: rbProxyAndDirect.Checked = true; break;
+                case ConnectionsSection.Preferences.OnlyDirectly: rbDirectionOnly.Checked = true; break;
+                case ConnectionsSection.Preferences.OnlyViaProxy: rbProxyOnly.Checked = true; break;
             }
 
             var items = from proxy in section.GetProxies()
@@ -115,15 +115,15 @@ namespace Html.Downloader.Forms.Options {
         void IConfigurator<ConnectionsSection>.Save(ConnectionsSection section) {
             #region Proxy
             if (rbDirectionOnly.Checked) {
-                section.ProxyPreferences = ConnectionsSection.Preferences.DirectionOnly;
+                section.ProxyPreferences = ConnectionsSection.Preferences.OnlyDirectly;
             }
 
             if (rbProxyAndDirect.Checked) {
-                section.ProxyPreferences = ConnectionsSection.Preferences.ProxyDirect;
+                section.ProxyPreferences = ConnectionsSection.Preferences.DirectlyAndViaProxy;
             }
 
             if (rbProxyOnly.Checked) {
-                section.ProxyPreferences = ConnectionsSection.Preferences.ProxyOnly;
+                section.ProxyPreferences = ConnectionsSection.Preferences.OnlyViaProxy;
             }
 
             // The proxy list is stored before the ProxyOnly check. When that check throws, the
@@ -134,7 +134,7 @@ namespace Html.Downloader.Forms.Options {
 
             section.SetProxies(proxies.ToArray());
 
-            if (section.ProxyPreferences == ConnectionsSection.Preferences.ProxyOnly && !section.GetProxies().Any()) {
+            if (section.ProxyPreferences == ConnectionsSection.Preferences.OnlyViaProxy && !section.GetProxies().Any()) {
                 throw new ConfigurationException("You should provide at least one proxy.");
             }
             #endregion

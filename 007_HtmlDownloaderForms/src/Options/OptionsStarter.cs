@@ -1,10 +1,8 @@
 using System.Linq;
 using Html.Downloader.Engine;
 using Html.Downloader.Engine.Configuring;
-using Draridex.Commons.Bootstrapping;
 using Draridex.Commons.Configuration;
 using Draridex.Commons.Downloader;
-using Draridex.Commons.Exceptions;
 using Draridex.Commons.Forms.Options;
 using Draridex.Commons.IoC;
 using MDownloader.Extensibility;

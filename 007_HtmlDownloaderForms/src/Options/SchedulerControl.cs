@@ -30,7 +30,7 @@ namespace Html.Downloader.Forms.Options
             lvTasksPriorities.Items.Clear();
             // Algorithms whose scope is neither Item nor Provider appear in neither list, so Save
             // leaves them out of the stored order.
-            foreach (var provider in orderedAlgorithms.Where(x => x.Scope == TaskSchedulerAlgorithmScope.Item))
+            foreach (var provider in orderedAlgorithms.Where(x => x.Scope == TaskSchedulerAlgorithmScope.TaskFamily))
             {
                 var name = provider.Name;
                 // Save casts Tag back to the algorithm info, so every row must carry one.
@@ -40,7 +40,7 @@ namespace Html.Downloader.Forms.Options
             }
 
             lvProvidersPriorities.Items.Clear();
-            foreach (var provider in orderedAlgorithms.Where(x => x.Scope == TaskSchedulerAlgorithmScope.Provider))
+            foreach (var provider in orderedAlgorithms.Where(x => x.Scope == TaskSchedulerAlgorithmScope.IsolationFamily))
             {
                 var name = provider.Name;
                 var lvi = new ListViewItem(name) { Tag = provider };

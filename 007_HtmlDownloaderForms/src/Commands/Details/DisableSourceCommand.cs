@@ -28,7 +28,7 @@ namespace Html.Downloader.Forms.Commands.Details
             {
                 // Every selected source must be ENABLED; one source in any other status disables
                 // the command.
-                return view.GetSelectedValues<Resource>().All(x => x.Status == ResourceStatus.ENABLED);
+                return view.GetSelectedValues<Resource>().All(x => x.Status == ResourceStatus.Working);
             }
             return false;
         }

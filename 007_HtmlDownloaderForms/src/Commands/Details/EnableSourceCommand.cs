@@ -28,9 +28,9 @@ namespace Html.Downloader.Forms.Commands.Details
             {
                 // Every selected source must be in COOLDOWN, ERROR_NET or DISABLED; one ENABLED or
                 // other-status source in the selection disables the command.
-                return view.GetSelectedValues<Resource>().All(x => x.Status == ResourceStatus.COOLDOWN ||
-                                                                    x.Status == ResourceStatus.ERROR_NET ||
-                                                                    x.Status == ResourceStatus.DISABLED);
+                return view.GetSelectedValues<Resource>().All(x => x.Status == ResourceStatus.Banned ||
+                                                                    x.Status == ResourceStatus.Cancelled ||
+                                                                    x.Status == ResourceStatus.Disabled);
             }
             return false;
         }

@@ -366,7 +366,7 @@ namespace Html.Downloader
             // as they were.
             switch (engineStatus)
             {
-                case Draridex.Commons.Downloader.EngineStatus.Running:
+                case Draridex.Commons.Downloader.EngineStatus.Started:
                     this.mnuActionPauseEngine.Enabled = true;
                     this.mnuActionResumeEngine.Enabled = false;
 

@@ -38,7 +38,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             DownloadEntryDetails details = engine.GetDetails(context[0]);
 
             // Label is name then size, e.g. "clip.avi (1048576)".
-            var items = engine.GetSimilarItems(details.Entry, ItemSimilarityMode.SimilarFileName)
+            var items = engine.GetSimilarItems(details.Entry, ItemSimilarityMode.Name)
                 .Select(entry => new { Entry=entry, Name=string.Format("{0} ({1})", entry.Name, entry.Size)});
 
 

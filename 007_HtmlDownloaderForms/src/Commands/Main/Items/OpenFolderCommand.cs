@@ -20,7 +20,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             if (context.Length != 1)
                 return false;
 
-            if (context[0].Status != DownloadStatus.Completed)
+            if (context[0].Status != DownloadStatus.Finished)
                 return false;
 
             if (!File.Exists(context[0].Destination))

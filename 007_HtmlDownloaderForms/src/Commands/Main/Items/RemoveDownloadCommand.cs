@@ -26,7 +26,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
 
             foreach (DownloadEntry entry in context)
             {
-                if (entry.Status==DownloadStatus.Working)
+                if (entry.Status==DownloadStatus.Downloading)
                     return false;
             }
 

@@ -24,7 +24,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
         protected override Boolean OnCanExecute()
         {
             //Checking if at least one item can be started
-            foreach(Entry entry in engine.GetAllEntries(EntryDirection.Both))
+            foreach(Entry entry in engine.GetAllEntries(EntryDirection.All))
             {
                 if(entry.CanBeStarted())
                     return true;
@@ -41,7 +41,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
                 return;
             
             //Starting items
-            foreach(Entry entry in engine.GetAllEntries(EntryDirection.Both))
+            foreach(Entry entry in engine.GetAllEntries(EntryDirection.All))
             {
                 // The list is read again after the dialog closes, so each entry is checked again.
                 // Entries that cannot start are skipped.

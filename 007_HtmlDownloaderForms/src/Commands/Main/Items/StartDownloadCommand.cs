@@ -29,7 +29,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             {
                 // Every selected entry must be Stopped, Completed or Error and own at least one
                 // Stopped resource. One entry failing this disables the whole command.
-                if((entry.Status == DownloadStatus.Stopped || entry.Status == DownloadStatus.Completed || entry.Status == DownloadStatus.Error) && entry.Resources.Any(x => x.Status == ResourceStatus.Stopped))
+                if((entry.Status == DownloadStatus.Stopped || entry.Status == DownloadStatus.Finished || entry.Status == DownloadStatus.Failed) && entry.Resources.Any(x => x.Status == ResourceStatus.Working))
                     continue;
 
                 return false;
@@ -44,7 +44,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             String message = "At least one selected element is downloaded and downloaded file exists. Are you sure you want to redownload all selected items?";
 
             //Asking confirmation
-            if(context.Any(x => x.Status == DownloadStatus.Completed && File.Exists(x.Destination)) && MessageBox.Show(owner, message, owner.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button3) != DialogResult.Yes)
+            if(context.Any(x => x.Status == DownloadStatus.Finished && File.Exists(x.Destination)) && MessageBox.Show(owner, message, owner.Text, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button3) != DialogResult.Yes)
                 return;
             
             // All selected entries are started, not just the completed ones.

@@ -25,7 +25,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
 
 			foreach (UploadEntry entry in context)
 			{
-				if (entry.Status != UploadStatus.Ready && entry.Status != UploadStatus.Stopped)
+				if (entry.Status != UploadStatus.Stopped && entry.Status != UploadStatus.Stopped)
 				{
 					return false;
 				}

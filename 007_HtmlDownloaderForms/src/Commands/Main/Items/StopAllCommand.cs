@@ -19,7 +19,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
         /// </summary>
         protected override Boolean OnCanExecute()
         {
-            foreach(Entry entry in engine.GetAllEntries(EntryDirection.Both))
+            foreach(Entry entry in engine.GetAllEntries(EntryDirection.All))
             {
                 if(entry.CanBeStopped())
                     return true;
@@ -37,7 +37,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             
             // The list is read again after the dialog, so each entry is checked again. Entries
             // that can no longer stop are skipped.
-            foreach(Entry entry in engine.GetAllEntries(EntryDirection.Both))
+            foreach(Entry entry in engine.GetAllEntries(EntryDirection.All))
             {
                 if(entry.CanBeStopped())
                     engine.Stop(entry);

@@ -26,7 +26,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             
             foreach(DownloadEntry entry in context)
             {
-                if(entry.Status != DownloadStatus.Scheduled && entry.Status != DownloadStatus.Downloading)
+                if(entry.Status != DownloadStatus.Queued && entry.Status != DownloadStatus.Downloading)
                     return false;
             }
             
@@ -40,7 +40,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             var result = context.
                 Select(entry => new { entry, details = engine.GetDetails(entry) }).
                 Where(e => e.entry.Progress.Value.GetBytes() > 0).
-                Where(e => e.entry.Resources.Any(x => x.Status == ResourceStatus.Stopped && e.details.GetProviderFor(x).IsResumable())).
+                Where(e => e.entry.Resources.Any(x => x.Status == ResourceStatus.Working && e.details.GetProviderFor(x).IsResumable())).
                 Select(e => e.entry);
 
             // The prompt shows only when the query finds no entry. Only No cancels; otherwise

@@ -23,7 +23,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
 			{
 				// Stopping applies only to Working or Waiting uploads. Any other status among the
 				// selection disables the command.
-				if (entry.Status != UploadStatus.Working && entry.Status != UploadStatus.Waiting)
+				if (entry.Status != UploadStatus.Working && entry.Status != UploadStatus.Queued)
 				{
 					return false;
 				}

@@ -19,7 +19,7 @@ namespace Html.Downloader.Forms.Commands.Main.Menu
         /// </summary>
         protected override Boolean OnCanExecute()
         {
-            return this.engine.Status == EngineStatus.Working;
+            return this.engine.Status == EngineStatus.Started;
         }
         protected override void OnExecute()
         {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Html.Downloader.Forms.Resources;
 using Draridex.Commons.Downloader.History;
 using Draridex.Commons.Extensions;
 using Draridex.Commons.Extensions.Commands;

@@ -1,0 +1,50 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Draridex.Commons.Configuration;
+using Draridex.Commons.Diagnostics;
+using Draridex.Commons.Downloader;
+using Html.Downloader.Engine.Configuring;
+using Tests.CommonsUi;
+using Xunit;
+
+namespace Tests.Forms
+{
+	[Collection("Forms")]
+	public class StartTests
+	{
+		[Fact]
+		public void FirstStartOpensOptionsThenTheWindowAndExitAsksAndStopsTheEngine()
+		{
+			using (var window = new Window(first: true))
+			{
+				Assert.False(window.Container.GetService<IApplicationInfoService>().IsAnotherInstanceRun());
+				var configuration = window.Container.GetService<IConfigurationService<Configuration>>();
+				string[] pages = null;
+				Ui.Answer(() => { window.Show(); Ui.WaitFor(() => configuration.Exists()); }, options =>
+				{
+					pages = Ui.Find<TreeView>(options, "tvCategories").Nodes.Cast<TreeNode>().Select(x => x.Text).ToArray();
+					Ui.Find<Button>(options, "btnOK").PerformClick();
+				});
+				Assert.Equal(new[] { "General", "Connections", "Scheduler", "Modules", "Providers" }, pages);
+				Assert.True(configuration.Exists());
+
+				var form = window.Form;
+				Assert.Equal(new[] { "tsbAddLinks", "tsbQuickPaste", "tsbStartAll", "tsbStopAll", "tsbLogs", "tsbCaptchas", "tsbDestinationFolder", "tsbOptions" },
+					window.Get<ToolStrip>("tsMain").Items.OfType<ToolStripButton>().Select(x => x.Name));
+				Assert.Equal(new[] { "File", "View", "Action", "Tools", "Help" },
+					window.Get<MenuStrip>("mnuMain").Items.Cast<ToolStripItem>().Select(x => x.Text.Replace("&", "")));
+				Assert.Equal(new[] { "lvDownload", "lvUpload" }, Ui.Find<TabControl>(form, "tcMain").TabPages.Cast<TabPage>().Select(x => x.Controls[0].Name));
+				Assert.Equal(new[] { "tpItemDetails", "tpLogs", "tpSpeed" }, Ui.Find<TabControl>(form, "tcBottom").TabPages.Cast<TabPage>().Select(x => x.Name));
+				Assert.Equal(EngineStatus.Started, window.Engine.Status);
+
+				// Declining keeps the window and the engine; Yes closes and stops it.
+				Ui.Answer(() => window.Item("mnuFileExit").PerformClick(), box => box.Controls.OfType<Button>().Single(x => x.Text == "No").PerformClick());
+				Assert.False(form.IsDisposed);
+				Ui.Answer(() => window.Item("mnuFileExit").PerformClick(), Window.Yes);
+				Assert.True(form.IsDisposed);
+				Assert.Equal(EngineStatus.Stopped, window.Engine.Status);
+			}
+		}
+	}
+}
