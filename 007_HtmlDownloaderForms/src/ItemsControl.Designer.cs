@@ -38,6 +38,8 @@ namespace Html.Downloader.Forms
         private ToolStripMenuItem ctxDownloadDetails;
         private ToolStripMenuItem ctxDownloadStart;
         private ToolStripMenuItem ctxDownloadStop;
+        private ToolStripMenuItem ctxDownloadStartAll;
+        private ToolStripMenuItem ctxDownloadStopAll;
         private ToolStripMenuItem ctxDownloadPriority;
         private ToolStripMenuItem ctxDownloadRename;
         private ToolStripMenuItem ctxDownloadMerge;
@@ -90,6 +92,8 @@ namespace Html.Downloader.Forms
             this.downloadCommands.Add("CLEAR_OUTPUT_PROGRESS", this.ctxDownloadOutputClearProgress);
             this.downloadCommands.Add("START", this.ctxDownloadStart);
             this.downloadCommands.Add("STOP", this.ctxDownloadStop);
+            this.downloadCommands.Add("START_ALL", this.ctxDownloadStartAll);
+            this.downloadCommands.Add("STOP_ALL", this.ctxDownloadStopAll);
             this.downloadCommands.Add("SET_PRIORITY", this.ctxDownloadPriority);
             this.downloadCommands.Add("RENAME", this.ctxDownloadRename);
             this.downloadCommands.Add("MERGE_TO", this.ctxDownloadMerge);
@@ -758,6 +762,8 @@ namespace Html.Downloader.Forms
             this.ctxDownloadOutputClearProgress = new ToolStripMenuItem();
             this.ctxDownloadStart = new ToolStripMenuItem();
             this.ctxDownloadStop = new ToolStripMenuItem();
+            this.ctxDownloadStartAll = new ToolStripMenuItem();
+            this.ctxDownloadStopAll = new ToolStripMenuItem();
             this.ctxDownloadPriority = new ToolStripMenuItem();
             this.ctxDownloadRename = new ToolStripMenuItem();
             this.ctxDownloadMerge = new ToolStripMenuItem();
@@ -890,6 +896,8 @@ namespace Html.Downloader.Forms
             ctxDownloadSep01,
             this.ctxDownloadStart,
             this.ctxDownloadStop,
+            this.ctxDownloadStartAll,
+            this.ctxDownloadStopAll,
             ctxDownloadSep02,
             this.ctxDownloadPriority,
             this.ctxDownloadRename,
@@ -968,6 +976,18 @@ namespace Html.Downloader.Forms
             this.ctxDownloadStop.Name = "ctxDownloadStop";
             this.ctxDownloadStop.Size = new Size(183, 22);
             this.ctxDownloadStop.Text = "Stop";
+            // 
+            // ctxDownloadStartAll
+            // 
+            this.ctxDownloadStartAll.Name = "ctxDownloadStartAll";
+            this.ctxDownloadStartAll.Size = new Size(183, 22);
+            this.ctxDownloadStartAll.Text = "Start all";
+            // 
+            // ctxDownloadStopAll
+            // 
+            this.ctxDownloadStopAll.Name = "ctxDownloadStopAll";
+            this.ctxDownloadStopAll.Size = new Size(183, 22);
+            this.ctxDownloadStopAll.Text = "Stop all";
             // 
             // ctxDownloadSep02
             // 

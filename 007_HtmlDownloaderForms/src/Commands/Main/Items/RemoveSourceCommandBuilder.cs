@@ -36,8 +36,8 @@ namespace Html.Downloader.Forms.Commands.Main.Items
 
             foreach (var item in items)
             {
-                // Label is "{provider name} - {location}".
-                var name = string.Format("{0} - {2}", item.Provider.Name, item.Source.Name, item.Source.Location);
+                // Label is "{provider name} - {source name} - {location}".
+                var name = string.Format("{0} - {1} - {2}", item.Provider.Name, item.Source.Name, item.Source.Location);
                 ToolStripMenuItem menu = new ToolStripMenuItem(name) {Owner = owner};
                 // Each item is bound to its own command holding the entry and that source.
                 owner.Bind(null, menu, new RemoveSourceCommand(this.owner, engine, details.Entry, item.Source));
