@@ -38,6 +38,8 @@ namespace Html.Downloader.Forms
         private ToolStripMenuItem ctxDownloadDetails;
         private ToolStripMenuItem ctxDownloadStart;
         private ToolStripMenuItem ctxDownloadStop;
+        private ToolStripMenuItem ctxDownloadStartAll;
+        private ToolStripMenuItem ctxDownloadStopAll;
         private ToolStripMenuItem ctxDownloadPriority;
         private ToolStripMenuItem ctxDownloadRename;
         private ToolStripMenuItem ctxDownloadMerge;
@@ -90,6 +92,8 @@ namespace Html.Downloader.Forms
             this.downloadCommands.Add("CLEAR_OUTPUT_PROGRESS", this.ctxDownloadOutputClearProgress);
             this.downloadCommands.Add("START", this.ctxDownloadStart);
             this.downloadCommands.Add("STOP", this.ctxDownloadStop);
+            this.downloadCommands.Add("START_ALL", this.ctxDownloadStartAll);
+            this.downloadCommands.Add("STOP_ALL", this.ctxDownloadStopAll);
             this.downloadCommands.Add("SET_PRIORITY", this.ctxDownloadPriority);
             this.downloadCommands.Add("RENAME", this.ctxDownloadRename);
             this.downloadCommands.Add("MERGE_TO", this.ctxDownloadMerge);
@@ -122,34 +126,34 @@ namespace Html.Downloader.Forms
 
         private IDictionary<DownloadStatus, Color> FixColouring(IDictionary<DownloadStatus, Color> colouring)
         {
-            if (!colouring.ContainsKey(DownloadStatus.PROCESSING))
+            if (!colouring.ContainsKey(DownloadStatus.Downloading))
             {
-                colouring.Add(DownloadStatus.PROCESSING, Color.Empty);
+                colouring.Add(DownloadStatus.Downloading, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.ERROR))
+            if (!colouring.ContainsKey(DownloadStatus.Failed))
             {
-                colouring.Add(DownloadStatus.ERROR, Color.Empty);
+                colouring.Add(DownloadStatus.Failed, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.FINISHED))
+            if (!colouring.ContainsKey(DownloadStatus.Finished))
             {
-                colouring.Add(DownloadStatus.FINISHED, Color.Empty);
+                colouring.Add(DownloadStatus.Finished, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.REFERER_NOT_FOUND))
+            if (!colouring.ContainsKey(DownloadStatus.Removed))
             {
-                colouring.Add(DownloadStatus.REFERER_NOT_FOUND, Color.Empty);
+                colouring.Add(DownloadStatus.Removed, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.STOP))
+            if (!colouring.ContainsKey(DownloadStatus.Stopped))
             {
-                colouring.Add(DownloadStatus.STOP, Color.Empty);
+                colouring.Add(DownloadStatus.Stopped, Color.Empty);
             }
 
-            if (!colouring.ContainsKey(DownloadStatus.WAITING))
+            if (!colouring.ContainsKey(DownloadStatus.Queued))
             {
-                colouring.Add(DownloadStatus.WAITING, Color.Empty);
+                colouring.Add(DownloadStatus.Queued, Color.Empty);
             }
 
             return colouring;
@@ -280,7 +284,7 @@ namespace Html.Downloader.Forms
                                         e.status,
                                         e.size,
                                         e.progress,
-                                        speed = e.entry.Speed.ToString(SpeedFormat.Text)
+                                        speed = e.entry.Speed.ToString(SpeedFormat.KilobytesPerSecond)
                                     }).Select(e => new
                                     {
                                         e.entry,
@@ -657,9 +661,9 @@ namespace Html.Downloader.Forms
                     current.Item.SubItems[5].Text = current.Entry.Estimate.ToString();
                 }
 
-                if (current.Entry.Status != UploadStatus.PROCESSING)
+                if (current.Entry.Status != UploadStatus.Working)
                 {
-                    current.Item.SubItems[4].Text = Speed.Zero.ToString(SpeedFormat.Text);
+                    current.Item.SubItems[4].Text = Speed.Zero.ToString(SpeedFormat.KilobytesPerSecond);
                     current.Item.SubItems[5].Text = string.Empty;
                 }
 
@@ -758,6 +762,8 @@ namespace Html.Downloader.Forms
             this.ctxDownloadOutputClearProgress = new ToolStripMenuItem();
             this.ctxDownloadStart = new ToolStripMenuItem();
             this.ctxDownloadStop = new ToolStripMenuItem();
+            this.ctxDownloadStartAll = new ToolStripMenuItem();
+            this.ctxDownloadStopAll = new ToolStripMenuItem();
             this.ctxDownloadPriority = new ToolStripMenuItem();
             this.ctxDownloadRename = new ToolStripMenuItem();
             this.ctxDownloadMerge = new ToolStripMenuItem();
@@ -890,6 +896,8 @@ namespace Html.Downloader.Forms
             ctxDownloadSep01,
             this.ctxDownloadStart,
             this.ctxDownloadStop,
+            this.ctxDownloadStartAll,
+            this.ctxDownloadStopAll,
             ctxDownloadSep02,
             this.ctxDownloadPriority,
             this.ctxDownloadRename,
@@ -968,6 +976,18 @@ namespace Html.Downloader.Forms
             this.ctxDownloadStop.Name = "ctxDownloadStop";
             this.ctxDownloadStop.Size = new Size(183, 22);
             this.ctxDownloadStop.Text = "Stop";
+            // 
+            // ctxDownloadStartAll
+            // 
+            this.ctxDownloadStartAll.Name = "ctxDownloadStartAll";
+            this.ctxDownloadStartAll.Size = new Size(183, 22);
+            this.ctxDownloadStartAll.Text = "Start all";
+            // 
+            // ctxDownloadStopAll
+            // 
+            this.ctxDownloadStopAll.Name = "ctxDownloadStopAll";
+            this.ctxDownloadStopAll.Size = new Size(183, 22);
+            this.ctxDownloadStopAll.Text = "Stop all";
             // 
             // ctxDownloadSep02
             // 
