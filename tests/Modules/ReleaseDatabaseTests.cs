@@ -3,6 +3,7 @@ using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Tests.CommonsUi;
 using Tests.Engine;
@@ -61,6 +62,22 @@ namespace Tests.Modules
 			});
 		}
 
+		[Fact]
+		public void BreakEndsASearchWaitingOnTheSiteAndKeepsTheList()
+		{
+			Run(form =>
+			{
+				Search(form, "ORLYDB", "show", null, null);
+				Ui.Find<TextBox>(form, "tbQueryText").Text = "slow";
+				Ui.Call(form, "OnSearch", null, EventArgs.Empty);
+				Thread.Sleep(500);
+				Ui.Call(form, "OnBreak", null, EventArgs.Empty);
+				Ui.WaitFor(() => Ui.Find<Button>(form, "btnClose").Enabled);
+				Assert.Null(RssHelpers.Of(form, "currentThread"));
+				Assert.Equal(10, Ui.Find<ListView>(form, "lvReleases").Items.Count);
+			});
+		}
+
 		/// <summary>
 		/// The window as Tools > Release Database opens it, the query limit set to 10 on the
 		/// options page first.
@@ -111,7 +128,7 @@ namespace Tests.Modules
 
 		/// <summary>
 		/// orlydb.com and pre.scenedb.org over twelve releases Show.S01E01..12, newest first,
-		/// five a page: episode N published 2009-04-N 12:00, group A when N is even, category TV when
+		/// five a page ("slow" answers after 5 s): episode N published 2009-04-N 12:00, group A when N is even, category TV when
 		/// N divides by 3; a release matches when its title holds every word.
 		/// </summary>
 		private static void Answer(HttpListenerContext context)
@@ -124,6 +141,8 @@ namespace Tests.Modules
 				return;
 			}
 			var query = context.Request.QueryString[scene ? "preq" : "q"] ?? string.Empty;
+			if (query == "slow")
+				Thread.Sleep(5000);
 			var page = int.Parse(scene ? context.Request.QueryString["page"] : url.AbsolutePath.Trim('/'));
 			var words = query.Split(new[] { ' ', '+' }, StringSplitOptions.RemoveEmptyEntries);
 			var html = new StringBuilder(scene ? "<html><body><table>" : "<html><body><div id=\"releases\">");

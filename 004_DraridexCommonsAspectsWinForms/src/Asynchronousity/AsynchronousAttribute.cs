@@ -44,8 +44,8 @@ namespace Draridex.Commons.Aspects.WinForms.Asynchronousity {
 				try {
 					target(arguments);
 				}
-				catch(ThreadAbortException) {
-					// Aborted by the host (a Break button): the worker just ends.
+				catch(Exception ex) when(ex.GetBaseException() is ThreadAbortException) {
+					// Aborted by the host (a Break button), the abort maybe wrapped: the worker just ends.
 					Thread.ResetAbort();
 				}
 				finally {

@@ -23,7 +23,8 @@ namespace Draridex.Commons.Aspects.WinForms.ExceptionHandling {
 			try {
 				return target(arguments);
 			}
-			catch(Exception ex) when(!(ex is ThreadAbortException)) {
+			// Mono's HttpWebRequest wraps the abort of a thread waiting on a response in a WebException.
+			catch(Exception ex) when(!(ex.GetBaseException() is ThreadAbortException)) {
 				((IExceptionHandler)instance).Handle(ex);
 
 				if(returnType.IsArray)
