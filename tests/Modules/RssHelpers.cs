@@ -23,7 +23,7 @@ namespace Tests.Modules
 		}
 
 		/// <summary>
-		/// As the Options window: loads the module's page from the saved configuration, lets the
+		/// As the Options window (shown): loads the module's page from the saved configuration, lets the
 		/// test edit it, saves it into the section and persists.
 		/// </summary>
 		public static void Configure(EngineHost host, IModuleManager manager, Action<Control> edit)
@@ -33,9 +33,13 @@ namespace Tests.Modules
 			var description = manager.GetConfigurator().GetSectionDescriptor();
 			var section = ((IConfigurationSection)configuration).GetSubsections().Single(x => x.Code == description.Code);
 			var configurator = typeof(IConfigurator<>).MakeGenericType(section.GetType());
-			configurator.GetMethod("Load").Invoke(description.Control, new object[] { section });
-			edit(description.Control);
-			configurator.GetMethod("Save").Invoke(description.Control, new object[] { section });
+			using (var window = new Form { Text = "Options", Controls = { description.Control } })
+			{
+				window.Show();
+				configurator.GetMethod("Load").Invoke(description.Control, new object[] { section });
+				edit(description.Control);
+				configurator.GetMethod("Save").Invoke(description.Control, new object[] { section });
+			}
 			service.Persist(configuration);
 		}
 

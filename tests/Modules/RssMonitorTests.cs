@@ -61,11 +61,150 @@ namespace Tests.Modules
 			}
 		}
 
+		[Fact]
+		public void TheWindowQueuesUpdatesAndRemovesEntriesAndFilesAsItsMenusDo()
+		{
+			using (var host = new EngineHost(Answer))
+			{
+				var manager = RssHelpers.Manager(host, ModuleId);
+				var module = manager.GetInstance();
+				host.Engine.RegisterModule(module);
+				RssHelpers.Configure(host, manager, page => Define(page, "More", "http://tv.example.org/more.xml", false));
+				RssHelpers.Of(module, "OnTick", (object)null);
+				EngineHost.Until(() => Entries(module, "More").Length == 1);
+				var entry = Entries(module, "More").Single();
+				RssHelpers.Of(module, "OnTick", (object)null);
+				EngineHost.Until(() => Links(entry) == 2);
+				RssHelpers.Of(module, "OnTick", (object)null);
+				EngineHost.Until(() => ((Array)RssHelpers.Of(entry, "GetFiles", new int[0])).Length == 2);
+
+				var form = manager.Show(null);
+				try
+				{
+					var entries = Ui.Find<ListView>(form, "lvEntries");
+					var files = Ui.Find<ListView>(form, "lvFiles");
+					Assert.Equal("More", entries.Items.Cast<ListViewItem>().Single().Group.Header);
+					entries.Items[0].Selected = entries.Items[0].Focused = true;
+					Assert.Equal(new[] { "c.rar", "d.rar" }, files.Items.Cast<ListViewItem>().Select(x => x.Text));
+					var menu = (ContextMenuStrip)RssHelpers.Of(form, "ctxEntries");
+					menu.Show(form, System.Drawing.Point.Empty);
+					menu.Close();
+					Assert.Equal("TVRage", ((ToolStripMenuItem)RssHelpers.Of(form, "ctxEntriesInfo")).DropDownItems[0].Text);
+
+					ModuleHost.Click(form, "ctxEntries", "ctxEntriesQueue");
+					Assert.Contains("More", host.Downloads[0].Origin);
+					Assert.Equal("c.rar d.rar", Queued(host));
+					files.Items[1].Selected = true;
+					ModuleHost.Click(form, "ctxLinks", "ctxLinksQueue");
+					Assert.Equal("d.rar", Queued(host));
+					ModuleHost.Click(form, "ctxLinks", "ctxLinksQueueAll");
+					Assert.Equal("c.rar d.rar", Queued(host));
+
+					ModuleHost.Click(form, "ctxLinks", "ctxLinksRemove");
+					Assert.Equal("c.rar", files.Items.Cast<ListViewItem>().Single().Text);
+					Assert.Single((Array)RssHelpers.Of(entry, "GetFiles", new[] { 0 }));
+					Assert.Equal("1", entries.Items[0].SubItems[4].Text);
+
+					ModuleHost.Click(form, "ctxEntries", "ctxEntriesUpdate");
+					Assert.Equal(DateTime.MinValue, RssHelpers.Of(entry, "Updated"));
+					ModuleHost.Click(form, "ctxEntries", "ctxEntriesRemoveAndUpdate");
+					Assert.Equal(0, Links(entry) + ((Array)RssHelpers.Of(entry, "GetFiles", new int[0])).Length);
+					Assert.Empty(files.Items);
+					// The window is open: the module's changes reach it through its message loop.
+					RssHelpers.Of(module, "OnTick", (object)null);
+					Ui.WaitFor(() => Links(entry) == 2);
+					Assert.Equal(2, Links(entry));
+
+					// An entry with no files is hidden until the filter says otherwise.
+					Assert.Empty(entries.Items);
+					Ui.Find<CheckBox>(form, "cbHideEmptyEntries").Checked = false;
+					entries.Items.Cast<ListViewItem>().Single().Selected = true;
+					ModuleHost.Click(form, "ctxEntries", "ctxEntriesRemove");
+					Assert.Empty(entries.Items);
+					Assert.Equal("Archived", RssHelpers.Of(entry, "State").ToString());
+				}
+				finally
+				{
+					form.Close();
+					manager.Dispose();
+				}
+			}
+		}
+
+		[Fact]
+		public void OptionsEditAndRemoveChannelsAndSaveTheDelays()
+		{
+			using (var host = new EngineHost(Answer))
+			{
+				var manager = RssHelpers.Manager(host, ModuleId);
+				var module = manager.GetInstance();
+				host.Engine.RegisterModule(module);
+				RssHelpers.Configure(host, manager, page =>
+				{
+					Define(page, "TV", "http://tv.example.org/feed.xml");
+					Define(page, "Down", "http://down.example.org/feed.xml");
+				});
+				RssHelpers.Configure(host, manager, page =>
+				{
+					var list = Ui.Find<ListView>(page, "lvChannels");
+					list.Items[1].Selected = true;
+					Ui.Answer(() => Ui.Call(page, "OnEdit", null, EventArgs.Empty), form =>
+					{
+						Ui.Find<TextBox>(form, "tbName").Text = "Series";
+						Ui.Find<RadioButton>(form, "rbContentFollow").Checked = true;
+						Ui.Find<Button>(form, "btnOK").PerformClick();
+					});
+					list.Items[1].Selected = false;
+					list.Items[0].Selected = true;
+					Ui.Call(page, "OnRemove", null, EventArgs.Empty);
+					Type(Ui.Find<TextBox>(page, "tbChannelDelay"), "1800");
+					Ui.Find<TextBox>(page, "tbNewEntryDelay").Text = "300";
+					Ui.Find<TextBox>(page, "tbOldEntryDelay").Text = "7";
+				});
+
+				var channel = ((Array)RssHelpers.Of(module, "GetAvailableChannels")).Cast<object>().Single();
+				// Flags: follow the entry's link (1) and download automatically (4).
+				Assert.Equal("Series http://tv.example.org/feed.xml 5", string.Join(" ",
+					RssHelpers.Of(channel, "Name"), RssHelpers.Of(channel, "Location"), (int)RssHelpers.Of(channel, "Flags")));
+				Assert.Equal(new[] { 1800.0, 300, 7 * 24 * 60 }, new[] { "channelDelay", "newEntryDelay", "oldEntryDelay" }.Select(x => ((TimeSpan)RssHelpers.Of(module, x)).TotalMinutes));
+				// The page shows the stored section again.
+				RssHelpers.Configure(host, manager, page => Assert.Equal("Series 1800 300 7", string.Join(" ",
+					Ui.Find<ListView>(page, "lvChannels").Items.Cast<ListViewItem>().Single().Text, Ui.Find<TextBox>(page, "tbChannelDelay").Text,
+					Ui.Find<TextBox>(page, "tbNewEntryDelay").Text, Ui.Find<TextBox>(page, "tbOldEntryDelay").Text)));
+			}
+		}
+
+		/// <summary>
+		/// Types the text key by key, as the user does: a key past the box's MaxLength is dropped.
+		/// </summary>
+		private static void Type(TextBox box, string text)
+		{
+			box.Text = string.Empty;
+			foreach (var key in text)
+				Ui.Call(box, "WndProc", Message.Create(box.Handle, 0x0102, (IntPtr)key, IntPtr.Zero));
+		}
+
+		private static int Links(object entry)
+		{
+			return ((Array)RssHelpers.Of(entry, "GetLinks", new int[0])).Length;
+		}
+
+		/// <summary>
+		/// The names queued, emptying the queue.
+		/// </summary>
+		private static string Queued(EngineHost host)
+		{
+			var downloads = host.Downloads.OrderBy(x => x.Name).ToArray();
+			foreach (var download in downloads)
+				host.Engine.Remove(download);
+			return string.Join(" ", downloads.Select(x => x.Name));
+		}
+
 		/// <summary>
 		/// New... on the options page, answered in the channel dialog: text links, no updates,
-		/// automatic download.
+		/// automatic download or not.
 		/// </summary>
-		private static void Define(Control page, string name, string url)
+		private static void Define(Control page, string name, string url, bool download = true)
 		{
 			Ui.Answer(() => Ui.Call(page, "OnNew", null, EventArgs.Empty), form =>
 			{
@@ -73,7 +212,7 @@ namespace Tests.Modules
 				Ui.Find<TextBox>(form, "tbUrl").Text = url;
 				Ui.Find<RadioButton>(form, "rbContentParse").Checked = true;
 				Ui.Find<RadioButton>(form, "rbUpdatesDisabled").Checked = true;
-				Ui.Find<CheckBox>(form, "cbBehaviourDownload").Checked = true;
+				Ui.Find<CheckBox>(form, "cbBehaviourDownload").Checked = download;
 				Ui.Find<Button>(form, "btnOK").PerformClick();
 			});
 		}
@@ -86,6 +225,7 @@ namespace Tests.Modules
 
 		/// <summary>
 		/// tv.example.org/feed.xml: one item with a file link and an info link, one without a date;
+		/// more.xml: one item with two file links and an info link;
 		/// rapidshare.com/files/N/NAME: a file of 1000 bytes; anything else is missing.
 		/// </summary>
 		private static void Answer(HttpListenerContext context)
@@ -98,6 +238,9 @@ namespace Tests.Modules
 					+ "<item><title>Show S01E01</title><link>http://tv.example.org/1</link><description>Get it at http://rapidshare.com/files/1/a.rar &amp;copy; see http://www.imdb.com/title/tt1/ </description><pubDate>Mon, 06 Apr 2009 19:05:11 GMT</pubDate></item>"
 					+ "<item><title>No date</title><link>http://tv.example.org/2</link><description>http://rapidshare.com/files/2/b.rar</description></item>"
 					+ "</channel></rss>";
+			else if (url.Host == "tv.example.org" && url.AbsolutePath == "/more.xml")
+				body = "<rss version=\"2.0\"><channel><title>More</title><item><title>Show S01E02</title><link>http://tv.example.org/3</link>"
+					+ "<description>http://rapidshare.com/files/3/c.rar http://rapidshare.com/files/4/d.rar http://www.tvrage.com/shows/1</description><pubDate>2009-04-07T19:05:11</pubDate></item></channel></rss>";
 			else if (url.Host == "rapidshare.com" && url.AbsolutePath.StartsWith("/files/"))
 			{
 				response.AddHeader("Content-Disposition", "attachment; filename=\"" + url.Segments.Last() + "\"");

@@ -307,7 +307,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms.Configuration
             // 
             this.tbChannelDelay.Anchor = AnchorStyles.Top | AnchorStyles.Right;
             this.tbChannelDelay.Location = new Point(238, 19);
-            this.tbChannelDelay.MaxLength = 3;
+            this.tbChannelDelay.MaxLength = 4;
             this.tbChannelDelay.Name = "tbChannelDelay";
             this.tbChannelDelay.Size = new Size(40, 20);
             this.tbChannelDelay.TabIndex = 1;
