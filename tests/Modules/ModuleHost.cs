@@ -33,6 +33,7 @@ namespace Tests.Modules
 				new[] { "o1", "Open.Film.avi", "http://rapidshare.com/files/41/Open.Film.avi http://example.org/about.html" },
 				new[] { "o2", "Open.Song.mp3", "" },
 				new[] { "gone", "Open.Gone.zip", "" },
+				new[] { "s12", "Show.S01E12.HDTV-A.avi", "" },
 			}).ToArray();
 
 		public ModuleHost()
@@ -121,7 +122,7 @@ namespace Tests.Modules
 			Application.DoEvents();
 		}
 
-		private static void Answer(HttpListenerContext context)
+		internal static void Answer(HttpListenerContext context)
 		{
 			var url = context.Request.Url;
 			var response = context.Response;

@@ -78,9 +78,24 @@ namespace Tests.Modules
 			});
 		}
 
+		[Fact]
+		public void SearchForItOpensFilesTubeOnTheSelectedTitle()
+		{
+			Run(form =>
+			{
+				Search(form, "ORLYDB", "s01e12", null, null);
+				Ui.Find<ListView>(form, "lvReleases").Items[0].Selected = true;
+				ModuleHost.Click(form, "ctxReleases", "ctxReleasesSearch");
+				var search = Application.OpenForms.Cast<Form>().Single(x => x.Owner == form);
+				ModuleHost.Idle(search, "currentThread");
+				Assert.Equal("Show S01E12 HDTV A", Ui.Find<TextBox>(search, "tbQueryText").Text);
+				Assert.Equal("Results (1 of 1)", Ui.Find<GroupBox>(search, "gbResults").Text);
+			});
+		}
+
 		/// <summary>
 		/// The window as Tools > Release Database opens it, the query limit set to 10 on the
-		/// options page first.
+		/// options page first; FilesTube started for Search for it.
 		/// </summary>
 		private static void Run(Action<Form> test)
 		{
@@ -88,6 +103,7 @@ namespace Tests.Modules
 			{
 				var manager = RssHelpers.Manager(host, ModuleId);
 				host.Engine.RegisterModule(manager.GetInstance());
+				host.Engine.RegisterModule(RssHelpers.Manager(host, new Guid("{0EF6CF33-87A0-47dd-AE9F-E0875DED6792}")).GetInstance());
 				RssHelpers.Configure(host, manager, page => Ui.Find<TextBox>(page, "tbQueryLimit").Text = "10");
 				var form = manager.Show(null);
 				try
@@ -129,7 +145,8 @@ namespace Tests.Modules
 		/// <summary>
 		/// orlydb.com and pre.scenedb.org over twelve releases Show.S01E01..12, newest first,
 		/// five a page ("slow" answers after 5 s): episode N published 2009-04-N 12:00, group A when N is even, category TV when
-		/// N divides by 3; a release matches when its title holds every word.
+		/// N divides by 3; a release matches when its title holds every word. The FilesTube API as in
+		/// ModuleHost.
 		/// </summary>
 		private static void Answer(HttpListenerContext context)
 		{
@@ -137,7 +154,10 @@ namespace Tests.Modules
 			var scene = url.Host == "pre.scenedb.org";
 			if (!scene && url.Host != "orlydb.com")
 			{
-				context.Response.StatusCode = 404;
+				if (url.Host == "api.filestube.com")
+					ModuleHost.Answer(context);
+				else
+					context.Response.StatusCode = 404;
 				return;
 			}
 			var query = context.Request.QueryString[scene ? "preq" : "q"] ?? string.Empty;
