@@ -1,8 +1,10 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using Draridex.Commons.Logging;
 using MDownloader.Extensibility.Common;
@@ -21,43 +23,57 @@ namespace Tests.Modules
 		public void ChannelsFromOptionsAreReadTheirLinksBecomeFilesQueuedAndKeptOverARestart()
 		{
 			var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-			using (var host = new EngineHost(Answer, folder))
+			var culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+			string updated;
+			try
 			{
-				var manager = RssHelpers.Manager(host, ModuleId);
-				var module = manager.GetInstance();
-				host.Engine.RegisterModule(module);
-				RssHelpers.Configure(host, manager, page =>
+				using (var host = new EngineHost(Answer, folder))
 				{
-					Define(page, "TV", "http://tv.example.org/feed.xml");
-					Define(page, "Down", "http://down.example.org/feed.xml");
-				});
+					var manager = RssHelpers.Manager(host, ModuleId);
+					var module = manager.GetInstance();
+					host.Engine.RegisterModule(module);
+					RssHelpers.Configure(host, manager, page =>
+					{
+						Define(page, "TV", "http://tv.example.org/feed.xml");
+						Define(page, "Down", "http://down.example.org/feed.xml");
+					});
 
-				// Each tick does one step: read the channels, the entries' links, then analyse them.
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => Entries(module, "TV").Length == 1);
-				var logs = (ILoggingManager)host.Container.GetService<ILogger>();
-				EngineHost.Until(() => logs.GetAllEntries().Any(x => x.Level == LogLevel.Fatal && x.Content.StartsWith("RssMonitor: ")));
-				Assert.Empty(Entries(module, "Down"));
-				var entry = Entries(module, "TV").Single();
-				Assert.Equal("Show S01E01", RssHelpers.Of(entry, "Title"));
+					// Each tick does one step: read the channels, the entries' links, then analyse them.
+					RssHelpers.Of(module, "OnTick", (object)null);
+					EngineHost.Until(() => Entries(module, "TV").Length == 1);
+					var logs = (ILoggingManager)host.Container.GetService<ILogger>();
+					EngineHost.Until(() => logs.GetAllEntries().Any(x => x.Level == LogLevel.Fatal && x.Content.StartsWith("RssMonitor: ")));
+					Assert.Empty(Entries(module, "Down"));
+					var entry = Entries(module, "TV").Single();
+					Assert.Equal("Show S01E01", RssHelpers.Of(entry, "Title"));
 
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => ((Array)RssHelpers.Of(entry, "GetLinks", new int[0])).Length == 1);
-				Assert.Equal("IMDB", RssHelpers.Of(((Array)RssHelpers.Of(entry, "GetInfos")).GetValue(0), "Name"));
+					RssHelpers.Of(module, "OnTick", (object)null);
+					EngineHost.Until(() => ((Array)RssHelpers.Of(entry, "GetLinks", new int[0])).Length == 1);
+					Assert.Equal("IMDB", RssHelpers.Of(((Array)RssHelpers.Of(entry, "GetInfos")).GetValue(0), "Name"));
 
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => host.Downloads.Length == 1);
-				Assert.Equal("a.rar", host.Downloads[0].Name);
+					RssHelpers.Of(module, "OnTick", (object)null);
+					EngineHost.Until(() => host.Downloads.Length == 1);
+					Assert.Equal("a.rar", host.Downloads[0].Name);
 
-				manager.Dispose();
+					updated = Updated(module, "TV");
+					manager.Dispose();
+				}
+				// Read back where dates are written otherwise.
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+				using (var host = new EngineHost(Answer, folder))
+				{
+					var module = RssHelpers.Manager(host, ModuleId).GetInstance();
+					var entry = Entries(module, "TV").Single();
+					var file = ((Array)RssHelpers.Of(entry, "GetFiles", new int[0])).GetValue(0);
+					Assert.Equal("a.rar", RssHelpers.Of(file, "Name"));
+					Assert.Single((Array)RssHelpers.Of(entry, "GetInfos"));
+					Assert.Equal(updated, Updated(module, "TV"));
+				}
 			}
-			using (var host = new EngineHost(Answer, folder))
+			finally
 			{
-				var module = RssHelpers.Manager(host, ModuleId).GetInstance();
-				var entry = Entries(module, "TV").Single();
-				var file = ((Array)RssHelpers.Of(entry, "GetFiles", new int[0])).GetValue(0);
-				Assert.Equal("a.rar", RssHelpers.Of(file, "Name"));
-				Assert.Single((Array)RssHelpers.Of(entry, "GetInfos"));
+				Thread.CurrentThread.CurrentCulture = culture;
 			}
 		}
 
@@ -217,10 +233,23 @@ namespace Tests.Modules
 			});
 		}
 
-		private static object[] Entries(IModule module, string channel)
+		private static object Data(IModule module, string channel)
 		{
 			var found = ((Array)RssHelpers.Of(module, "GetAvailableChannels")).Cast<object>().Single(x => (string)RssHelpers.Of(x, "Name") == channel);
-			return ((Array)RssHelpers.Of(RssHelpers.Of(module, "GetChannelData", found), "GetEntries", new int[0])).Cast<object>().ToArray();
+			return RssHelpers.Of(module, "GetChannelData", found);
+		}
+
+		private static object[] Entries(IModule module, string channel)
+		{
+			return ((Array)RssHelpers.Of(Data(module, channel), "GetEntries", new int[0])).Cast<object>().ToArray();
+		}
+
+		/// <summary>
+		/// When the channel was last read, to the second.
+		/// </summary>
+		private static string Updated(IModule module, string channel)
+		{
+			return ((DateTime)RssHelpers.Of(Data(module, channel), "Updated")).ToString("s");
 		}
 
 		/// <summary>

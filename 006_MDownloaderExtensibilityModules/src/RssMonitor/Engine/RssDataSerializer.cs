@@ -126,7 +126,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
                                             new XAttribute("id",
                                                            data.Channel.ToString()),
                                             new XAttribute("updated",
-                                                           data.Updated.ToString()),
+                                                           data.Updated),
                                             new XElement("Entries"));
 
             foreach (RssEntry entry in data.GetEntries()) {
@@ -146,7 +146,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
                                             new XAttribute("id",
                                                            entry.Id.ToString()),
                                             new XAttribute("updated",
-                                                           entry.Updated.ToString()),
+                                                           entry.Updated),
                                             new XElement("Location",
                                                          entry.Location.ToString()),
                                             new XElement("Title",
@@ -247,9 +247,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
             // exception, and XmlException is the only kind the load path treats as damage.
             Guid channel = new Guid(node.Attribute("id")
                                         .Value);
-            // The date is written with DateTime.ToString and read with DateTime.Parse, both
-            // culture-sensitive, so the store is only read back reliably under the same culture
-            // settings.
+            // Dates are written in XML's own form, which DateTime.Parse reads in any culture.
             DateTime updated = DateTime.Parse(node.Attribute("updated")
                                                  .Value);
             RssData data = new RssData(channel) {Updated = updated};
