@@ -56,7 +56,8 @@ namespace Tests.Aspects
         }
 
         /// <summary>
-        /// A control whose handle lives on its own UI thread running a message loop.
+        /// A control whose handle lives on the test's thread, which pumps its messages while a
+        /// worker calls it (one UI thread: Mono's WinForms keeps modal state process-wide).
         /// </summary>
         private sealed class Window : Control, IExceptionHandler
         {
@@ -67,25 +68,34 @@ namespace Tests.Aspects
 
             public static Window Open()
             {
-                Window window = null;
-                var ready = new ManualResetEventSlim();
-                var thread = new Thread(() =>
-                {
-                    window = new Window { UiThread = Thread.CurrentThread };
-                    IntPtr handle = window.Handle;
-                    ready.Set();
-                    Application.Run();
-                });
-                thread.SetApartmentState(ApartmentState.STA);
-                thread.IsBackground = true;
-                thread.Start();
-                ready.Wait(Wait);
+                var window = new Window { UiThread = Thread.CurrentThread };
+                IntPtr handle = window.Handle;
                 return window;
             }
 
             public void Close()
             {
-                Invoke(new Action(Application.ExitThread));
+                Dispose();
+            }
+
+            /// <summary>
+            /// Runs the call on a worker and pumps this thread's messages until it is done and the
+            /// condition holds; the worker's failure is rethrown here.
+            /// </summary>
+            public static void FromWorker(Action call, Func<bool> until = null)
+            {
+                Exception failure = null;
+                var worker = new Thread(() => { try { call(); } catch (Exception e) { failure = e; } });
+                worker.Start();
+                var deadline = DateTime.Now + Wait;
+                while ((worker.IsAlive || (until != null && !until())) && DateTime.Now < deadline)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(5);
+                }
+                Assert.False(worker.IsAlive);
+                if (failure != null)
+                    throw new Xunit.Sdk.XunitException(failure.ToString());
             }
 
             private void Record(string call)
@@ -142,8 +152,11 @@ namespace Tests.Aspects
             Window window = Window.Open();
             try
             {
-                window.Blocking();
-                Assert.Equal(7, window.Older());
+                Window.FromWorker(() =>
+                {
+                    window.Blocking();
+                    Assert.Equal(7, window.Older());
+                });
 
                 Assert.Equal(new[] { "invoke@ui", "older@ui" }, window.Calls);
             }
@@ -160,7 +173,7 @@ namespace Tests.Aspects
             try
             {
                 // The worker's own [ExceptionHandled] must get the real exception, not a wrapper.
-                Assert.Equal("invoked", Assert.Throws<InvalidOperationException>(() => window.Throwing()).Message);
+                Window.FromWorker(() => Assert.Equal("invoked", Assert.Throws<InvalidOperationException>(() => window.Throwing()).Message));
             }
             finally
             {
@@ -174,11 +187,12 @@ namespace Tests.Aspects
             Window window = Window.Open();
             try
             {
-                window.Posted();
-                Assert.Empty(window.Calls);
-
-                window.Gate.Set();
-                Assert.True(window.Done.Wait(Wait));
+                Window.FromWorker(() =>
+                {
+                    window.Posted();
+                    Assert.Empty(window.Calls);
+                    window.Gate.Set();
+                }, () => window.Done.IsSet);
                 Assert.Equal(new[] { "begin@ui" }, window.Calls);
             }
             finally
@@ -193,9 +207,7 @@ namespace Tests.Aspects
             Window window = Window.Open();
             try
             {
-                window.PostedFailure();
-
-                Assert.True(window.Done.Wait(Wait));
+                Window.FromWorker(() => window.PostedFailure(), () => window.Done.IsSet);
                 Assert.Equal(new[] { "handle posted@ui" }, window.Calls);
             }
             finally
