@@ -46,7 +46,10 @@ namespace Draridex.Commons.Extensions
 				ThreadPool.QueueUserWorkItem(state => Drain(queue, action));
 		}
 
-		private static void Drain<T>(Queue<T> queue, Action<T> action)
+		/// <summary>
+		/// Takes items off the shared queue and runs the action on each until the queue is empty.
+		/// </summary>
+		internal static void Drain<T>(Queue<T> queue, Action<T> action)
 		{
 			while (true)
 			{

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
+using Draridex.Commons.Extensions;
 
 namespace MDownloader.Extensibility.Core.Helpers
 {
@@ -15,7 +16,7 @@ namespace MDownloader.Extensibility.Core.Helpers
         {
             var queue = new Queue<T>(source);
             var workers = Enumerable.Range(0, Math.Min(concurrency, queue.Count))
-                .Select(i => new Thread(() => Drain(queue, action)) { IsBackground = true })
+                .Select(i => new Thread(() => EnumerableExtensions.Drain(queue, action)) { IsBackground = true })
                 .ToArray();
 
             foreach (var worker in workers)
@@ -26,25 +27,6 @@ namespace MDownloader.Extensibility.Core.Helpers
             foreach (var worker in workers)
             {
                 worker.Join();
-            }
-        }
-
-        private static void Drain<T>(Queue<T> queue, Action<T> action)
-        {
-            while (true)
-            {
-                T item;
-                lock (queue)
-                {
-                    if (queue.Count == 0)
-                    {
-                        return;
-                    }
-
-                    item = queue.Dequeue();
-                }
-
-                action(item);
             }
         }
     }
