@@ -1,7 +1,8 @@
 // Stand-in for the hosting sites rapidshare.com, megaupload.com and uploading.com (and their
 // subdomains, such as www.), in the protocol their providers speak; the sites differ only in their
 // link shapes. Files come from data/hosting/SITE/ID/NAME and from the uploads folder in the same
-// layout, folders from data/hosting/SITE/folders/ID.txt, accounts from data/hosting/accounts.txt.
+// layout, folders (mirror lists of one file) from data/hosting/SITE/folders/ID.txt, accounts from
+// data/hosting/accounts.txt.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -35,7 +36,8 @@ namespace Sites
 
         /// <summary>
         /// HEAD/GET on a share link: the file with its name and size, from an offset with
-        /// "Range: bytes=start-[end]". HEAD/GET on a folder link: its size and name, its links.
+        /// "Range: bytes=start-[end]". A folder link lists the mirrors of one file: HEAD gives the
+        /// name and size of the first that is still there, GET its links.
         /// POST /upload?name=..&amp;description=..: stores the body for a known account.
         /// GET /delete/ID/KEY: removes an upload. Anything else: 404.
         /// </summary>
@@ -83,10 +85,17 @@ namespace Sites
                 }
                 else if (method == "HEAD")
                 {
-                    // The folder's size: that of the files it lists that are still there.
-                    Attachment(context.Response, match.Groups["id"].Value);
+                    // A folder lists the mirrors of one file, which the engine makes sources of one
+                    // item: HEAD names the first of them still there, with its size.
+                    var file = links.Select(Resolve).FirstOrDefault(x => x != null);
+                    if (file == null)
+                    {
+                        Program.NotFound(context);
+                        return;
+                    }
+                    Attachment(context.Response, file.Name);
                     context.Response.ContentType = "text/plain; charset=utf-8";
-                    context.Response.ContentLength64 = links.Select(Resolve).Where(x => x != null).Sum(x => x.Length);
+                    context.Response.ContentLength64 = file.Length;
                 }
                 else
                 {
