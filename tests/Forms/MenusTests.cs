@@ -1,0 +1,202 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Draridex.Commons.Configuration;
+using Html.Downloader.Engine;
+using Html.Downloader.Engine.Configuring;
+using Html.Downloader.Forms;
+using MDownloader.Engine.Common;
+using MDownloader.Extensibility.Common;
+using MDownloader.Hostings;
+using MDownloader.Hostings.Common;
+using Tests.CommonsUi;
+using Tests.Engine;
+using Xunit;
+
+namespace Tests.Forms
+{
+	/// <summary>
+	/// The window's upload list menu, View, Action, Tools, Help, tray and status bar, driven as
+	/// the window binds them; the sites and the update feed answer at a 127.0.0.1 listener set as
+	/// the default proxy.
+	/// </summary>
+	[Collection("Forms")]
+	public sealed class MenusTests : IDisposable
+	{
+		private static readonly byte[] Data = Enumerable.Range(0, 65536).Select(x => (byte)x).ToArray();
+		private readonly IWebProxy previousProxy = WebRequest.DefaultWebProxy;
+		private readonly Site site;
+		private volatile bool hold, holding;
+		private volatile string authorization;
+		private string feed = "<rss><channel><item><title>Html Downloader-0.9.5.0</title></item></channel></rss>";
+
+		public MenusTests()
+		{
+			site = new Site(Answer);
+			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", site.Port);
+		}
+
+		public void Dispose()
+		{
+			hold = false;
+			site.Dispose();
+			WebRequest.DefaultWebProxy = previousProxy;
+		}
+
+		[Fact]
+		public void UploadListMenuCreatesATaskWithChosenAccountsStartsShowsStopsAndRemovesTasks()
+		{
+			using (var window = new Window())
+			{
+				var service = window.Container.GetService<IConfigurationService<Configuration>>();
+				var configuration = service.GetConfiguration();
+				((IConfigurationSection)configuration).GetSubsections().OfType<AccountsSection>().Single(x => x.Id == ProviderInfo.Uploading)
+					.SetAccounts(new[] { new HostingAccount(Guid.NewGuid(), "joe", "secret") });
+				service.Persist(configuration);
+				var path = Path.Combine(window.Folder, "up.bin");
+				var exe = Path.Combine(window.Folder, "tool.exe");
+				File.WriteAllBytes(path, Data);
+				File.WriteAllBytes(exe, Data);
+				var items = window.Get<ItemsControl>("ucItems");
+				var list = Field<ListView>(items, "lvUpload");
+				var menu = Field<ContextMenuStrip>(items, "ctxUpload");
+				Func<string, ToolStripMenuItem> item = name => Field<ToolStripMenuItem>(items, name);
+				Ui.Find<TabControl>(items, "tcMain").SelectedIndex = 1;
+
+				string refused = null;
+				Ui.Answer(() => Click(menu, item("ctxUploadNewTask")), details =>
+				{
+					Ui.Find<TextBox>(details, "tbName").Text = "mine";
+					Ui.Find<Button>(details, "btnFilesAdd").PerformClick();
+					Ui.WaitFor(() => refused != null);
+					Ui.Find<Button>(details, "btnFilesAdd").PerformClick();
+					Ui.Find<TabControl>(details, "tcMain").SelectedIndex = 1;
+					Ui.Find<Button>(details, "btnProvidersAdd").PerformClick();
+					Assert.Equal(new[] { "up.bin" }, Ui.Find<ListView>(details, "lvFiles").Items.Cast<ListViewItem>().Select(x => x.Text));
+					Assert.Equal("joe", Ui.Find<ListView>(details, "lvProviders").Items.Cast<ListViewItem>().Single().SubItems[1].Text);
+					Ui.Find<Button>(details, "btnOK").PerformClick();
+				}, open => Ui.ChooseFile(open, exe), box => { refused = Ui.MessageText(box); box.Close(); }, open => Ui.ChooseFile(open, path), selector =>
+				{
+					var providers = Ui.Find<ComboBox>(selector, "cbProviders");
+					Assert.Equal(3, providers.Items.Count);
+					providers.SelectedItem = providers.Items.Cast<ProviderInfo>().Single(x => x.Id == ProviderInfo.Uploading);
+					var accounts = Ui.Find<ListBox>(selector, "lbAccounts");
+					accounts.SelectedItem = accounts.Items.Cast<AccountInfo>().Single(x => x.Name == "joe");
+					Ui.Find<Button>(selector, "btnChoose").PerformClick();
+					// A chosen account drops out of the list.
+					Assert.Empty(accounts.Items);
+					Ui.Find<Button>(selector, "btnClose").PerformClick();
+				});
+				Assert.Equal("Don't upload EXE files.", refused);
+				Ui.WaitFor(() => list.Items.Count == 1);
+				var row = list.Items[0];
+				Assert.Equal("mine", row.Text);
+
+				row.Selected = true;
+				Assert.False(Opened(menu, item("ctxUploadStop")));
+				Click(menu, item("ctxUploadStart"));
+				Ui.WaitFor(() => Status(row) == UploadStatus.Finished);
+				Assert.Equal(UploadStatus.Finished, Status(row));
+				Assert.Equal("Basic " + Convert.ToBase64String(Encoding.UTF8.GetBytes("joe:secret")), authorization);
+				Ui.Answer(() => Click(menu, item("ctxUploadDetails")), details =>
+				{
+					Assert.True(Ui.Find<TextBox>(details, "tbName").ReadOnly);
+					Ui.Find<TabControl>(details, "tcMain").SelectedIndex = 2;
+					Assert.Equal("http://uploading.com/files/up1/up.bin/", Ui.Find<ListView>(details, "lvLinks").Items.Cast<ListViewItem>().Single().Text);
+					details.Close();
+				});
+
+				// A second task, held at the site, is stopped, then removed; the finished one goes with Remove finished.
+				var first = (UploadEntry)row.Tag;
+				var specification = new UploadEntrySpecification("held");
+				specification.AddFiles(first.GetFiles());
+				specification.AddPoints(first.GetPoints());
+				hold = true;
+				window.Engine.Uploads.Create(specification);
+				Ui.WaitFor(() => list.Items.Count == 2);
+				row.Selected = false;
+				var held = list.Items.Cast<ListViewItem>().Single(x => x.Text == "held");
+				held.Selected = true;
+				Click(menu, item("ctxUploadStart"));
+				Ui.WaitFor(() => holding && Status(held) == UploadStatus.Working);
+				Assert.False(Opened(menu, item("ctxUploadRemove")));
+				Click(menu, item("ctxUploadStop"));
+				hold = false;
+				Ui.WaitFor(() => Status(held) == UploadStatus.Stopped);
+				Ui.Answer(() => Click(menu, item("ctxUploadRemove")), Window.Yes);
+				Ui.WaitFor(() => list.Items.Count == 1);
+				Click(menu, item("ctxUploadRemoveFinished"));
+				Ui.WaitFor(() => list.Items.Count == 0);
+				Assert.Empty(window.Engine.GetAllEntries(EntryDirection.Upload));
+			}
+		}
+
+		private static UploadStatus Status(ListViewItem row)
+		{
+			return ((UploadEntry)row.Tag).Status;
+		}
+
+		/// <summary>
+		/// Opens the menu as a right click does (its binder sets each item's state) and tells
+		/// whether the item is enabled.
+		/// </summary>
+		private static bool Opened(ContextMenuStrip menu, ToolStripItem item)
+		{
+			Ui.Call(menu, "OnOpening", new CancelEventArgs());
+			return item.Enabled;
+		}
+
+		private static void Click(ContextMenuStrip menu, ToolStripItem item)
+		{
+			Assert.True(Opened(menu, item), item.Name);
+			item.PerformClick();
+		}
+
+		private static T Field<T>(object target, string name)
+		{
+			return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+		}
+
+		/// <summary>
+		/// The sites: a share link /files/... serves Data, an upload answers its links (or waits
+		/// while held), the project's update feed answers feed; anything else is missing.
+		/// </summary>
+		private void Answer(HttpListenerContext context)
+		{
+			var request = context.Request;
+			var response = context.Response;
+			byte[] body;
+			if (request.Url.AbsolutePath == "/upload")
+			{
+				request.InputStream.CopyTo(Stream.Null);
+				authorization = request.Headers["Authorization"];
+				holding = hold;
+				for (var i = 0; hold && i < 200; i++)
+					Thread.Sleep(50);
+				body = Encoding.UTF8.GetBytes("download=http://uploading.com/files/up1/" + request.QueryString["name"] + "/\ndelete=http://uploading.com/delete/up1\n");
+			}
+			else if (request.Url.AbsolutePath.StartsWith("/files/"))
+			{
+				response.AddHeader("Content-Disposition", "attachment; filename=\"report.bin\"");
+				body = Data;
+			}
+			else if (request.Url.Host == "htmldownloader.codeplex.com")
+				body = Encoding.UTF8.GetBytes(feed);
+			else
+			{
+				response.StatusCode = 404;
+				return;
+			}
+			response.ContentLength64 = body.Length;
+			if (request.HttpMethod != "HEAD")
+				response.OutputStream.Write(body, 0, body.Length);
+		}
+	}
+}
