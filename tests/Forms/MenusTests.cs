@@ -138,6 +138,96 @@ namespace Tests.Forms
 			}
 		}
 
+		[Fact]
+		public void ViewAndActionMenusShowLogsGroupByStatusPauseTheEngineAndTheStatusBarAndChartShowTheHistory()
+		{
+			var module = new Module();
+			using (var window = new Window(before: engine => engine.RegisterModule(module)))
+			{
+				var link = new Uri("http://rapidshare.com/files/1/report.bin");
+				module.Context.Queue(new ResourceQueueSpecification("report.bin", null, null) { Autostart = true },
+					new[] { module.Context.Analyze(module.Context.Classify(link), link) });
+				var list = Field<ListView>(window.Get<ItemsControl>("ucItems"), "lvDownload");
+				Ui.WaitFor(() => list.Items.Count == 1 && ((DownloadEntry)list.Items[0].Tag).Status == DownloadStatus.Finished);
+				Assert.Equal(DownloadStatus.Finished, ((DownloadEntry)list.Items[0].Tag).Status);
+
+				// 64 kB in the history, within the last 30 s.
+				var downloaded = window.Item("stsDownloaded");
+				Ui.WaitFor(() => downloaded.Text == "0.06 MB | 2.13 kB/s");
+				Assert.Equal("0.06 MB | 2.13 kB/s", downloaded.Text);
+				var chart = Ui.Find<SpeedRateControl>(window.Form, "ucSpeed");
+				if (!window.Get<Control>("pnlBottom").Visible)
+					window.Item("tsbLogs").PerformClick();
+				Ui.Find<TabControl>(window.Form, "tcBottom").SelectedTab = (TabPage)chart.Parent;
+				Ui.WaitFor(() => chart.Visible);
+				// kB per second over the last three minutes: the 64 kB fall in one or two seconds.
+				Func<long> drawn = () => ((System.Collections.IEnumerable)Field<NPlot.StepPlot>(chart, "darea").OrdinateData).Cast<long>().Sum();
+				Ui.WaitFor(() => drawn() >= 63);
+				Assert.InRange(drawn(), 63, 64);
+				// The green download line is drawn on the plot's surface.
+				var surface = Field<Control>(chart, "ucPlot").Controls[0];
+				using (var image = new Bitmap(surface.Width, surface.Height))
+				{
+					surface.DrawToBitmap(image, new Rectangle(Point.Empty, surface.Size));
+					Assert.Contains(Color.Green.ToArgb(), Enumerable.Range(0, image.Width * image.Height).Select(i => image.GetPixel(i % image.Width, i / image.Width).ToArgb()));
+				}
+
+				var group = (ToolStripMenuItem)window.Item("mnuViewGroupByStatus");
+				group.PerformClick();
+				Assert.Equal(Enum.GetNames(typeof(DownloadStatus)), list.Groups.Cast<ListViewGroup>().Select(x => x.Header));
+				Assert.Equal("Finished", list.Items[0].Group.Header);
+				group.PerformClick();
+				Assert.Empty(list.Groups);
+
+				var pause = window.Item("mnuActionPauseEngine");
+				var resume = window.Item("mnuActionResumeEngine");
+				var status = window.Item("stsStatus");
+				Assert.Equal("Started", status.Text);
+				pause.PerformClick();
+				Ui.WaitFor(() => status.Text == "Paused");
+				Assert.Equal(new[] { false, true }, new[] { pause.Enabled, resume.Enabled });
+				resume.PerformClick();
+				Ui.WaitFor(() => status.Text == "Started");
+				Assert.Equal(new[] { true, false }, new[] { pause.Enabled, resume.Enabled });
+
+				// Logs of all, then of one provider: each item opens its window and closes it again.
+				var all = (ToolStripMenuItem)window.Item("mnuViewShowLogsAll");
+				all.PerformClick();
+				Assert.True(all.Checked);
+				Assert.Equal("Logs and statistics - All", Application.OpenForms.OfType<LogsForm>().Single().Text);
+				all.PerformClick();
+				Assert.False(all.Checked);
+				Assert.Empty(Application.OpenForms.OfType<LogsForm>());
+				var logs = (ToolStripMenuItem)window.Item("mnuViewShowLogs");
+				var view = (ToolStripMenuItem)logs.OwnerItem;
+				view.ShowDropDown();
+				view.HideDropDown();
+				Assert.Equal(new[] { "File", "View", "Action", "Tools", "Help" }, window.Get<MenuStrip>("mnuMain").Items.Cast<ToolStripItem>().Select(x => x.Text.Replace("&", "")));
+				var providers = logs.DropDownItems.OfType<ToolStripMenuItem>().Skip(1).ToArray();
+				Assert.Equal(window.Container.GetService<IHostingsService>().GetAvailableProviders().Select(x => x.Name).OrderBy(x => x), providers.Select(x => x.Text));
+				var rapidshare = providers.Single(x => x.Text == "Rapidshare");
+				rapidshare.PerformClick();
+				var form = Application.OpenForms.OfType<LogsForm>().Single();
+				Assert.Equal("Logs and statistics - Rapidshare", form.Text);
+				rapidshare.PerformClick();
+				Assert.True(form.IsDisposed);
+			}
+		}
+
+		private sealed class Module : IModule
+		{
+			public IEngineContext Context;
+
+			public void Start(IEngineContext context)
+			{
+				Context = context;
+			}
+
+			public void ShutDown()
+			{
+			}
+		}
+
 		private static UploadStatus Status(ListViewItem row)
 		{
 			return ((UploadEntry)row.Tag).Status;

@@ -58,7 +58,6 @@ namespace Html.Downloader.Forms.Commands.Main.Menu
             foreach (var provider in hostings.GetAvailableProviders().OrderBy(provider => provider.Name))
             {
                 var item = new ToolStripMenuItem(provider.Name);
-                item.Owner = owner;
                 // Each click flips the check state, and ShowProviderLogsCommand reads that state
                 // to decide whether to open or close the window.
                 item.CheckOnClick = true;
