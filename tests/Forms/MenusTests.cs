@@ -214,6 +214,74 @@ namespace Tests.Forms
 			}
 		}
 
+		[Fact]
+		public void OptionsLoadEveryPageAndSaveWhatTheyChange()
+		{
+			using (var window = new Window())
+			{
+				var service = window.Container.GetService<IConfigurationService<Configuration>>();
+				bool beep = service.GetConfiguration().General.BeepOnCaptcha;
+				string refused = null;
+				Guid[] tasks = null, providers = null;
+				Ui.Answer(() => window.Item("mnuToolsOptions").PerformClick(), options =>
+				{
+					var tree = Ui.Find<TreeView>(options, "tvCategories");
+					Func<TreeNode, Control> show = node =>
+					{
+						tree.SelectedNode = node;
+						return Ui.Find<Panel>(options, "pnlCategoryContent").Controls.Cast<Control>().Single();
+					};
+					var general = show(tree.Nodes[0]);
+					Assert.Equal(Path.Combine(window.Folder, "Done"), Ui.Find<TextBox>(general, "tbNewDownloadedFiles").Text);
+					Ui.Find<CheckBox>(general, "cbBeepOnCaptcha").Checked = !beep;
+
+					var connections = show(tree.Nodes[1]);
+					Ui.Find<RadioButton>(connections, "rbProxyOnly").Checked = true;
+					Ui.Find<Button>(connections, "btnAdd").PerformClick();
+					Ui.Find<CheckBox>(connections, "cbAccelerationEnabled").Checked = true;
+					Ui.Find<TextBox>(connections, "tbAccelerationConnections").Text = "3";
+					Ui.Find<TextBox>(connections, "tbAccelerationThreshold").Text = "16";
+
+					var scheduler = Ui.Find<ListView>(show(tree.Nodes[2]), "lvTasksPriorities");
+					scheduler.Items[0].Selected = true;
+					Ui.Find<Button>(scheduler.Parent, "btnTaskDown").PerformClick();
+					tasks = scheduler.Items.Cast<ListViewItem>().Select(x => ((Draridex.Commons.Downloader.Scheduler.ITaskSchedulerAlgorithmInfo)x.Tag).Id).ToArray();
+
+					Assert.Equal(new[] { "FilesTube Searcher", "Release Database", "RSS Monitor" }, tree.Nodes[3].Nodes.Cast<TreeNode>().Select(x => x.Text));
+					foreach (TreeNode node in tree.Nodes[3].Nodes)
+						Assert.NotNull(show(node));
+
+					var order = show(tree.Nodes[4]);
+					Ui.Find<CheckBox>(order, "cbPriorityEnabled").Checked = true;
+					var list = Ui.Find<ListView>(order, "lvProviders");
+					list.Items[0].Selected = true;
+					Ui.Find<Button>(order, "btnDown").PerformClick();
+					providers = list.Items.Cast<ListViewItem>().Select(x => ((IHostingInfo)x.Tag).Id).ToArray();
+					var accounts = (DataGridView)show(tree.Nodes[4].Nodes.Cast<TreeNode>().Single(x => x.Text == "Uploading")).Controls[0];
+					accounts.Rows.Add("joe", "secret");
+					Ui.Find<Button>(options, "btnOK").PerformClick();
+				}, proxy =>
+				{
+					Ui.Find<Button>(proxy, "btnOK").PerformClick();
+					Ui.Find<TextBox>(proxy, "tbAddress").Text = "proxy.test";
+					Ui.Find<TextBox>(proxy, "tbPort").Text = "8080";
+					Ui.Find<Button>(proxy, "btnOK").PerformClick();
+				}, box => { refused = Ui.MessageText(box); box.Close(); });
+				Assert.Equal("Proxy address should be specified.", refused);
+
+				var saved = service.GetConfiguration();
+				Assert.Equal(!beep, saved.General.BeepOnCaptcha);
+				Assert.Equal(MDownloader.Engine.Configuring.ConnectionsSection.Preferences.OnlyViaProxy, saved.Connections.ProxyPreferences);
+				Assert.Equal("proxy.test:8080", string.Join(",", saved.Connections.GetProxies().Select(x => x.Address + ":" + x.Port)));
+				Assert.Equal(new[] { 3, 16 }, new[] { saved.Connections.Acceleration.SimultanueousConnection, saved.Connections.Acceleration.AccelerationThreshold });
+				Assert.Equal(tasks, saved.Scheduler.GetAlgorithmsOrder().Take(tasks.Length));
+				Assert.True(saved.Providers.IsProvidersPriorityEnabled());
+				Assert.Equal(providers, saved.Providers.GetProvidersPriority());
+				var hosting = window.Container.GetService<IHostingsService>().GetProviderById(ProviderInfo.Uploading);
+				Assert.Equal("joe", window.Container.GetService<IHostingsService>().GetAvailableAccounts(hosting).Single().Login);
+			}
+		}
+
 		private sealed class Module : IModule
 		{
 			public IEngineContext Context;
