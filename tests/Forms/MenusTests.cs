@@ -282,6 +282,45 @@ namespace Tests.Forms
 			}
 		}
 
+		[Fact]
+		public void HelpShowsAboutANewerVersionIsOfferedAndTheTrayHidesShowsAndExits()
+		{
+			feed = "<rss><channel><item><title>Html Downloader-1.1.2.0</title></item><item><title>Html Downloader-1.0.0.0</title></item></channel></rss>";
+			using (var window = new Window())
+			{
+				// The first tick reads the feed; a click on the balloon runs Help > Homepage.
+				var icon = window.Get<NotifyIcon>("niMain");
+				Ui.WaitFor(() => Field<Action>(icon.Tag, "action") != null);
+				Assert.Same(window.Item("mnuHelpHomepage"), Field<Action>(icon.Tag, "action").Target);
+				Assert.DoesNotContain(window.Container.GetService<Draridex.Commons.Logging.ILoggingManager>().GetAllEntries(), x => x.Content.StartsWith("Checking new version failed"));
+
+				Ui.Answer(() => window.Item("mnuHelpAbout").PerformClick(), about =>
+				{
+					Assert.Equal("MDownloader", Ui.Find<Label>(about, "lblName").Text);
+					Assert.Contains("1.0.0", Ui.Find<Label>(about, "lblVersion").Text);
+					Assert.Equal(window.Container.GetService<Draridex.Commons.Diagnostics.IApplicationInfoService>().GetHomepageLink(), Ui.Find<LinkLabel>(about, "llHomepage").Text);
+					Ui.Find<Button>(about, "btnOK").PerformClick();
+				});
+				// These hand over to the desktop (a browser, a file manager), which Mono can't reach.
+				Func<ToolStrip, string, string> bound = (strip, item) => Field<System.Collections.IDictionary>(strip.Tag, "commands")[window.Item(item)].GetType().Name;
+				var menu = window.Get<MenuStrip>("mnuMain");
+				Assert.Equal("GoToHomepageCommand", bound(menu, "mnuHelpHomepage"));
+				Assert.Equal("DonateCommand", bound(menu, "mnuHelpDonate"));
+				Assert.Equal("OpenDestinationFolderCommand", bound(menu, "mnuActionOpenDestinationFolder"));
+				Assert.Equal("OpenDestinationFolderCommand", bound(window.Get<ToolStrip>("tsMain"), "tsbDestinationFolder"));
+
+				var form = window.Form;
+				Ui.Minimise(form);
+				Assert.False(form.Visible);
+				window.Get<ContextMenuStrip>("ctxNotify").Items[0].PerformClick();
+				Assert.True(form.Visible);
+				Assert.Equal(FormWindowState.Normal, form.WindowState);
+				Ui.Answer(() => window.Item("ctxNotifyExit").PerformClick(), Window.Yes);
+				Assert.True(form.IsDisposed);
+				Assert.Equal(Draridex.Commons.Downloader.EngineStatus.Stopped, window.Engine.Status);
+			}
+		}
+
 		private sealed class Module : IModule
 		{
 			public IEngineContext Context;
