@@ -57,7 +57,9 @@ namespace Tests.Aspects
 
         /// <summary>
         /// A control whose handle lives on the test's thread, which pumps its messages while a
-        /// worker calls it (one UI thread: Mono's WinForms keeps modal state process-wide).
+        /// worker calls it. No second loop: Mono's Application.ExitThread on a thread with no main
+        /// form posts WM_QUIT to the hidden window of the thread that first used WinForms, so that
+        /// loop ran on and a later test's modal dialog there returned at once.
         /// </summary>
         private sealed class Window : Control, IExceptionHandler
         {
