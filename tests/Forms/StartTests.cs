@@ -1,10 +1,15 @@
 using System;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Draridex.Commons.Configuration;
 using Draridex.Commons.Diagnostics;
 using Draridex.Commons.Downloader;
+using Html.Downloader;
 using Html.Downloader.Engine.Configuring;
+using MDownloader.Bootstrapping;
 using Tests.CommonsUi;
 using Xunit;
 
@@ -45,6 +50,37 @@ namespace Tests.Forms
 				Ui.Answer(() => window.Item("mnuFileExit").PerformClick(), Window.Yes);
 				Assert.True(form.IsDisposed);
 				Assert.Equal(EngineStatus.Stopped, window.Engine.Status);
+			}
+		}
+
+		/// <summary>
+		/// The program started as its own process holds its data folder; a copy over the same folder
+		/// sees it (the check Program.Main makes before it shows its message and returns).
+		/// </summary>
+		[Fact]
+		public void ASecondCopySeesTheFirstProcess()
+		{
+			var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
+			var lockFile = Path.Combine(folder, "MDownloader", "instance.lock");
+			var start = new ProcessStartInfo("mono", "\"" + typeof(MainForm).Assembly.Location + "\"") { UseShellExecute = false };
+			start.EnvironmentVariables["XDG_DATA_HOME"] = folder;
+			using (var first = Process.Start(start))
+			{
+				try
+				{
+					var deadline = DateTime.Now.AddSeconds(60);
+					while (!File.Exists(lockFile) && DateTime.Now < deadline)
+						Thread.Sleep(100);
+					Thread.Sleep(1000);
+					using (var second = new ApplicationInfoService("MDownloader", null, null, lockFile))
+						Assert.True(second.IsAnotherInstanceRun());
+				}
+				finally
+				{
+					first.Kill();
+					first.WaitForExit();
+					Directory.Delete(folder, true);
+				}
 			}
 		}
 	}
