@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Linq;
 using System.Runtime.ExceptionServices;
+using System.Windows.Forms;
 using AspectInjector.Broker;
 
 namespace Draridex.Commons.Aspects.WinForms.Synchronization {
@@ -32,7 +33,13 @@ namespace Draridex.Commons.Aspects.WinForms.Synchronization {
 			[Argument(Source.Arguments)] object[] arguments,
 			[Argument(Source.Instance)] object instance,
 			[Argument(Source.Triggers)] Attribute[] triggers) {
-			ISynchronizeInvoke control = (ISynchronizeInvoke)instance;
+			// A control without a handle marshals through the nearest parent that has one, as on
+			// .NET; Mono's InvokeRequired is false for it, so the method would run on the caller's
+			// thread and reach X11 from there.
+			Control marshal = instance as Control;
+			while(marshal != null && !marshal.IsHandleCreated && marshal.Parent != null)
+				marshal = marshal.Parent;
+			ISynchronizeInvoke control = (ISynchronizeInvoke)(marshal ?? instance);
 			if(!control.InvokeRequired)
 				return target(arguments);
 

@@ -62,9 +62,9 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             // show the engine's current priority.
             DownloadEntryDetails details = this.engine.GetDetails(context[0]);
 
-            ToolStripMenuItem priorityLow = new ToolStripMenuItem("Low") { Owner = owner, Checked = details.Entry.Priority == DownloadPriority.Low };
-            ToolStripMenuItem priorityNormal = new ToolStripMenuItem("Normal") { Owner = owner, Checked = details.Entry.Priority == DownloadPriority.Normal };
-            ToolStripMenuItem priorityHigh = new ToolStripMenuItem("High") { Owner = owner, Checked = details.Entry.Priority == DownloadPriority.High };
+            ToolStripMenuItem priorityLow = new ToolStripMenuItem("Low") { Checked = details.Entry.Priority == DownloadPriority.Low };
+            ToolStripMenuItem priorityNormal = new ToolStripMenuItem("Normal") { Checked = details.Entry.Priority == DownloadPriority.Normal };
+            ToolStripMenuItem priorityHigh = new ToolStripMenuItem("High") { Checked = details.Entry.Priority == DownloadPriority.High };
 
             owner.Bind(item: priorityLow, command: new ChangePriorityCommand(this.owner, this.engine, details.Entry, DownloadPriority.Low));
             owner.Bind(item: priorityNormal, command: new ChangePriorityCommand(this.owner, this.engine, details.Entry, DownloadPriority.Normal));

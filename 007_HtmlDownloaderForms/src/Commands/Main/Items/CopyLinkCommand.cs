@@ -71,7 +71,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             // resources from the engine's details.
             Resource[] allResources = context.SelectMany(x => x.Resources).ToArray();
             String label = String.Format("All ({0})", allResources.Length);
-            ToolStripMenuItem allItem = new ToolStripMenuItem(label) { Owner = owner };
+            ToolStripMenuItem allItem = new ToolStripMenuItem(label);
             owner.Bind(item: allItem, command: new CopyLinkCommand(this.owner, allResources));
             yield return allItem;
 
@@ -84,7 +84,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             foreach (var data in groupedSourcesByProviderName)
             {
                 label = String.Format("{0} ({1})", data.Provider.Name, data.Sources.Length);
-                ToolStripMenuItem providerItem = new ToolStripMenuItem(label) { Owner = owner };
+                ToolStripMenuItem providerItem = new ToolStripMenuItem(label);
                 owner.Bind(item: providerItem, command: new CopyLinkCommand(this.owner, data.Sources));
                 yield return providerItem;
             }

@@ -39,7 +39,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             {
                 // Label is "{provider name} - {location}".
                 var name = string.Format("{0} - {1}", item.Provider.Name, item.Source.Location);
-                ToolStripMenuItem menu = new ToolStripMenuItem(name) {Owner = owner};
+                ToolStripMenuItem menu = new ToolStripMenuItem(name);
                 owner.Bind(null, menu, new OpenLinkInBrowserCommand(this.owner, item.Source));
                 yield return menu;
             }

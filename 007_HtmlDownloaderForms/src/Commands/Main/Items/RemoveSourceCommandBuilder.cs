@@ -38,7 +38,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             {
                 // Label is "{provider name} - {source name} - {location}".
                 var name = string.Format("{0} - {1} - {2}", item.Provider.Name, item.Source.Name, item.Source.Location);
-                ToolStripMenuItem menu = new ToolStripMenuItem(name) {Owner = owner};
+                ToolStripMenuItem menu = new ToolStripMenuItem(name);
                 // Each item is bound to its own command holding the entry and that source.
                 owner.Bind(null, menu, new RemoveSourceCommand(this.owner, engine, details.Entry, item.Source));
                 yield return menu;
