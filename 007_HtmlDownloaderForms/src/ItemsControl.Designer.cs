@@ -809,7 +809,7 @@ namespace Html.Downloader.Forms
             tpDownload.Padding = new Padding(3);
             tpDownload.Size = new Size(654, 239);
             tpDownload.TabIndex = 0;
-            tpDownload.Text = "Dowload";
+            tpDownload.Text = "Download";
             tpDownload.UseVisualStyleBackColor = true;
             // 
             // lvDownload
