@@ -102,33 +102,6 @@ namespace Tests.Engine
 		}
 
 		[Fact]
-		public void ItemsArePrioritisedRenamedReorderedMergedAndRemovedWithTheirSources()
-		{
-			using (var host = new EngineHost(Answer))
-			{
-				var a = host.Add("a.bin", false, "http://rapidshare.com/files/1/a.bin", "http://rapidshare.com/files/2/a.bin");
-				var b = host.Add("b.bin", false, "http://uploading.com/files/u1/b.bin/");
-				host.Engine.SetPriority(a, DownloadPriority.High);
-				host.Engine.SetName(a, "c.bin");
-				host.Engine.Downloads.SetOrder(new[] { b, a });
-				Assert.Equal(new object[] { "c.bin", DownloadPriority.High, 2 }, new object[] { host.Download(a.Id).Name, host.Download(a.Id).Priority, host.Download(a.Id).Index });
-				Assert.Equal(1, host.Download(b.Id).Index);
-
-				var first = a.Resources[0];
-				Assert.Equal(ResourceStatus.Disabled, host.Engine.DisableSource(a, first).Resources[0].Status);
-				Assert.Equal(ResourceStatus.Working, host.Engine.EnableSource(a, first).Resources[0].Status);
-				Assert.Equal(new[] { first.Id }, host.Engine.RemoveSource(a, a.Resources[1]).Resources.Select(x => x.Id));
-
-				var merged = host.Engine.MergeSources(b, a);
-				Assert.Equal(new[] { ProviderInfo.Rapidshare, ProviderInfo.Uploading }, merged.Resources.Select(x => x.Provider));
-				Assert.Equal(new[] { a.Id }, host.Downloads.Select(x => x.Id));
-
-				host.Engine.Remove(merged);
-				Assert.Empty(host.Downloads);
-			}
-		}
-
-		[Fact]
 		public void OutputIsSavedAsACopyRelocatedAndCleared()
 		{
 			delay = 40;

@@ -16,7 +16,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
 		}
 
 		/// <summary>
-		/// Every selected upload must be Ready or Stopped. A single upload in any other state
+		/// Every selected upload must be Stopped (the engine has no Ready state). A single upload in any other state
 		/// disables the command.
 		/// </summary>
 		protected override bool OnCanExecute(UploadEntry[] context)
@@ -25,7 +25,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
 
 			foreach (UploadEntry entry in context)
 			{
-				if (entry.Status != UploadStatus.Stopped && entry.Status != UploadStatus.Stopped)
+				if (entry.Status != UploadStatus.Stopped)
 				{
 					return false;
 				}
