@@ -2,7 +2,7 @@
 // subdomains, such as www.), in the protocol their providers speak; the sites differ only in their
 // link shapes. Files come from data/hosting/SITE/ID/NAME and from the uploads folder in the same
 // layout, folders (mirror lists of one file) from data/hosting/SITE/folders/ID.txt, accounts from
-// data/hosting/accounts.txt.
+// data/hosting/accounts.txt. megaupload.com asks a captcha before it serves a file's data.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,6 +38,8 @@ namespace Sites
         /// HEAD/GET on a share link: the file with its name and size, from an offset with
         /// "Range: bytes=start-[end]". A folder link lists the mirrors of one file: HEAD gives the
         /// name and size of the first that is still there, GET its links.
+        /// megaupload.com asks a captcha before a GET of a file's data (see Captchas): a request
+        /// without its right answer is refused with 403.
         /// POST /upload?name=..&amp;description=..: stores the body for a known account.
         /// GET /delete/ID/KEY: removes an upload. Anything else: 404.
         /// </summary>
@@ -64,7 +66,11 @@ namespace Sites
                 Program.Send(context, 405, "text/plain", method + " is not served here.");
                 return;
             }
-            if ((match = DeletePath.Match(path)).Success)
+            if (site == "megaupload.com" && path.Equals("/captcha", StringComparison.OrdinalIgnoreCase) && method == "GET")
+            {
+                Captchas.Serve(context);
+            }
+            else if ((match = DeletePath.Match(path)).Success)
             {
                 Delete(context, site, match.Groups["id"].Value, match.Groups["key"].Value);
             }
@@ -73,6 +79,8 @@ namespace Sites
                 var file = FindFile(site, match.Groups["id"].Value, match.Groups["name"].Success ? match.Groups["name"].Value : null);
                 if (file == null)
                     Program.NotFound(context);
+                else if (site == "megaupload.com" && method == "GET" && !Captchas.IsAnswered(request))
+                    Program.Send(context, 403, "text/plain", "Answer the captcha of /captcha first.");
                 else
                     SendFile(context, file);
             }

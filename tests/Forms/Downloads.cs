@@ -1,5 +1,7 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
@@ -15,7 +17,8 @@ namespace Tests.Forms
 {
 	/// <summary>
 	/// The started program with the hosting sites at a 127.0.0.1 listener (the default proxy):
-	/// a share link /files/N/NAME serves N kB of data as NAME, with Range, Delay ms late per 4 kB.
+	/// a share link /files/N/NAME serves N kB of data as NAME, with Range, Delay ms late per 4 kB;
+	/// megaupload's /?d=N serves N kB as mega-N.bin once its captcha (/captcha) is answered Code.
 	/// Links are queued through File > Add links, as a user does; the download list's context
 	/// menu is driven through its items.
 	/// </summary>
@@ -25,6 +28,7 @@ namespace Tests.Forms
 		private readonly Site site;
 		public readonly Window Window;
 		public volatile int Delay;
+		public const string Code = "W7K2P";
 
 		public Downloads()
 		{
@@ -156,23 +160,40 @@ namespace Tests.Forms
 
 		public static byte[] Data(string link)
 		{
-			return Enumerable.Range(0, int.Parse(new Uri(link).Segments[2].TrimEnd('/')) * 1000).Select(i => (byte)(i % 253)).ToArray();
+			var uri = new Uri(link);
+			var size = uri.Query.StartsWith("?d=") ? uri.Query.Substring(3) : uri.Segments[2].TrimEnd('/');
+			return Enumerable.Range(0, int.Parse(size) * 1000).Select(i => (byte)(i % 253)).ToArray();
 		}
 
 		private void Answer(HttpListenerContext context)
 		{
 			var request = context.Request;
 			var response = context.Response;
-			if (!request.Url.AbsolutePath.StartsWith("/files/"))
+			var mega = request.Url.Query.StartsWith("?d=");
+			if (request.Url.AbsolutePath == "/captcha")
+			{
+				var image = new MemoryStream();
+				using (var bitmap = new Bitmap(60, 20))
+					bitmap.Save(image, ImageFormat.Png);
+				response.AddHeader("X-Captcha", "key");
+				response.OutputStream.Write(image.ToArray(), 0, (int)image.Length);
+				return;
+			}
+			if (!request.Url.AbsolutePath.StartsWith("/files/") && !mega)
 			{
 				response.StatusCode = 404;
+				return;
+			}
+			if (mega && request.HttpMethod == "GET" && request.Headers["X-Captcha-Answer"] != Code)
+			{
+				response.StatusCode = 403;
 				return;
 			}
 			var data = Data(request.Url.ToString());
 			var range = request.Headers["Range"];
 			var start = range == null ? 0 : int.Parse(range.Substring(6).TrimEnd('-'));
 			response.StatusCode = start > 0 ? 206 : 200;
-			response.AddHeader("Content-Disposition", "attachment; filename=\"" + request.Url.Segments.Last().TrimEnd('/') + "\"");
+			response.AddHeader("Content-Disposition", "attachment; filename=\"" + (mega ? "mega-" + request.Url.Query.Substring(3) + ".bin" : request.Url.Segments.Last().TrimEnd('/')) + "\"");
 			response.ContentLength64 = data.Length - start;
 			if (request.HttpMethod != "GET")
 				return;

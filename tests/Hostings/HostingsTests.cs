@@ -137,7 +137,7 @@ namespace Tests.Hostings
 		{
 			using (var site = new Site(Answer))
 			{
-				Assert.Throws<TemporarilyUnavailableException>(() => gateway.GetResourceData(Link("http://megaupload.com/?d=BUSY", ProviderInfo.Megaupload), new DownloadSpecification(site.Proxy, null)));
+				Assert.Throws<TemporarilyUnavailableException>(() => gateway.GetResourceData(Link("http://rapidshare.com/files/9/busy", ProviderInfo.Rapidshare), new DownloadSpecification(site.Proxy, null)));
 				((HttpHosting)gateway.GetProviderById(LinkFolderHosting.FoldersId)).Timeout = 300;
 				Assert.Throws<MDownloader.Hostings.Exceptions.TimeoutException>(() => gateway.GetLinks(Link("http://uploading.com/folders/slow", LinkFolderHosting.FoldersId), new DownloadSpecification(site.Proxy, null)));
 			}
@@ -177,7 +177,7 @@ namespace Tests.Hostings
 				case "/users/f1":
 					Write(response, "http://rapidshare.com/files/7/a.bin\nhttp://www.megaupload.com/?d=QX12\n");
 					break;
-				case "/?d=BUSY":
+				case "/files/9/busy":
 					response.StatusCode = 503;
 					break;
 				case "/folders/slow":

@@ -29,7 +29,7 @@ namespace MDownloader.Hostings
 			history = container.GetService<IHistoryService>();
 			logger = container.GetService<ILogger>();
 			var lookup = container.GetService<IConfigurationLookup>();
-			var sites = new SiteHosting[] { new RapidshareHosting(lookup), new MegauploadHosting(lookup), new UploadingHosting(lookup) };
+			var sites = new SiteHosting[] { new RapidshareHosting(lookup), new MegauploadHosting(lookup, container), new UploadingHosting(lookup) };
 			providers = sites.Concat(new HttpHosting[] { new LinkFolderHosting(sites) }).ToArray();
 			// Values of a line never created are dropped; creating a line again changes nothing.
 			history.Create(Constants.DownloadHistoryLineId, "Downloaded");
@@ -67,7 +67,7 @@ namespace MDownloader.Hostings
 		{
 			var provider = Find(target.Provider);
 			var range = specification.Resumption != null ? specification.Resumption.GetResumptionInfo() : new ResumptionInfo(0, null);
-			var data = Run(provider, target.Id, target.Name, "Data of " + target.Link + " from " + range.Start, () => provider.GetData(target.Link, specification.Proxy, range));
+			var data = Run(provider, target.Id, target.Name, "Data of " + target.Link + " from " + range.Start, () => provider.GetData(target, specification.Proxy, range));
 			return new ResourceData(data.Size, Record(data.OpenStream(), Constants.DownloadHistoryLineId, target.Id, provider.Id));
 		}
 

@@ -12,11 +12,18 @@ namespace MDownloader.Hostings
 	/// <summary>
 	/// A provider that talks plain HTTP to its site. A request keeps the default proxy unless the
 	/// specification names one. Answers map to the hosting exceptions: 404 and 410 to not found,
-	/// 503 to temporarily unavailable, 401 and 403 of a login to a refused login, a timeout to the
-	/// hosting timeout; any other error stays a WebException.
+	/// 503 to temporarily unavailable, 401 and 403 of a login to a refused login, 403 of a captcha
+	/// answer to a refused passcode, a timeout to the hosting timeout; any other error stays a
+	/// WebException.
 	/// </summary>
 	public abstract class HttpHosting : IHostingInfo
 	{
+		/// <summary>
+		/// A data request that answers a captcha names it by its key and carries the answer.
+		/// </summary>
+		protected const string CaptchaKeyHeader = "X-Captcha";
+		protected const string CaptchaAnswerHeader = "X-Captcha-Answer";
+
 		private static readonly Regex FileName = new Regex("filename=\"?([^\";]+)\"?", RegexOptions.IgnoreCase);
 
 		private readonly Guid id;
@@ -89,7 +96,7 @@ namespace MDownloader.Hostings
 			}
 		}
 
-		public virtual ResourceData GetData(Uri link, Proxy proxy, ResumptionInfo range)
+		public virtual ResourceData GetData(IRetrievable target, Proxy proxy, ResumptionInfo range)
 		{
 			throw new NotSupportedException();
 		}
@@ -146,6 +153,8 @@ namespace MDownloader.Hostings
 					throw new TemporarilyUnavailableException();
 				if (login != null && (status == HttpStatusCode.Unauthorized || status == HttpStatusCode.Forbidden))
 					throw new AuthenticationException(login);
+				if (status == HttpStatusCode.Forbidden && request.Headers[CaptchaAnswerHeader] != null)
+					throw new BadPasscodeException();
 				throw;
 			}
 		}

@@ -58,13 +58,14 @@ namespace MDownloader.Hostings
 			return lookup.FindSectionById<AccountsSection>(Id).GetAccounts();
 		}
 
-		public override ResourceData GetData(Uri link, Proxy proxy, ResumptionInfo range)
+		public override ResourceData GetData(IRetrievable target, Proxy proxy, ResumptionInfo range)
 		{
-			var request = Create(link, "GET", proxy);
+			var request = Create(target.Link, "GET", proxy);
 			if (range.End.HasValue)
 				request.AddRange(range.Start, range.End.Value);
 			else if (range.Start > 0)
 				request.AddRange(range.Start);
+			Authorize(request, target, proxy);
 			var response = Send(request, null, null);
 			return new ResourceData(response.ContentLength, response.GetResponseStream());
 		}
@@ -83,6 +84,13 @@ namespace MDownloader.Hostings
 				var links = reader.ReadToEnd().Split('\n').Select(line => line.Trim().Split(new[] { '=' }, 2)).Where(pair => pair.Length == 2).ToDictionary(pair => pair[0], pair => pair[1]);
 				return new UploadResult(new Uri(links["download"]), new Uri(links["delete"]));
 			}
+		}
+
+		/// <summary>
+		/// Adds what the site asks of a data request beside the link; nothing by default.
+		/// </summary>
+		protected virtual void Authorize(HttpWebRequest request, IRetrievable target, Proxy proxy)
+		{
 		}
 
 		private bool IsOnSite(Uri link)
