@@ -4,12 +4,17 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 using Draridex.Commons.Configuration;
 using Draridex.Commons.Downloader;
+using Draridex.Commons.Logging;
 using Html.Downloader.Engine;
+using Html.Downloader.Engine.Configuring;
 using MDownloader.Engine.Common;
+using MDownloader.Engine.Configuring;
 using MDownloader.Hostings;
 using MDownloader.Hostings.Common;
 using Xunit;
@@ -22,9 +27,8 @@ namespace Tests.Engine
 		private static readonly byte[] Data = Enumerable.Range(0, 600000).Select(i => (byte)(i % 253)).ToArray();
 		private readonly ConcurrentQueue<long> starts = new ConcurrentQueue<long>();
 		private volatile int delay;
+		private volatile int chunk = 16384;
 		private volatile bool gone;
-		private volatile bool hold;
-		private volatile bool holding;
 		private byte[] uploaded;
 
 		[Fact]
@@ -44,12 +48,23 @@ namespace Tests.Engine
 			}
 		}
 
-		[Fact]
-		public void StartedItemDownloadsToTheDestinationReportingProgressSpeedAndEstimate()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void StartedItemDownloadsToTheDestinationReportingProgressSpeedAndEstimate(bool proxyOnly)
 		{
 			delay = 20;
 			using (var host = new EngineHost(Answer))
 			{
+				if (proxyOnly)
+				{
+					var service = host.Container.GetService<IConfigurationService<Configuration>>();
+					var configuration = service.GetConfiguration();
+					configuration.Connections.ProxyPreferences = ConnectionsSection.Preferences.OnlyViaProxy;
+					configuration.Connections.SetProxies(new[] { new ConnectionsSection.ProxyDefinition("127.0.0.1", host.Site.Port, null, null) });
+					service.Persist(configuration);
+					host.Engine.UpdateConfiguration();
+				}
 				var entry = host.Add("report.bin", true, "http://rapidshare.com/files/1/report.bin");
 				EngineHost.Until(() => host.Download(entry.Id).Progress.Value.GetBytes() > 100000);
 				var running = host.Download(entry.Id);
@@ -63,22 +78,32 @@ namespace Tests.Engine
 			}
 		}
 
+		/// <summary>
+		/// Small chunks, so the progress file is written often and a stop often comes while it is.
+		/// </summary>
 		[Fact]
-		public void StoppedDownloadResumesFromWhereItStopped()
+		public void StoppedDownloadResumesFromWhereItStoppedEachTime()
 		{
-			delay = 40;
+			delay = 1;
+			chunk = 1024;
+			var random = new Random();
 			using (var host = new EngineHost(Answer))
 			{
 				var entry = host.Add("report.bin", true, "http://rapidshare.com/files/1/report.bin");
-				EngineHost.Until(() => host.Download(entry.Id).Progress.Value.GetBytes() > 100000);
-				host.Engine.Stop(entry);
-				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Stopped);
-				var stopped = host.Download(entry.Id).Progress.Value.GetBytes();
-
-				delay = 0;
-				host.Engine.Start(host.Download(entry.Id));
+				var stops = new List<long> { 0 };
+				for (var i = 0; i < 10; i++)
+				{
+					EngineHost.Until(() => host.Download(entry.Id).Progress.Value.GetBytes() > stops.Last());
+					Thread.Sleep(random.Next(30));
+					host.Engine.Stop(host.Download(entry.Id));
+					EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Stopped);
+					stops.Add(host.Download(entry.Id).Progress.Value.GetBytes().Value);
+					// The progress file that a stop leaves is whole.
+					XDocument.Load(Directory.GetFiles(host.Folder, "*.md.xml", SearchOption.AllDirectories).Single());
+					host.Engine.Start(host.Download(entry.Id));
+				}
 				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Finished);
-				Assert.Equal(new[] { 0L, stopped.Value }, starts);
+				Assert.Equal(stops, starts);
 				Assert.Equal(Data, File.ReadAllBytes(host.Download(entry.Id).Destination));
 			}
 		}
@@ -166,35 +191,53 @@ namespace Tests.Engine
 		}
 
 		[Fact]
-		public void UploadGivesItsLinksAndAStoppedUploadIsRemoved()
+		public void UploadKeepsItsLinksOverARestartAndAStoppedUploadEndsItsConnectionAndIsRemoved()
 		{
-			using (var host = new EngineHost(Answer, null, config => ((IConfigurationSection)config).GetSubsections().OfType<AccountsSection>().Single(x => x.Id == ProviderInfo.Uploading)
+			var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+			var links = new[] { "http://uploading.com/files/up1/up.bin/", "http://uploading.com/files/up1/up2.bin/" };
+			UploadEntrySpecification specification;
+			UploadEntry upload;
+			using (var host = new EngineHost(Answer, folder, config => ((IConfigurationSection)config).GetSubsections().OfType<AccountsSection>().Single(x => x.Id == ProviderInfo.Uploading)
 				.SetAccounts(new[] { new HostingAccount(Guid.NewGuid(), "joe", "secret") })))
 			{
-				var file = Path.Combine(host.Folder, "up.bin");
-				File.WriteAllBytes(file, Data);
+				var files = new[] { "up.bin", "up2.bin" }.Select(x => Path.Combine(host.Folder, x)).ToArray();
+				files.ToList().ForEach(x => File.WriteAllBytes(x, Data));
 				var hosting = host.Engine.GetAvailableFileHostingProviders().Single(x => x.Id == ProviderInfo.Uploading);
 				var account = host.Container.GetService<IHostingsService>().GetAvailableAccounts(hosting).Single();
-				var specification = new UploadEntrySpecification("mine");
-				specification.AddFiles(new[] { new UploadFile(Guid.NewGuid(), "up.bin", file, new DataSize(DataSizeMode.Exact, Data.Length)) });
+				specification = new UploadEntrySpecification("mine");
+				specification.AddFiles(files.Select(x => new UploadFile(Guid.NewGuid(), Path.GetFileName(x), x, new DataSize(DataSizeMode.Exact, Data.Length))).ToArray());
 				specification.AddPoints(new[] { new UploadPoint(Guid.NewGuid(), new ProviderInfo(hosting.Id, hosting.Name, ProviderFlag.None), new AccountInfo(account.Id, account.Login)) });
 
-				var upload = host.Engine.Uploads.Create(specification);
+				upload = host.Engine.Uploads.Create(specification);
 				host.Engine.Uploads.Start(upload);
 				EngineHost.Until(() => Upload(host, upload.Id).Status == UploadStatus.Finished);
-				Assert.Equal(new Uri("http://uploading.com/files/up1/up.bin/"), Upload(host, upload.Id).GetLinks().Single().Value);
 				Assert.Equal(Data, uploaded);
+			}
 
-				hold = true;
+			using (var host = new EngineHost(Answer, folder))
+			{
+				Assert.Equal(UploadStatus.Finished, Upload(host, upload.Id).Status);
+				Assert.Equal(links, Upload(host, upload.Id).GetLinks().Select(x => x.Value.ToString()).OrderBy(x => x));
+
+				// A site that takes the upload and does not answer.
+				var site = new TcpListener(IPAddress.Loopback, 0);
+				site.Start();
+				WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", ((IPEndPoint)site.LocalEndpoint).Port);
 				var held = host.Engine.Uploads.Create(specification);
 				host.Engine.Uploads.Start(held);
-				EngineHost.Until(() => holding);
-				host.Engine.Uploads.Stop(held);
-				hold = false;
+				using (var connection = site.AcceptTcpClient())
+				{
+					EngineHost.Until(() => Upload(host, held.Id).Status == UploadStatus.Working && Upload(host, held.Id).Progress.Value.GetBytes() > 0);
+					host.Engine.Uploads.Stop(held);
+					var buffer = new byte[65536];
+					Assert.True(System.Threading.Tasks.Task.Run(() => { while (connection.GetStream().Read(buffer, 0, buffer.Length) > 0) { } }).Wait(10000));
+				}
+				site.Stop();
 				EngineHost.Until(() => Upload(host, held.Id).Status == UploadStatus.Stopped);
 				host.Engine.Uploads.Remove(held);
 				Assert.Equal(new[] { upload.Id }, host.Engine.GetAllEntries(EntryDirection.Upload).Select(x => x.Id));
 			}
+			Directory.Delete(folder, true);
 		}
 
 		[Fact]
@@ -238,6 +281,10 @@ namespace Tests.Engine
 				host.Engine.Events.ItemFailed += (s, e) => failed.Enqueue(e.Target);
 				var entry = host.Add("report.bin", false, "http://rapidshare.com/files/1/report.bin", "http://uploading.com/files/u1/report.bin/");
 				gone = true;
+				var dead = new Uri("http://rapidshare.com/files/2/dead.bin");
+				Assert.Null(host.Context.Analyze(host.Context.Classify(dead), dead));
+				EngineHost.Until(() => host.Container.GetService<ILoggingManager>().GetAllEntries()
+					.Any(x => x.Content == "Resource from 'Rapidshare' was not found; link='" + dead + "'."));
 				host.Engine.Start(entry);
 				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Failed);
 				Assert.All(host.Download(entry.Id).Resources, x => Assert.Equal(ResourceStatus.Removed, x.Status));
@@ -252,8 +299,8 @@ namespace Tests.Engine
 
 		/// <summary>
 		/// The sites of the providers: a share link /files/N/NAME/ of each serves Data as NAME,
-		/// with "Range: bytes=START-", slowed by delay milliseconds per 16 kB, until gone; an
-		/// upload of joe's keeps the data and answers its links, or waits while held.
+		/// with "Range: bytes=START-", slowed by delay milliseconds per chunk, until gone; an
+		/// upload of joe's keeps the data and answers its links.
 		/// </summary>
 		private void Answer(HttpListenerContext context)
 		{
@@ -268,11 +315,6 @@ namespace Tests.Engine
 					response.StatusCode = 401;
 					return;
 				}
-				holding = hold;
-				for (var i = 0; hold && i < 100; i++)
-					Thread.Sleep(100);
-				if (hold)
-					return;
 				uploaded = body.ToArray();
 				var name = request.QueryString["name"];
 				var links = Encoding.UTF8.GetBytes("download=http://uploading.com/files/up1/" + name + "/\ndelete=http://uploading.com/delete/up1\n");
@@ -292,9 +334,9 @@ namespace Tests.Engine
 			if (request.HttpMethod != "GET")
 				return;
 			starts.Enqueue(start);
-			for (var offset = start; offset < Data.Length; offset += 16384)
+			for (var offset = start; offset < Data.Length; offset += chunk)
 			{
-				response.OutputStream.Write(Data, offset, Math.Min(16384, Data.Length - offset));
+				response.OutputStream.Write(Data, offset, Math.Min(chunk, Data.Length - offset));
 				Thread.Sleep(delay);
 			}
 		}

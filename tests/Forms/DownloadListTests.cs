@@ -2,6 +2,8 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
+using Draridex.Commons.Configuration;
+using Html.Downloader.Engine.Configuring;
 using MDownloader.Engine.Common;
 using Tests.CommonsUi;
 using Xunit;
@@ -23,9 +25,11 @@ namespace Tests.Forms
 				Assert.Equal(new[] { "a.bin", "Stopped" }, new[] { added.Name, added.Status.ToString() });
 				Assert.Equal("a.bin", d.List.Items[0].SubItems[2].Text);
 
-				Clipboard.SetText("get http://uploading.com/files/30/b.bin/", TextDataFormat.Text);
+				// With a row selected, as the engine adds the items from its worker.
+				d.Select(added);
+				Clipboard.SetText("get http://uploading.com/files/30/b.bin/ and http://rapidshare.com/files/5/e.bin", TextDataFormat.Text);
 				d.Window.Item("tsbQuickPaste").PerformClick();
-				Until(() => d.Entries.Any(x => x.Name == "b.bin" && x.IsFinished()));
+				Until(() => d.List.Items.Count == 3 && d.Entries.Count(x => x.IsFinished()) == 2);
 				var done = d.Entries.Single(x => x.Name == "b.bin");
 				Assert.Equal(Data("http://uploading.com/files/30/b.bin/"), File.ReadAllBytes(done.Destination));
 				Until(() => d.List.Items.Cast<ListViewItem>().Any(x => x.SubItems[2].Text == "b.bin" && x.SubItems[3].Text == "Finished"));
@@ -122,6 +126,34 @@ namespace Tests.Forms
 				d.Click("ctxDownloadRemove", Window.Yes);
 				Assert.Empty(d.Entries);
 				Until(() => d.List.Items.Count == 0);
+			}
+		}
+
+		[Fact]
+		public void AfterARestartTheListKeepsItsOrderAndAnItemThatWasDownloadingIsStopped()
+		{
+			using (var d = new Downloads { Delay = 100 })
+			{
+				var p = d.Add("http://rapidshare.com/files/100/p.bin").Single();
+				var q = d.Add("http://uploading.com/files/10/q.bin/").Single();
+				d.Window.Engine.Downloads.SetOrder(new[] { q, p });
+				var service = d.Window.Container.GetService<IConfigurationService<Configuration>>();
+				var configuration = service.GetConfiguration();
+				configuration.General.ResumeDownloadingAtStartup = false;
+				service.Persist(configuration);
+				d.Select(d.Entry(p.Id));
+				d.Click("ctxDownloadStart");
+				Until(() => d.Entry(p.Id).Progress.Value.GetBytes() > 0);
+
+				d.Restart();
+				d.Delay = 0;
+				Until(() => d.List.Items.Count == 2);
+				Assert.Equal(new[] { "1:q.bin:Stopped", "2:p.bin:Stopped" },
+					d.List.Items.Cast<ListViewItem>().Select(x => x.SubItems[1].Text + ":" + x.SubItems[2].Text + ":" + x.SubItems[3].Text));
+				d.Select(d.Entry(p.Id));
+				d.Click("ctxDownloadStart");
+				Until(() => d.Entry(p.Id).IsFinished());
+				Assert.Equal(Data("http://rapidshare.com/files/100/p.bin"), File.ReadAllBytes(d.Entry(p.Id).Destination));
 			}
 		}
 

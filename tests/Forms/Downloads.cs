@@ -28,6 +28,8 @@ namespace Tests.Forms
 		private readonly Site site;
 		public readonly Window Window;
 		public volatile int Delay;
+		private volatile int generation;
+		private volatile bool ended;
 		public const string Code = "W7K2P";
 
 		public Downloads()
@@ -35,6 +37,16 @@ namespace Tests.Forms
 			site = new Site(Answer);
 			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", site.Port);
 			Window = new Window();
+		}
+
+		/// <summary>
+		/// Exits and starts the program again over its data folder. What the program that exited
+		/// was downloading hangs at the site until the end, as if its process had ended with it.
+		/// </summary>
+		public void Restart()
+		{
+			generation++;
+			Window.Restart();
 		}
 
 		public ListView List
@@ -153,6 +165,7 @@ namespace Tests.Forms
 			finally
 			{
 				Window.Dispose();
+				ended = true;
 				site.Dispose();
 				WebRequest.DefaultWebProxy = previousProxy;
 			}
@@ -197,8 +210,11 @@ namespace Tests.Forms
 			response.ContentLength64 = data.Length - start;
 			if (request.HttpMethod != "GET")
 				return;
+			var run = generation;
 			for (var offset = start; offset < data.Length; offset += 4096)
 			{
+				while (run != generation && !ended)
+					Thread.Sleep(50);
 				response.OutputStream.Write(data, offset, Math.Min(4096, data.Length - offset));
 				Thread.Sleep(Delay);
 			}

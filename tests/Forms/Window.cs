@@ -22,8 +22,8 @@ namespace Tests.Forms
 	internal sealed class Window : IDisposable
 	{
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));
-		public readonly IServiceContainer Container;
-		public readonly IEngineService Engine;
+		public IServiceContainer Container;
+		public IEngineService Engine;
 		public MainForm Form;
 
 		public Window(bool first = false, Action<IEngineService> before = null)
@@ -50,6 +50,18 @@ namespace Tests.Forms
 			Form = new MainForm(Container);
 			Form.Show();
 			Ui.WaitFor(() => Form.Visible);
+		}
+
+		/// <summary>
+		/// Exits as File > Exit does and starts the program again over the same data folder.
+		/// </summary>
+		public void Restart()
+		{
+			Ui.Answer(() => Form.Close(), Yes);
+			Container.Dispose();
+			Container = new Bootstrapper().InitializeServiceContainer();
+			Engine = Container.GetService<IEngineService>();
+			Show();
 		}
 
 		public T Get<T>(string field)

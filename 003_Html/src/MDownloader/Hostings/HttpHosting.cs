@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Text.RegularExpressions;
+using System.Threading;
 using Draridex.Commons.Forms.Options;
 using MDownloader.Hostings.Common;
 using MDownloader.Hostings.Exceptions;
@@ -138,6 +139,13 @@ namespace MDownloader.Hostings
 						body.CopyTo(output);
 				}
 				return (HttpWebResponse)request.GetResponse();
+			}
+			catch (Exception) when ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) != 0)
+			{
+				// A stopped task's thread is aborted (while the answer is awaited, Mono wraps the
+				// abort in a WebException): the request goes with it, so the site's connection ends.
+				request.Abort();
+				throw;
 			}
 			catch (WebException ex)
 			{

@@ -528,7 +528,11 @@ namespace Html.Downloader
             MessageBox.Show(this, ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Error);
         }
 
-        [MethodSynchronizer]
+        /// <summary>
+        /// Posted to the window thread without waiting: the engine raises ItemAdded while it holds
+        /// its lock, which the selection's details take on the window thread.
+        /// </summary>
+        [MethodSynchronizer(MethodSynchronizerMode.BeginInvoke)]
         [ExceptionHandled]
         private void OnItemAdded(object sender, EntryEventArgs e)
         {

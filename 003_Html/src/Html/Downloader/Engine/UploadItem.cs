@@ -4,6 +4,7 @@ using System.Linq;
 using Html.Downloader.Engine.Tasks;
 using Draridex.Commons.Aspects;
 using Draridex.Commons.Downloader.Scheduler;
+using MDownloader.Aspects;
 using MDownloader.Engine.Common;
 
 namespace Html.Downloader.Engine
@@ -107,6 +108,7 @@ namespace Html.Downloader.Engine
 
     public override ItemType Type { get { return ItemType.Upload; } }
 
+    [NotifyChanged("StatusChanged")]
     public UploadStatus Status
     {
       get { return status; }

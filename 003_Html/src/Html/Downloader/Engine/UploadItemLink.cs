@@ -1,11 +1,12 @@
 using System;
+using MDownloader.Aspects;
 using MDownloader.Engine.Common;
 
 namespace Html.Downloader.Engine
 {
 	/// <summary>
 	/// Holds one uploaded file's links and state. Id, File and Point are fixed at construction;
-	/// links, progress and status are set freely by callers.
+	/// links, progress and status are set freely by callers, each raising its event.
 	/// </summary>
 	internal sealed class UploadItemLink
 	{
@@ -25,10 +26,6 @@ namespace Html.Downloader.Engine
 			this.point = point;
 		}
 
-		/// <summary>
-		/// These events are declared but the property setters never raise them, so assigning a
-		/// property does not notify listeners.
-		/// </summary>
 		public event EventHandler DownloadChanged;
 		public event EventHandler DeleteChanged;
 		public event EventHandler ProgressChanged;
@@ -49,24 +46,28 @@ namespace Html.Downloader.Engine
 			get { return point; }
 		}
 
+		[NotifyChanged("DownloadChanged")]
 		public Uri Download
 		{
 			get { return download; }
 			set { download = value; }
 		}
 
+		[NotifyChanged("DeleteChanged")]
 		public Uri Delete
 		{
 			get { return delete; }
 			set { delete = value; }
 		}
 
+		[NotifyChanged("ProgressChanged")]
 		public long Progress
 		{
 			get { return progress; }
 			set { progress = value; }
 		}
 
+		[NotifyChanged("StatusChanged")]
 		public UploadLinkStatus Status
 		{
 			get { return status; }

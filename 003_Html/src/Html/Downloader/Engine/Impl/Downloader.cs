@@ -1197,10 +1197,9 @@ namespace Html.Downloader.Engine.Impl
             var autostart = new List<DownloadItem>();
             var uploaders = new List<UploadItem>();
 
-            foreach (DownloadItem downloadItem in items.ToArray().OfType<DownloadItem>())
+            // In the order of their indexes, which the list shows them in as they are added.
+            foreach (DownloadItem downloadItem in items.ToArray().OfType<DownloadItem>().OrderBy(x => x.Index))
             {
-                AttachEvents(downloadItem);
-
                 if (downloadItem.Size.Mode == DataSizeMode.Exact)
                 {
                     // Items whose output already holds all bytes are completed into the
@@ -1225,12 +1224,13 @@ namespace Html.Downloader.Engine.Impl
                     downloadItem.Status = DownloadStatus.Stopped;
                     downloadItem.Stamp = DateTime.Now;
                 }
+
+                // Added once its status is the one after the load, so the list shows that.
+                AttachEvents(downloadItem);
             }
 
             foreach (var uploadItem in items.ToArray().OfType<UploadItem>())
             {
-                AttachEvents(uploadItem);
-
                 // Status is recalculated after loading. An upload is queued for resume only when
                 // it was working and now calculates as Stopped.
                 if (uploadItem.IsWorking() && statusCalculator.CalculateStatus(uploadItem) == UploadStatus.Stopped)
@@ -1240,6 +1240,8 @@ namespace Html.Downloader.Engine.Impl
 
                     uploadItem.Status = statusCalculator.CalculateStatus(uploadItem);
                 }
+
+                AttachEvents(uploadItem);
             }
 
             foreach (var downloadItem in autostart)

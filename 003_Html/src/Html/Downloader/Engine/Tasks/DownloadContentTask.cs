@@ -26,7 +26,7 @@ namespace Html.Downloader.Engine.Tasks
         /// <summary>
         /// Represents structure that allows resuming downloadings.
         /// </summary>
-        sealed class RetrievableSource
+        internal sealed class RetrievableSource
             : IRetrievable
         {
             #region Properties

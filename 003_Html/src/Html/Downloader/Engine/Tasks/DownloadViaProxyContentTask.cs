@@ -41,9 +41,9 @@ namespace Html.Downloader.Engine.Tasks
 		protected override ResourceData GetData(IHostingsService gateway, IResumptionInfoFactory resumption)
 		{
 			// Routes the request through this proxy's address and port, keeping the caller's
-			// resumption factory.
+			// resumption factory; the data is recorded under the item, as without a proxy.
 			DownloadSpecification specs = new DownloadSpecification(new Proxy(proxy.Address, proxy.Port), resumption);
-			return gateway.GetResourceData(resource, specs);
+			return gateway.GetResourceData(new RetrievableSource { Id = item.Id, Name = item.Name, Link = resource.Location, Provider = resource.Provider }, specs);
 		}
 	}
 }

@@ -86,7 +86,7 @@ namespace Html.Downloader.Engine.Tasks
 			try
 			{
 				var gateway = environment.GetGateway();
-				var links = gateway.GetLinks(this.source, CreateSpecification());
+				var links = gateway.GetLinks(new DownloadContentTask.RetrievableSource { Id = this.item.Id, Name = this.item.Name, Link = this.source.Location, Provider = this.source.Provider }, CreateSpecification());
 
 				// Links that Classify cannot map to a provider are dropped; new Uri throws on a
 				// link that is not an absolute URI.

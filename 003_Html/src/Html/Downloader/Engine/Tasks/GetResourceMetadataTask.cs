@@ -174,7 +174,7 @@ namespace Html.Downloader.Engine.Tasks
 		protected override void OnNotFound(IDownloaderCallback environment)
 		{
 			environment.Log(this.taggedSource, LogLevel.Warning,
-				String.Format("Resource from '{0}'; link='{1}'.",
+				String.Format("Resource from '{0}' was not found; link='{1}'.",
 								this.provider.Name, this.location)
 			);
 		}
