@@ -74,17 +74,30 @@ namespace Tests.CommonsUi
 
 		/// <summary>
 		/// Xvfb has no window manager, so Mono never sees a window minimised: this sets the state
-		/// Mono reads back for the Resize a window manager's answer would raise.
+		/// Mono reads back for the Resize a window manager's answer would raise. Held, it stays
+		/// minimised until Restored, as a window manager keeps it until it restores the window.
 		/// </summary>
-		public static void Minimise(Form form)
+		public static void Minimise(Form form, bool held = false)
+		{
+			CachedState(form, FormWindowState.Minimized);
+			Call(form, "OnResize", EventArgs.Empty);
+			if (!held)
+				Restored(form);
+		}
+
+		/// <summary>
+		/// Unknown again, so the next read asks the X server.
+		/// </summary>
+		public static void Restored(Form form)
+		{
+			CachedState(form, (FormWindowState)(-1));
+		}
+
+		private static void CachedState(Form form, FormWindowState value)
 		{
 			var hwnd = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd");
 			object window = hwnd.GetMethod("ObjectFromHandle").Invoke(null, new object[] { form.Handle });
-			var state = hwnd.GetField("cached_window_state", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-			state.SetValue(window, FormWindowState.Minimized);
-			Call(form, "OnResize", EventArgs.Empty);
-			// Unknown again, so the next read asks the X server.
-			state.SetValue(window, (FormWindowState)(-1));
+			hwnd.GetField("cached_window_state", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(window, value);
 		}
 
 		public static string MessageText(Form box)

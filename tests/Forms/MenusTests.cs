@@ -310,11 +310,16 @@ namespace Tests.Forms
 				Assert.Equal("OpenDestinationFolderCommand", bound(window.Get<ToolStrip>("tsMain"), "tsbDestinationFolder"));
 
 				var form = window.Form;
-				Ui.Minimise(form);
+				// Show finds the window still minimised, as a window manager keeps it until it
+				// restores it; the menu bar and the toolbar come back with the window.
+				Ui.Minimise(form, held: true);
 				Assert.False(form.Visible);
 				window.Get<ContextMenuStrip>("ctxNotify").Items[0].PerformClick();
+				Ui.Restored(form);
+				Application.DoEvents();
 				Assert.True(form.Visible);
 				Assert.Equal(FormWindowState.Normal, form.WindowState);
+				Assert.True(menu.Visible && window.Get<ToolStrip>("tsMain").Visible);
 				Ui.Answer(() => window.Item("ctxNotifyExit").PerformClick(), Window.Yes);
 				Assert.True(form.IsDisposed);
 				Assert.Equal(Draridex.Commons.Downloader.EngineStatus.Stopped, window.Engine.Status);

@@ -43,10 +43,14 @@ namespace Draridex.Commons.Extensions.Binders.NotifyIconElement
 
 		public void ShowApplication()
 		{
+			// Mono's Show raises Resize with the state still minimized; hiding then would leave the
+			// window shown with its menu bar and toolbar dead.
+			form.Resize -= OnResize;
 			form.Show();
 			// Restores the state saved before minimizing; without it the window would come back
 			// minimized.
 			form.WindowState = state;
+			form.Resize += OnResize;
 		}
 
 		public void ShowMessage(string message, TimeSpan period, Action action)
