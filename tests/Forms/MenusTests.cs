@@ -320,8 +320,12 @@ namespace Tests.Forms
 				Assert.True(form.Visible);
 				Assert.Equal(FormWindowState.Normal, form.WindowState);
 				Assert.True(menu.Visible && window.Get<ToolStrip>("tsMain").Visible);
+				// The tray icon goes with the window; left to its finalizer it holds the process at exit.
+				var gone = false;
+				icon.Disposed += (sender, e) => gone = true;
 				Ui.Answer(() => window.Item("ctxNotifyExit").PerformClick(), Window.Yes);
 				Assert.True(form.IsDisposed);
+				Assert.True(gone);
 				Assert.Equal(Draridex.Commons.Downloader.EngineStatus.Stopped, window.Engine.Status);
 			}
 		}

@@ -9,6 +9,9 @@ namespace Html.Downloader
             if (disposing && (this.components != null))
             {
                 this.components.Dispose();
+                // Mono's NotifyIcon(IContainer) does not join the container; left to its finalizer,
+                // the tray icon holds the process at exit.
+                this.niMain.Dispose();
             }
 
             base.Dispose(disposing);
