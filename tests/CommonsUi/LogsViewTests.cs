@@ -89,6 +89,15 @@ namespace Tests.CommonsUi
 		}
 
 		[Fact]
+		public void ShowsTheNewestEntriesUpToTheLimit()
+		{
+			for (var i = 1; i <= 134; i++)
+				logs.Log(app, LogLevel.Info, "entry " + i);
+			Open();
+			Assert.Equal(Enumerable.Range(35, 100).Select(x => "entry " + x), Rows());
+		}
+
+		[Fact]
 		public void MenuCopiesSavesAndShowsEntries()
 		{
 			var data = Encoding.UTF8.GetBytes("<html/>");

@@ -9,10 +9,10 @@ namespace Draridex.Commons.Forms.Logging
 	{
 		public Draridex.Commons.Logging.LogEntry[] GetLogs(LogFilterSpecification specification, ILoggingManager service)
 		{
-			// Sources are filtered by the service call and tags here. The first LogLimit matches
-			// are kept in the order the service returns them.
+			// Sources are filtered by the service call and tags here. The service keeps entries
+			// oldest first, so the last LogLimit matches, the newest, are kept, newest first.
 			IEnumerable<LogEntry> entries1 = service.GetAllEntries(specification.GetSources()).Where<LogEntry>(delegate(LogEntry entry) { return this.HasValidTags(specification, entry); });
-			return entries1.Take<LogEntry>(specification.LogLimit).ToArray<LogEntry>();
+			return entries1.Reverse<LogEntry>().Take<LogEntry>(specification.LogLimit).ToArray<LogEntry>();
 		}
 
 		public bool IsValid(LogFilterSpecification specification, LogEntry entry)
