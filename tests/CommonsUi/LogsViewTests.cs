@@ -98,6 +98,22 @@ namespace Tests.CommonsUi
 		}
 
 		[Fact]
+		public void MenuHoldsTheSameItemsAtEachOpening()
+		{
+			logs.Log(app, LogLevel.Warning, "page failed", new LogAttachment("page.html", new byte[1]));
+			Open();
+			view.Items[0].Selected = true;
+			Func<string> items = () =>
+			{
+				OpenMenu();
+				return string.Join(" ", menu.Items.Cast<ToolStripItem>().Select(x => x.Text + (x is ToolStripMenuItem ? "(" + string.Join(",", ((ToolStripMenuItem)x).DropDownItems.Cast<ToolStripItem>().Select(y => y.Text)) + ")" : "")));
+			};
+			var first = items();
+			Assert.Contains("(All,,Application,Network)", first);
+			Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(first, items()));
+		}
+
+		[Fact]
 		public void MenuCopiesSavesAndShowsEntries()
 		{
 			var data = Encoding.UTF8.GetBytes("<html/>");

@@ -34,7 +34,7 @@ namespace Draridex.Commons.Forms.Logging.Commands
     protected override IEnumerable<ToolStripItem> OnBuild(ContextMenuStrip owner)
     {
       // add common commands
-      var all = new ToolStripMenuItem("All"); all.Owner = owner;
+      var all = new ToolStripMenuItem("All");
       // An empty source array means no source filter, so "All" copies entries from every source,
       // still limited by the tags.
       owner.Bind(null, all, new CopyCommand(this.owner, this.service, new LogSource[] { }, this.tags));
@@ -43,11 +43,11 @@ namespace Draridex.Commons.Forms.Logging.Commands
       // When there are no sources, the menu holds only "All" and no separator.
       if (sources.Length > 0)
       {
-        yield return new ToolStripSeparator { Owner = owner };
+        yield return new ToolStripSeparator();
 
         foreach (var source in sources)
         {
-          all = new ToolStripMenuItem(source.Name); all.Owner = owner;
+          all = new ToolStripMenuItem(source.Name);
           // The one-element array limits the copy to this source and its children.
           owner.Bind(null, all, new CopyCommand(this.owner, this.service, new LogSource[] { source }, this.tags));
           yield return all;

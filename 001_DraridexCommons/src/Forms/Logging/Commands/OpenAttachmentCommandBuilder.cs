@@ -39,7 +39,6 @@ namespace Draridex.Commons.Forms.Logging.Commands
         foreach (var attachment in attachments)
         {
           var menu = new ToolStripMenuItem(attachment.Name);
-          menu.Owner = owner;
 
           // Each item gets its own command so that it opens its own attachment.
           owner.Bind(null, menu, new OpenAttachmentCommand(this.owner, attachment));

@@ -30,7 +30,6 @@ namespace Draridex.Commons.Forms.Logging.Commands
       foreach (var source in sources)
       {
         var item = new ToolStripMenuItem(source.Name) { Checked = specification.Contains(source) };
-        item.Owner = owner;
         owner.Bind(null, item, new ShowCommand(this.owner, source, specification));
         yield return item;
       }
