@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Net;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -95,10 +96,13 @@ namespace Tests.Modules
 
 		/// <summary>
 		/// The window as Tools > Release Database opens it, the query limit set to 10 on the
-		/// options page first; FilesTube started for Search for it.
+		/// options page first; FilesTube started for Search for it. Visual styles are on, as
+		/// Program.Main turns them on (Mono's ListView lays out its groups only then).
 		/// </summary>
 		private static void Run(Action<Form> test)
 		{
+			var styles = typeof(Application).GetField("visual_styles_enabled", BindingFlags.Static | BindingFlags.NonPublic);
+			styles.SetValue(null, true);
 			using (var host = new EngineHost(Answer))
 			{
 				var manager = RssHelpers.Manager(host, ModuleId);
@@ -113,6 +117,7 @@ namespace Tests.Modules
 				finally
 				{
 					form.Close();
+					styles.SetValue(null, false);
 				}
 			}
 		}
@@ -132,9 +137,12 @@ namespace Tests.Modules
 			Ui.WaitFor(() => Ui.Find<Button>(form, "btnClose").Enabled);
 		}
 
+		/// <summary>
+		/// An error the command shows in a message box fails the test.
+		/// </summary>
 		private static void Click(Form form, string item)
 		{
-			((ToolStripMenuItem)RssHelpers.Of(form, item)).PerformClick();
+			Ui.Answer(((ToolStripMenuItem)RssHelpers.Of(form, item)).PerformClick, box => { throw new InvalidOperationException(Ui.MessageText(box)); });
 		}
 
 		private static string[] Groups(ListView list)

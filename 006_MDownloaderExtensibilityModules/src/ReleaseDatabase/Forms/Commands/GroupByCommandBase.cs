@@ -42,8 +42,12 @@ namespace MDownloader.Extensibility.Modules.ReleaseDatabase.Forms.Commands {
                 // turn auto grouping on:
                 this.view.SetTag<IGroupFactory>(FactoryId, this);
                 // Existing groups are cleared first, so groups built by another command do not
-                // linger.
+                // linger; the items leave them too, as the view cannot lay out an item whose group
+                // is gone.
                 this.view.Groups.Clear();
+                foreach (var item in this.view.GetAllItems()) {
+                    item.Group = null;
+                }
                 foreach (var item in this.view.GetAllItems()) {
                     this.OnCreateGroupFor(this.view.Groups, item);
                 }
