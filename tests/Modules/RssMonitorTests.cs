@@ -148,6 +148,40 @@ namespace Tests.Modules
 		}
 
 		[Fact]
+		public void AnEntryWhoseOnlyFileIsRemovedLeavesTheListWhileEmptyEntriesAreHidden()
+		{
+			using (var host = new EngineHost(Answer))
+			{
+				var manager = RssHelpers.Manager(host, ModuleId);
+				var module = manager.GetInstance();
+				host.Engine.RegisterModule(module);
+				RssHelpers.Configure(host, manager, page => Define(page, "TV", "http://tv.example.org/feed.xml", false));
+				RssHelpers.Of(module, "OnTick", (object)null);
+				EngineHost.Until(() => Entries(module, "TV").Length == 1);
+				var entry = Entries(module, "TV").Single();
+				RssHelpers.Of(module, "OnTick", (object)null);
+				EngineHost.Until(() => Links(entry) == 1);
+				RssHelpers.Of(module, "OnTick", (object)null);
+				EngineHost.Until(() => ((Array)RssHelpers.Of(entry, "GetFiles", new int[0])).Length == 1);
+
+				var form = manager.Show(null);
+				try
+				{
+					var entries = Ui.Find<ListView>(form, "lvEntries");
+					entries.Items[0].Selected = entries.Items[0].Focused = true;
+					Ui.Find<ListView>(form, "lvFiles").Items[0].Selected = true;
+					ModuleHost.Click(form, "ctxLinks", "ctxLinksRemove");
+					Assert.Empty(entries.Items);
+				}
+				finally
+				{
+					form.Close();
+					manager.Dispose();
+				}
+			}
+		}
+
+		[Fact]
 		public void OptionsEditAndRemoveChannelsAndSaveTheDelays()
 		{
 			using (var host = new EngineHost(Answer))

@@ -9,8 +9,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
     {
         /// <summary>
         /// Returns a lazy sequence, so every condition is re-evaluated each time the result is
-        /// enumerated. The size and provider checks look only at downloaded files. The empty-entry
-        /// check counts every file.
+        /// enumerated. The size, provider and empty-entry checks look only at active files.
         /// </summary>
         public IEnumerable<RssEntry> Filter(IEnumerable<RssEntry> entries, RssEntryFilterSpecification specification)
         {
@@ -30,7 +29,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
                 .Where(e => specification.MinimumPublicationTime == null || e.c.entry.Published > specification.MinimumPublicationTime.Value)
                 .Where(e => specification.Provider == null || e.c.providerCondition.Any())
                 .Where(e => specification.MinimumTotalSize == DataSize.Zero || e.c.entry.GetTotalSize(RssFileState.Active) >= specification.MinimumTotalSize)
-                .Where(e => !specification.HideEmptyEntries || e.c.entry.GetFiles().Length > 0)
+                .Where(e => !specification.HideEmptyEntries || e.c.entry.GetFiles(RssFileState.Active).Length > 0)
                 .Select(e => e.c.entry);
         }
     }
