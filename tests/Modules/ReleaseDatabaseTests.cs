@@ -102,7 +102,6 @@ namespace Tests.Modules
 		private static void Run(Action<Form> test)
 		{
 			var styles = typeof(Application).GetField("visual_styles_enabled", BindingFlags.Static | BindingFlags.NonPublic);
-			styles.SetValue(null, true);
 			using (var host = new EngineHost(Answer))
 			{
 				var manager = RssHelpers.Manager(host, ModuleId);
@@ -112,6 +111,7 @@ namespace Tests.Modules
 				var form = manager.Show(null);
 				try
 				{
+					styles.SetValue(null, true);
 					test(form);
 				}
 				finally
