@@ -89,6 +89,31 @@ namespace Tests.CommonsUi
 		}
 
 		[Fact]
+		public void ShowsTheNewestEntriesUpToTheLimit()
+		{
+			for (var i = 1; i <= 134; i++)
+				logs.Log(app, LogLevel.Info, "entry " + i);
+			Open();
+			Assert.Equal(Enumerable.Range(35, 100).Select(x => "entry " + x), Rows());
+		}
+
+		[Fact]
+		public void MenuHoldsTheSameItemsAtEachOpening()
+		{
+			logs.Log(app, LogLevel.Warning, "page failed", new LogAttachment("page.html", new byte[1]));
+			Open();
+			view.Items[0].Selected = true;
+			Func<string> items = () =>
+			{
+				OpenMenu();
+				return string.Join(" ", menu.Items.Cast<ToolStripItem>().Select(x => x.Text + (x is ToolStripMenuItem ? "(" + string.Join(",", ((ToolStripMenuItem)x).DropDownItems.Cast<ToolStripItem>().Select(y => y.Text)) + ")" : "")));
+			};
+			var first = items();
+			Assert.Contains("(All,,Application,Network)", first);
+			Assert.All(Enumerable.Range(0, 4), i => Assert.Equal(first, items()));
+		}
+
+		[Fact]
 		public void MenuCopiesSavesAndShowsEntries()
 		{
 			var data = Encoding.UTF8.GetBytes("<html/>");
