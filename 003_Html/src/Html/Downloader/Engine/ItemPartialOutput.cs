@@ -115,13 +115,20 @@ namespace Html.Downloader.Engine
 			IEnumerable<XElement> elements = parts.Select(part => new XElement("Part", new XElement("Filename", part.Filename), new XElement("Offset", part.Offset), new XElement("Progress", part.Progress)));
 			XDocument document = new XDocument(new XElement("Parts", elements.ToArray()));
 			// The sidecar name must stay filename + ".xml", since Deserialize looks for exactly
-			// that name. It is written beside and then renamed over the last one, so a stop or an
-			// exit while it is written leaves that one whole.
-			document.Save(filename + ".xml.tmp");
-			if (File.Exists(filename + ".xml"))
-				File.Replace(filename + ".xml.tmp", filename + ".xml", null);
-			else
-				File.Move(filename + ".xml.tmp", filename + ".xml");
+			// that name. It is written beside and then renamed over the last one, so an exit while
+			// it is written leaves that one whole; in a finally block, which the thread abort of a
+			// stop waits for, so a stop leaves no file half written and held open.
+			try
+			{
+			}
+			finally
+			{
+				document.Save(filename + ".xml.tmp");
+				if (File.Exists(filename + ".xml"))
+					File.Replace(filename + ".xml.tmp", filename + ".xml", null);
+				else
+					File.Move(filename + ".xml.tmp", filename + ".xml");
+			}
 		}
 	}
 	internal sealed class ItemOutputWriter
