@@ -106,6 +106,11 @@ namespace Tests.Modules
 					menu.Show(form, System.Drawing.Point.Empty);
 					menu.Close();
 					Assert.Equal("TVRage", ((ToolStripMenuItem)RssHelpers.Of(form, "ctxEntriesInfo")).DropDownItems[0].Text);
+					// The next opening holds the same items.
+					var items = menu.Items.Count;
+					menu.Show(form, System.Drawing.Point.Empty);
+					menu.Close();
+					Assert.Equal(items, menu.Items.Count);
 
 					ModuleHost.Click(form, "ctxEntries", "ctxEntriesQueue");
 					Assert.Contains("More", host.Downloads[0].Origin);

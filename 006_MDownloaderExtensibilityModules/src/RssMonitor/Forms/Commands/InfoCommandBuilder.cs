@@ -32,10 +32,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms.Commands
 
             foreach (RssEntryInfo info in infos)
             {
-                ToolStripMenuItem item = new ToolStripMenuItem(info.Name)
-                                             {
-                                                 Owner = owner
-                                             };
+                ToolStripMenuItem item = new ToolStripMenuItem(info.Name);
                 // this.owner is the base-class member, not the menu parameter that is also named
                 // owner.
                 owner.Bind(null, item, new InfoCommand(this.owner, info));
