@@ -27,7 +27,7 @@ namespace Tests.Engine
 		private static readonly byte[] Data = Enumerable.Range(0, 600000).Select(i => (byte)(i % 253)).ToArray();
 		private readonly ConcurrentQueue<long> starts = new ConcurrentQueue<long>();
 		private volatile int delay;
-		private volatile int chunk = 16384;
+		private byte[] served = Data;
 		private volatile bool gone;
 		private byte[] uploaded;
 
@@ -79,19 +79,20 @@ namespace Tests.Engine
 		}
 
 		/// <summary>
-		/// Small chunks, so the progress file is written often and a stop often comes while it is.
+		/// A large file served at full speed: the download spends most of its time writing the
+		/// progress file, so a stop often comes while it does.
 		/// </summary>
 		[Fact]
 		public void StoppedDownloadResumesFromWhereItStoppedEachTime()
 		{
-			delay = 1;
-			chunk = 1024;
+			served = new byte[60000000];
+			new Random().NextBytes(served);
 			var random = new Random();
 			using (var host = new EngineHost(Answer))
 			{
 				var entry = host.Add("report.bin", true, "http://rapidshare.com/files/1/report.bin");
 				var stops = new List<long> { 0 };
-				for (var i = 0; i < 10; i++)
+				for (var i = 0; i < 3; i++)
 				{
 					EngineHost.Until(() => host.Download(entry.Id).Progress.Value.GetBytes() > stops.Last());
 					Thread.Sleep(random.Next(30));
@@ -104,7 +105,7 @@ namespace Tests.Engine
 				}
 				EngineHost.Until(() => host.Download(entry.Id).Status == DownloadStatus.Finished);
 				Assert.Equal(stops, starts);
-				Assert.Equal(Data, File.ReadAllBytes(host.Download(entry.Id).Destination));
+				Assert.Equal(served, File.ReadAllBytes(host.Download(entry.Id).Destination));
 			}
 		}
 
@@ -298,9 +299,10 @@ namespace Tests.Engine
 		}
 
 		/// <summary>
-		/// The sites of the providers: a share link /files/N/NAME/ of each serves Data as NAME,
-		/// with "Range: bytes=START-", slowed by delay milliseconds per chunk, until gone; an
-		/// upload of joe's keeps the data and answers its links.
+		/// The sites of the providers: a share link /files/N/NAME/ of each serves served (Data
+		/// unless a test sets it) as NAME, with "Range: bytes=START-", slowed by delay
+		/// milliseconds per 16 kB, until gone; an upload of joe's keeps the data and answers its
+		/// links.
 		/// </summary>
 		private void Answer(HttpListenerContext context)
 		{
@@ -330,13 +332,13 @@ namespace Tests.Engine
 			var start = range == null ? 0 : int.Parse(range.Substring(6).TrimEnd('-'));
 			response.StatusCode = start > 0 ? 206 : 200;
 			response.AddHeader("Content-Disposition", "attachment; filename=\"" + request.Url.Segments.Last().TrimEnd('/') + "\"");
-			response.ContentLength64 = Data.Length - start;
+			response.ContentLength64 = served.Length - start;
 			if (request.HttpMethod != "GET")
 				return;
 			starts.Enqueue(start);
-			for (var offset = start; offset < Data.Length; offset += chunk)
+			for (var offset = start; offset < served.Length; offset += 16384)
 			{
-				response.OutputStream.Write(Data, offset, Math.Min(chunk, Data.Length - offset));
+				response.OutputStream.Write(served, offset, Math.Min(16384, served.Length - offset));
 				Thread.Sleep(delay);
 			}
 		}
