@@ -84,15 +84,7 @@ namespace Tests.Modules
 			{
 				var manager = RssHelpers.Manager(host, ModuleId);
 				var module = manager.GetInstance();
-				host.Engine.RegisterModule(module);
-				RssHelpers.Configure(host, manager, page => Define(page, "More", "http://tv.example.org/more.xml", false));
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => Entries(module, "More").Length == 1);
-				var entry = Entries(module, "More").Single();
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => Links(entry) == 2);
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => ((Array)RssHelpers.Of(entry, "GetFiles", new int[0])).Length == 2);
+				var entry = Fetch(host, manager, module, "More", "http://tv.example.org/more.xml", 2);
 
 				var form = manager.Show(null);
 				try
@@ -159,15 +151,7 @@ namespace Tests.Modules
 			{
 				var manager = RssHelpers.Manager(host, ModuleId);
 				var module = manager.GetInstance();
-				host.Engine.RegisterModule(module);
-				RssHelpers.Configure(host, manager, page => Define(page, "TV", "http://tv.example.org/feed.xml", false));
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => Entries(module, "TV").Length == 1);
-				var entry = Entries(module, "TV").Single();
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => Links(entry) == 1);
-				RssHelpers.Of(module, "OnTick", (object)null);
-				EngineHost.Until(() => ((Array)RssHelpers.Of(entry, "GetFiles", new int[0])).Length == 1);
+				var entry = Fetch(host, manager, module, "TV", "http://tv.example.org/feed.xml", 1);
 
 				var form = manager.Show(null);
 				try
@@ -237,6 +221,24 @@ namespace Tests.Modules
 			box.Text = string.Empty;
 			foreach (var key in text)
 				Ui.Call(box, "WndProc", Message.Create(box.Handle, 0x0102, (IntPtr)key, IntPtr.Zero));
+		}
+
+		/// <summary>
+		/// Registers the module with one channel on the feed and ticks it, as its timer does, until
+		/// the channel's one entry has its links and then its files.
+		/// </summary>
+		private static object Fetch(EngineHost host, IModuleManager manager, IModule module, string channel, string feed, int files)
+		{
+			host.Engine.RegisterModule(module);
+			RssHelpers.Configure(host, manager, page => Define(page, channel, feed, false));
+			RssHelpers.Of(module, "OnTick", (object)null);
+			EngineHost.Until(() => Entries(module, channel).Length == 1);
+			var entry = Entries(module, channel).Single();
+			RssHelpers.Of(module, "OnTick", (object)null);
+			EngineHost.Until(() => Links(entry) == files);
+			RssHelpers.Of(module, "OnTick", (object)null);
+			EngineHost.Until(() => ((Array)RssHelpers.Of(entry, "GetFiles", new int[0])).Length == files);
+			return entry;
 		}
 
 		private static int Links(object entry)
