@@ -285,7 +285,7 @@ namespace Tests.Forms
 		[Fact]
 		public void HelpShowsAboutANewerVersionIsOfferedAndTheTrayHidesShowsAndExits()
 		{
-			feed = "<rss><channel><item><title>Html Downloader-1.1.2.0</title></item><item><title>Html Downloader-1.0.0.0</title></item></channel></rss>";
+			feed = "<rss><channel><item><title>Release notes</title></item><item><title>Html Downloader-1.1.2.0</title></item><item><title>Html Downloader-1.0.0.0</title></item></channel></rss>";
 			using (var window = new Window())
 			{
 				// The first tick reads the feed; a click on the balloon runs Help > Homepage.

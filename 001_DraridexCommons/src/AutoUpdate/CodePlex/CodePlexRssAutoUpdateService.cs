@@ -43,6 +43,7 @@ namespace Draridex.Commons.AutoUpdate.CodePlex
                                from item in channel.Elements("item")
                                select new { item, title = item.Element("title").Value } into e
                                select new { e, match = regex.Match(e.title) } into e
+                               where e.match.Success
                                select new { e, version = new Version(e.match.Groups[1].Value) } into e
                                orderby e.version.Major, e.version.Minor, e.version.Revision
                                select e.version;
@@ -66,6 +67,7 @@ namespace Draridex.Commons.AutoUpdate.CodePlex
                                from item in channel.Elements("item")
                                select new { item, title = item.Element("title").Value } into e
                                select new { e, match = regex.Match(e.title) } into e
+                               where e.match.Success
                                select new { e, version = new Version(e.match.Groups[1].Value) } into e
                                orderby e.version.Major descending, e.version.Minor descending, e.version.Build descending
                                select e.version;
