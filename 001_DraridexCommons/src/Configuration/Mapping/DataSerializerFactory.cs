@@ -39,9 +39,9 @@ namespace Draridex.Commons.Configuration.Mapping
 
         private bool IsPrimitive(Type type)
         {
-            // Decimal and DateTime are not primitive, so they fall through to the entity
-            // serializer.
-            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Guid);
+            // Decimal and DateTime are not CLR primitives, so they are listed explicitly.
+            return type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Guid)
+                || type == typeof(decimal) || type == typeof(DateTime);
         }
 
         private bool IsList(Type type)
