@@ -110,7 +110,7 @@ namespace Draridex.Commons.Configuration.Mapping
                 var field = this.target.GetField(child.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 var serializer = factory.CreateReaderFor(field.FieldType);
 
-                var input = field.GetValue(value);
+                var input = value != null ? field.GetValue(value) : null;
                 serializer.Write(element, child, 0, input);
             }
         }
