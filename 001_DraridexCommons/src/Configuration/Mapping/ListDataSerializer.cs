@@ -72,8 +72,8 @@ namespace Draridex.Commons.Configuration.Mapping
         }
 
         /// <summary>
-        /// Items are appended. Existing item elements are never removed, so repeated saves into the
-        /// same element duplicate entries.
+        /// Existing item elements are removed before the items are written, so repeated saves into
+        /// the same element replace the entries.
         /// </summary>
         public override void Write(XElement element, PropertyMap map, int start, object value)
         {
@@ -101,6 +101,7 @@ namespace Draridex.Commons.Configuration.Mapping
                 {
                     // A null list throws NullReferenceException in the foreach.
                     var attributes = value as IList;
+                    element.Elements(path[i + 1].Value).Remove();
                     foreach (var x in attributes)
                     {
                         var xElement = new XElement(path[i + 1].Value);
