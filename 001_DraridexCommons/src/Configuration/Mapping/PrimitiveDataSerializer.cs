@@ -3,6 +3,7 @@ namespace Draridex.Commons.Configuration.Mapping
     #region Using Directives
 
     using System;
+    using System.Globalization;
     using System.Linq;
 
     using System.Xml.Linq;
@@ -45,7 +46,7 @@ namespace Draridex.Commons.Configuration.Mapping
                     // If an earlier element step found nothing, the loop has already returned, so
                     // element is non-null here.
                     var attribute = element.Attribute(x.Value);
-                    return attribute == null ? this.GetDefaultValue() : this.ConvertTo(attribute.Value);
+                    return attribute == null ? this.GetDefaultValue() : this.ConvertAttributeTo(attribute.Value);
                 }
 
                 if (x.IsVector())
@@ -94,9 +95,9 @@ namespace Draridex.Commons.Configuration.Mapping
                 }
             }
 
-            // A null value gives null from ChangeType. The XElement.Value setter throws
-            // ArgumentNullException on that.
-            element.Value = this.ConvertFrom(value);
+            // A null value gives null from ChangeType. The XElement.Value setter rejects that, so
+            // an empty string is written instead.
+            element.Value = this.ConvertFrom(value) ?? string.Empty;
         }
 
         #endregion
@@ -127,6 +128,16 @@ namespace Draridex.Commons.Configuration.Mapping
             // Convert.ChangeType uses the current culture, so numeric text depends on the
             // machine's locale.
             return Convert.ChangeType(value, this.target);
+        }
+
+        private object ConvertAttributeTo(string value)
+        {
+            if (this.target == typeof(Guid) || this.target.IsEnum)
+            {
+                return this.ConvertTo(value);
+            }
+
+            return Convert.ChangeType(value, this.target, CultureInfo.InvariantCulture);
         }
 
         private string ConvertFrom(object value)
