@@ -58,6 +58,9 @@ namespace Draridex.Commons.Extensions.Binders.MainMenuStripElement
 		public void AddBuilder(ToolStripMenuItem item, ICommandBuilder<MenuStrip, ToolStripItem> builder)
 		{
 			builders.Add(item, builder);
+			var parent = item.OwnerItem as ToolStripMenuItem;
+			if (parent != null)
+				RegisterOwner(parent);
 		}
 
 		/// <summary>
