@@ -36,7 +36,10 @@ namespace Draridex.Commons.Resources.Embedded {
                 return null;
             }
             using(Stream stream = assembly.GetManifestResourceStream(fullPath)) {
-                return Image.FromStream(stream);
+                MemoryStream memory = new MemoryStream();
+                stream.CopyTo(memory);
+                memory.Position = 0;
+                return Image.FromStream(memory);
             }
         }
         /// <summary>
