@@ -34,7 +34,7 @@ namespace Draridex.Commons.Downloader.History
 							   )
 						   );
 
-			var document = new XDocument(root);
+			var document = new XDocument(new XElement("History", root));
 
 			// Disposing the writer also closes the destination stream.
 			using (var writer = new XmlTextWriter(destination, Encoding.UTF8))
