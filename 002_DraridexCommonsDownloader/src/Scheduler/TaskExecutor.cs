@@ -95,6 +95,10 @@ namespace Draridex.Commons.Downloader.Scheduler
 			{
 				context.Complete(this);
 			}
+
+			// Waits for an Abort that has already found this thread, so its abort lands here
+			// and not in the next work item of the pool thread.
+			lock (this) { }
 		}
 
 		#endregion
@@ -235,6 +239,7 @@ namespace Draridex.Commons.Downloader.Scheduler
 		public bool Abort(TTask task)
 		{
 			Thread thread = null;
+			TaskExecutorItem<TEnvironmentContext, TTask> item = null;
 
 			lock (this)
 			{
@@ -242,9 +247,19 @@ namespace Draridex.Commons.Downloader.Scheduler
 					return false;
 
 				thread = threads[task];
+				item = working.First(x => x.Task.Equals(task));
+				if (!Monitor.TryEnter(item))
+					return true;
 			}
 
-			thread.Abort();
+			try
+			{
+				thread.Abort();
+			}
+			finally
+			{
+				Monitor.Exit(item);
+			}
 			return true;
 		}
 
