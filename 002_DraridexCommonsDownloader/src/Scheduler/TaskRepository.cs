@@ -26,7 +26,7 @@ namespace Draridex.Commons.Downloader.Scheduler
             // ArgumentException, so a task can be added only once.
             tasks.Add(task);
             this.details.Add(task, details);
-            onCompletes.Add(task, null);
+            onCompletes[task] = null;
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace Draridex.Commons.Downloader.Scheduler
         {
             tasks.Add(task);
             this.details.Add(task, details);
-            onCompletes.Add(task, action);
+            onCompletes[task] = action;
         }
 
         /// <summary>
@@ -147,8 +147,7 @@ namespace Draridex.Commons.Downloader.Scheduler
                 this.tasks.Remove(task);
                 details.Remove(task);
                 // When completions is false the callback entry stays, so GetCompleteAction still
-                // returns it after removal, and adding the same task again throws at
-                // onCompletes.Add after tasks and details were already updated.
+                // returns it after removal, until the same task is added again and replaces it.
                 if (completions) onCompletes.Remove(task);
             }
         }
