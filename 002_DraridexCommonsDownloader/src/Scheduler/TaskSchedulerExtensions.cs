@@ -73,14 +73,13 @@ namespace Draridex.Commons.Downloader.Scheduler
             // tasks are registered.
             var synchronizers = new Dictionary<TTask, ManualResetEvent>();
 
-            // The lookup runs on the completing thread and relies on the dictionary no longer
-            // changing by then.
-            Action<TResultableTask, bool> onComplete = (x, success) => synchronizers[x].Set();
+            // The lookup runs on the completing thread and takes the same lock as the adds below.
+            Action<TResultableTask, bool> onComplete = (x, success) => { lock (synchronizers) synchronizers[x].Set(); };
             try
             {
                 foreach (var item in tasks)
                 {
-                    synchronizers.Add(item, new ManualResetEvent(false));
+                    lock (synchronizers) synchronizers.Add(item, new ManualResetEvent(false));
                     scheduler.Register(item, onComplete);
                 }
 
