@@ -831,8 +831,11 @@ namespace Html.Downloader.Engine.Impl
             {
                 var definition = configuration.Connections.GetProxies().FirstOrDefault();
 
-                browser.Configuration.SetProxy(definition.Address, definition.Port);
-                browser.Configuration.SetProxyCredentials(definition.Username, definition.Password);
+                if (definition != null)
+                {
+                    browser.Configuration.SetProxy(definition.Address, definition.Port);
+                    browser.Configuration.SetProxyCredentials(definition.Username, definition.Password);
+                }
             }
 
             return browser;
