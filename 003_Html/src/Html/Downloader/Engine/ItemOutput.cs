@@ -261,9 +261,9 @@ namespace Html.Downloader.Engine
 				// starting at or before start.
 				if (accMax != null && offset <= start)
 				{
-					if ((offset + accMax) >= start)
+					if ((offset + acc.Progress + accMax) >= start)
 					{
-						length = (offset + accMax.Value) - start;
+						length = (offset + acc.Progress + accMax.Value) - start;
 					}
 				}
 			}
@@ -362,7 +362,8 @@ namespace Html.Downloader.Engine
 			// originals.
 			File.Copy(this.filename + ".xml", Path.Combine(path, Path.GetFileName(this.filename) + ".xml"));
 			foreach (var it in this.parts)
-				File.Copy(it.Filename, Path.Combine(path, Path.GetFileName(it.Filename)));
+				if (File.Exists(it.Filename))
+					File.Copy(it.Filename, Path.Combine(path, Path.GetFileName(it.Filename)));
 
 			oldparts.Add(this.filename + ".xml");
 			this.filename = Path.Combine(path, Path.GetFileName(this.filename));
@@ -377,9 +378,9 @@ namespace Html.Downloader.Engine
 		
 		private ItemOutputPart GetPartToAttach(long offset)
 		{
-			// Picks the last part ending at or before offset. Data continues that part only when
+			// Picks the last part starting at or before offset. Data continues that part only when
 			// it ends exactly at offset.
-			var result = this.parts.OrderBy(x => x.Offset).TakeWhile(x => x.Offset + x.Progress <= offset).LastOrDefault();
+			var result = this.parts.OrderBy(x => x.Offset).TakeWhile(x => x.Offset <= offset).LastOrDefault();
 			if (result != null && (result.Offset + result.Progress) == offset)
 				return result;
 			if (result == null || (result.Offset + result.Progress) < offset)
