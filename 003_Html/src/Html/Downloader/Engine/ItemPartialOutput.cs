@@ -193,7 +193,7 @@ namespace Html.Downloader.Engine
 			Byte[] buffer = new Byte[65536];
 			IEnumerable<Stream> streams = parts.Select(part => GetStream(part));
 			// Parts are joined in the order given, so callers must pass them sorted by offset.
-			using (FileStream dest = File.Open(filename, FileMode.OpenOrCreate, FileAccess.Write, FileShare.None))
+			using (FileStream dest = File.Open(filename, FileMode.Create, FileAccess.Write, FileShare.None))
 			{
 				foreach (Stream dataFileStream in streams.ToArray())
 				{
