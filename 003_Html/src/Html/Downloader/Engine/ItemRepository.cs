@@ -259,7 +259,7 @@ namespace Html.Downloader.Engine
             if (progress == 0 ||
                 !item.Name.ToLower().EndsWith(".rar"))
             {
-                item.IsProtected = null;
+                item.IsSuspected = null;
             }
 
             // IsSuspected is decided only once, from the first 128 bytes. The extension is passed
