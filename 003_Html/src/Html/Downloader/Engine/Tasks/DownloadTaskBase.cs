@@ -55,16 +55,16 @@ namespace Html.Downloader.Engine.Tasks
 					this.OnStarting(environment);
 					this.OnExecute(environment);
 					// A partial completion completes the task but keeps its family. Full
-					// completion also removes the family. Both checks can fire in one run.
-					if (this.IsPartiallyCompleted())
-					{
-						scheduler.Complete(this);
-						this.OnComplete(environment);
-					}
+					// completion also removes the family and takes precedence when both hold.
 					if (this.IsCompleted())
 					{
 						scheduler.Complete(this);
 						scheduler.RemoveFamily(this);
+						this.OnComplete(environment);
+					}
+					else if (this.IsPartiallyCompleted())
+					{
+						scheduler.Complete(this);
 						this.OnComplete(environment);
 					}
 				}
