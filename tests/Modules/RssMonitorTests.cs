@@ -294,7 +294,8 @@ namespace Tests.Modules
 		}
 
 		/// <summary>
-		/// tv.example.org/feed.xml: one item with a file link and an info link, one without a date;
+		/// tv.example.org/feed.xml: one item with a relative link, one with a file link and an info link, one
+		/// without a date;
 		/// more.xml: one item with two file links and an info link;
 		/// rapidshare.com/files/N/NAME: a file of 1000 bytes; anything else is missing.
 		/// </summary>
@@ -305,6 +306,7 @@ namespace Tests.Modules
 			string body;
 			if (url.Host == "tv.example.org" && url.AbsolutePath == "/feed.xml")
 				body = "<rss version=\"2.0\"><channel><title>TV</title>"
+					+ "<item><title>Relative</title><link>/0</link><description>http://rapidshare.com/files/0/z.rar</description><pubDate>Mon, 06 Apr 2009 19:00:00 GMT</pubDate></item>"
 					+ "<item><title>Show S01E01</title><link>http://tv.example.org/1</link><description>Get it at http://rapidshare.com/files/1/a.rar &amp;copy; see http://www.imdb.com/title/tt1/ </description><pubDate>Mon, 06 Apr 2009 19:05:11 GMT</pubDate></item>"
 					+ "<item><title>No date</title><link>http://tv.example.org/2</link><description>http://rapidshare.com/files/2/b.rar</description></item>"
 					+ "</channel></rss>";

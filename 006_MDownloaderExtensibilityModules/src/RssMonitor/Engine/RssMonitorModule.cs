@@ -517,9 +517,13 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
                     foreach (var item in items)
                     {
                         Guid id = Guid.NewGuid();
-                        // new Uri throws on a relative or malformed link. That ends this run at
-                        // the current item, and the items already added stay stored.
-                        Uri link = new Uri(item.Link);
+                        // An item with a relative or malformed link is skipped, and the remaining
+                        // items are still stored.
+                        Uri link;
+                        if (!Uri.TryCreate(item.Link, UriKind.Absolute, out link))
+                        {
+                            continue;
+                        }
                         System.Text.StringBuilder content = new System.Text.StringBuilder(item.Description);
 
                         if (item.Extensions.Encoded != null)
