@@ -43,9 +43,9 @@ namespace Html.Downloader.Forms.Commands.Main.Items
                 Where(e => e.entry.Resources.Any(x => x.Status == ResourceStatus.Working && e.details.GetProviderFor(x).IsResumable())).
                 Select(e => e.entry);
 
-            // The prompt shows only when the query finds no entry. Only No cancels; otherwise
+            // The prompt shows when the query leaves out any selected entry. Only No cancels; otherwise
             // every selected entry is stopped.
-            if(result.Count() == 0 && MessageBox.Show(owner, message, owner.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
+            if(result.Count() < context.Length && MessageBox.Show(owner, message, owner.Text, MessageBoxButtons.YesNo, MessageBoxIcon.Warning) == DialogResult.No)
                 return;
             
             //Stop specified entries
