@@ -157,17 +157,18 @@ namespace Html.Downloader.Forms
 
         /// <summary>
         /// Replaces the snapshot every 500 ms. item moves to the latest entry so the next query
-        /// uses it, and a null result keeps the previous item. Refresh needs the previous snapshot
+        /// uses it, and a null result keeps the previous item and snapshot. Refresh needs the previous snapshot
         /// to compare against, so it runs only when one existed.
         /// </summary>
         private void OnTick(object sender, EventArgs e)
         {
             var old = details;
 
-            details = engine.GetDetails(item);
+            var current = engine.GetDetails(item);
 
-            if(details != null)
+            if(current != null)
             {
+                details = current;
                 item = details.Entry;
             }
 
@@ -194,7 +195,7 @@ namespace Html.Downloader.Forms
             var old = details;
 
             // Unlike OnTick, item is not updated here.
-            details = engine.GetDetails((DownloadEntry)e.Target);
+            details = engine.GetDetails((DownloadEntry)e.Target) ?? old;
 
             Refresh(old);
         }
