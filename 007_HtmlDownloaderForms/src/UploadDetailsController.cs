@@ -73,6 +73,12 @@ namespace Html.Downloader.Forms
             // After this, entry is set, so later Commits update this task instead of creating
             // another.
             entry = engine.Uploads.Create(specification);
+
+            filesAdded.Clear();
+            filesRemoved.Clear();
+
+            pointsAdded.Clear();
+            pointsRemoved.Clear();
         }
 
         private void UpdateCurrentTask()
