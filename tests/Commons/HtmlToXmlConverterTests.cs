@@ -35,6 +35,8 @@ namespace Tests.Commons
 
             Assert.Equal("result(html(head(title(T) script(if (a[i]]>b && c < d) go();)) body(p one br p two b(bold) img)))", Shape(root));
             Assert.Equal(new[] { "main", "a.png" }, root.Descendants("attribute").Select(a => (string)a.Attribute("value")));
+            // An empty angle-bracket pair is text.
+            Assert.Equal("result(p(a <> b))", Shape(Reparsed(new HtmlToXmlConverter().Convert("<p>a <> b</p>"))));
         }
 
         [Fact]

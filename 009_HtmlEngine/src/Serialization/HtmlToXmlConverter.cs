@@ -178,7 +178,7 @@ namespace Html.Engine.Serialization
 
             // HasContent is true for a tag closed by ">" and false for the self-closing "/>" form.
             // A bare "<" with no name also takes the else branch.
-            if (this.HasContent(data, start, end))
+            if (!string.IsNullOrEmpty(name) && this.HasContent(data, start, end))
             {
                 start = this.SkipWhiteSpaces(data, start, end);
                 if (this.Skip(data, start, end, ">") > 0)
