@@ -277,7 +277,7 @@ namespace Draridex.Commons.Downloader
     protected virtual int OnGetNumberOfConcurrentlyExecutedTasks()
     {
       // Default global limit: at most 10 tasks run at once.
-      return 10;
+      return TaskScheduler<TEnvironmentContext, TTask>.DefaultNumberOfConcurrentlyExecutedTasks;
     }
 
     /// <summary>
@@ -288,7 +288,7 @@ namespace Draridex.Commons.Downloader
     protected virtual int OnGetNumberOfConcurrentlyExecutedTasks(Guid family)
     {
       // Default per-family limit: tasks of the same family run one at a time.
-      return 1;
+      return TaskScheduler<TEnvironmentContext, TTask>.DefaultNumberOfConcurrentlyExecutedInFamily;
     }
 
     /// <summary>

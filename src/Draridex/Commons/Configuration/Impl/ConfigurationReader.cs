@@ -23,9 +23,7 @@ namespace Draridex.Commons.Configuration.Impl
 
         private void LoadConfiguration(ConfigurationBase configuration, XDocument document)
         {
-            var elements = from element in document.Elements(ConfigurationBase.ConfigurationKey)
-                           select element;
-            var rootElement = elements.FirstOrDefault();
+            var rootElement = document.Elements(ConfigurationBase.ConfigurationKey).FirstOrDefault();
             if (rootElement == null)
             {
                 return;
@@ -40,8 +38,8 @@ namespace Draridex.Commons.Configuration.Impl
         private void LoadSections(IConfigurationSection section, XContainer container)
         {
             var elements = from element in container.Elements(ConfigurationBase.SectionKey)
-                           let aName = element.Attribute(ConfigurationBase.SectionNameKey)
-                           where aName != null && aName.Value == section.Code
+                           let nameAttribute = element.Attribute(ConfigurationBase.SectionNameKey)
+                           where nameAttribute != null && nameAttribute.Value == section.Code
                            select element;
             var sectionElement = elements.FirstOrDefault();
             // A section missing from the XML is left untouched, so it keeps its default values.

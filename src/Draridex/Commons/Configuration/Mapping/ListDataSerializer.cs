@@ -100,12 +100,12 @@ namespace Draridex.Commons.Configuration.Mapping
                 if (path[i].IsVector())
                 {
                     // A null list throws NullReferenceException in the foreach.
-                    var attributes = value as IList;
+                    var items = value as IList;
                     element.Elements(path[i + 1].Value).Remove();
-                    foreach (var x in attributes)
+                    foreach (var item in items)
                     {
                         var xElement = new XElement(path[i + 1].Value);
-                        serializer.Write(xElement, map, i + 2, x);
+                        serializer.Write(xElement, map, i + 2, item);
                         element.Add(xElement);
                     }
 

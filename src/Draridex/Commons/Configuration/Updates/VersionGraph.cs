@@ -72,10 +72,9 @@ namespace Draridex.Commons.Configuration.Updates
             // it and keeps looking for steps.
             while ((version ?? this.defaultVersion) != this.currentVersion)
             {
-                var orderedEnumerable =
+                var next =
                     this.entries.Where(entry => (entry.From ?? this.defaultVersion) == (version ?? this.defaultVersion))
-                        .OrderByDescending(entry => entry.To);
-                var next = orderedEnumerable.FirstOrDefault();
+                        .OrderByDescending(entry => entry.To).FirstOrDefault();
                 // With no matching entry FirstOrDefault yields a zeroed struct whose Updater is
                 // null, which signals that no path exists.
                 if (next.Updater == null)

@@ -25,8 +25,8 @@ namespace Draridex.Commons.Configuration.Updates
             using (var reader = XmlReader.Create(stream))
             {
                 var document = XDocument.Load(reader);
-                var vs = from attribute in document.Root.Attributes("version") select (int?)int.Parse(attribute.Value);
-                return vs.FirstOrDefault();
+                var versions = from attribute in document.Root.Attributes("version") select (int?)int.Parse(attribute.Value);
+                return versions.FirstOrDefault();
             }
         }
 

@@ -23,16 +23,16 @@ namespace Draridex.Commons.Downloader.History
       var datapoints = new Dictionary<DateTime, long>();
 
       // Filter the values within time frame.
-      for (DateTime i = new DateTime(from.Year, from.Month, from.Day, from.Hour, from.Minute, 0);
-        i < to + span;
-        i = i.Add(span))
+      for (DateTime bucket = new DateTime(from.Year, from.Month, from.Day, from.Hour, from.Minute, 0);
+        bucket < to + span;
+        bucket = bucket.Add(span))
       {
         // Skips a bucket that ends before `from`.
-        if (i + span >= from)
+        if (bucket + span >= from)
         {
           // Every bucket is emitted, so the grouper must handle an empty array for buckets with no
           // points.
-          datapoints.Add(i, grouper(points.Where(x => x.TimePoint >= i && x.TimePoint < (i + span) && predicate(x)).Select(x => x.Value).ToArray()));
+          datapoints.Add(bucket, grouper(points.Where(x => x.TimePoint >= bucket && x.TimePoint < (bucket + span) && predicate(x)).Select(x => x.Value).ToArray()));
         }
       }
 

@@ -11,8 +11,8 @@ namespace Draridex.Commons.Forms.Logging
 		{
 			// Sources are filtered by the service call and tags here. The service keeps entries
 			// oldest first, so the last LogLimit matches, the newest, are kept, newest first.
-			IEnumerable<LogEntry> entries1 = service.GetAllEntries(specification.GetSources()).Where<LogEntry>(delegate(LogEntry entry) { return this.HasValidTags(specification, entry); });
-			return entries1.Reverse<LogEntry>().Take<LogEntry>(specification.LogLimit).ToArray<LogEntry>();
+			IEnumerable<LogEntry> entries = service.GetAllEntries(specification.GetSources()).Where<LogEntry>(delegate(LogEntry entry) { return this.HasValidTags(specification, entry); });
+			return entries.Reverse<LogEntry>().Take<LogEntry>(specification.LogLimit).ToArray<LogEntry>();
 		}
 
 		public bool IsValid(LogFilterSpecification specification, LogEntry entry)
@@ -34,10 +34,10 @@ namespace Draridex.Commons.Forms.Logging
 				return true;
 			}
 			// Tags are matched by Id, and the entry's tags come from its source.
-			IEnumerable<LogTag> entries1 = from etag in (IEnumerable<LogTag>) entry.Source.Tags
-				join stag in specification.GetTags() on etag.Id equals stag.Id
-				select etag;
-			return entries1.Any<LogTag>();
+			IEnumerable<LogTag> matchingTags = from entryTag in entry.Source.Tags
+				join filterTag in specification.GetTags() on entryTag.Id equals filterTag.Id
+				select entryTag;
+			return matchingTags.Any<LogTag>();
 		}
 	}
 }

@@ -44,20 +44,14 @@ namespace Draridex.Commons.Forms.Logging
 		{
 			if (!this.IsDesignMode())
 			{
-				ContextMenuStrip ctxMain = this.ctxMain;
-				FlickerlessListView.Selector source1 = this.lvLogs.ToSelector();
 				// The commands receive the service and sources current at load time. If Initialize
 				// has not run yet, they get a null service and an empty source array.
-				ICommandBuilder<ContextMenuStrip, ToolStripItem> builder1 = new CopyCommandBuilder(this.FindForm(), this.lvLogs, service, this.sources, this.specification.GetTags());
-				ctxMain.Bind(source1, this.ctxMainCopy, builder1);
-				ContextMenuStrip contextMenuStrip = this.ctxMain;
-				FlickerlessListView.Selector source2 = this.lvLogs.ToSelector();
-				ICommandBuilder<ContextMenuStrip, ToolStripItem> builder2 = new ShowCommandBuilder(this.FindForm(), this.sources, this.specification);
-				contextMenuStrip.Bind(source2, this.ctxMainShow, builder2);
-				contextMenuStrip.Bind(this.lvLogs.ToSelector(), this.ctxMainDetails, (ICommand) new ShowDetails(this.FindForm(), this.lvLogs));
-				contextMenuStrip.Bind(this.lvLogs.ToSelector(), this.ctxMainSaveAttachment, (ICommandBuilder<ContextMenuStrip, ToolStripItem>) new SaveAttachmentCommandBuilder(this.FindForm(), this.lvLogs, service, this.sources));
-				contextMenuStrip.Bind(this.lvLogs.ToSelector(), this.ctxMainSaveAllAs, (ICommand) new SaveAsCommand(this.FindForm(), this.lvLogs, service, this.sources, this.specification.GetTags()));
-				contextMenuStrip.Bind(this.lvLogs.ToSelector(), this.ctxMainOpenAttachment, (ICommandBuilder<ContextMenuStrip, ToolStripItem>) new OpenAttachmentCommandBuilder(this.FindForm(), this.lvLogs, service, this.sources));
+				this.ctxMain.Bind(this.lvLogs.ToSelector(), this.ctxMainCopy, new CopyCommandBuilder(this.FindForm(), this.lvLogs, service, this.sources, this.specification.GetTags()));
+				this.ctxMain.Bind(this.lvLogs.ToSelector(), this.ctxMainShow, new ShowCommandBuilder(this.FindForm(), this.sources, this.specification));
+				this.ctxMain.Bind(this.lvLogs.ToSelector(), this.ctxMainDetails, new ShowDetails(this.FindForm(), this.lvLogs));
+				this.ctxMain.Bind(this.lvLogs.ToSelector(), this.ctxMainSaveAttachment, new SaveAttachmentCommandBuilder(this.FindForm(), this.lvLogs, service, this.sources));
+				this.ctxMain.Bind(this.lvLogs.ToSelector(), this.ctxMainSaveAllAs, new SaveAsCommand(this.FindForm(), this.lvLogs, service, this.sources, this.specification.GetTags()));
+				this.ctxMain.Bind(this.lvLogs.ToSelector(), this.ctxMainOpenAttachment, new OpenAttachmentCommandBuilder(this.FindForm(), this.lvLogs, service, this.sources));
 				this.lvLogs.BindDefaultAction(this.ctxMainDetails);
 				// Rows are oldest-first, so the last row is the newest.
 				if (this.specification.AutoScroll && (this.lvLogs.Items.Count > 0))
@@ -131,9 +125,9 @@ namespace Draridex.Commons.Forms.Logging
 					{
 						// The rows are copied to an array first, because items are removed while
 						// looping.
-						foreach (var t in this.lvLogs.Items.OfType<ListViewItem>().Take((this.specification.LogLimit*4/10)).ToArray<ListViewItem>())
+						foreach (var oldest in this.lvLogs.Items.OfType<ListViewItem>().Take((this.specification.LogLimit*4/10)).ToArray<ListViewItem>())
 						{
-							this.lvLogs.Items.Remove(t);
+							this.lvLogs.Items.Remove(oldest);
 						}
 					}
 					if (this.specification.AutoScroll)
@@ -154,12 +148,12 @@ namespace Draridex.Commons.Forms.Logging
 		{
 			// This keeps the newest LogLimit entries by date, then reverses them so the newest
 			// sits at the bottom, as in OnLogReceived.
-			IEnumerable<ListViewItem> enumerable = from entry in (this.engine.GetLogs(this.specification, this.service)).OrderByDescending<LogEntry, DateTime>(delegate(LogEntry entry) { return entry.Date; }) select this.BuildItem(entry);
-			ListViewItem[] array = (from x in enumerable.Take<ListViewItem>(this.specification.LogLimit) select x).Reverse<ListViewItem>().ToArray<ListViewItem>();
+			IEnumerable<ListViewItem> newestFirst = from entry in (this.engine.GetLogs(this.specification, this.service)).OrderByDescending<LogEntry, DateTime>(delegate(LogEntry entry) { return entry.Date; }) select this.BuildItem(entry);
+			ListViewItem[] rows = newestFirst.Take<ListViewItem>(this.specification.LogLimit).Reverse<ListViewItem>().ToArray<ListViewItem>();
 			// Suspending layout avoids a redraw between Clear and AddRange.
 			this.lvLogs.SuspendLayout();
 			this.lvLogs.Items.Clear();
-			this.lvLogs.Items.AddRange(array);
+			this.lvLogs.Items.AddRange(rows);
 			this.lvLogs.ResumeLayout();
 		}
 

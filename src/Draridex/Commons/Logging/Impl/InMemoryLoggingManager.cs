@@ -73,11 +73,11 @@ namespace Draridex.Commons.Logging.Impl {
             }
             lastCleanUp = DateTime.Now;
             lock(this) {
-                DateTime stime = DateTime.Now.AddMinutes(-15);
-                DateTime ltime = DateTime.Now.AddMinutes(-60);
+                DateTime debugCutoff = DateTime.Now.AddMinutes(-15);
+                DateTime infoCutoff = DateTime.Now.AddMinutes(-60);
                 // && binds tighter than ||. A Debug entry 20 minutes old is removed, but an Info
                 // entry of the same age is kept.
-                IEnumerable<LogEntry> query = from entry in entries where entry.Level == LogLevel.Debug && entry.Date < stime || entry.Level == LogLevel.Info && entry.Date < ltime select entry;
+                IEnumerable<LogEntry> query = from entry in entries where entry.Level == LogLevel.Debug && entry.Date < debugCutoff || entry.Level == LogLevel.Info && entry.Date < infoCutoff select entry;
                 // Snapshot first, because removing from entries while the query enumerates it
                 // would throw.
                 foreach(LogEntry entry in query.ToArray()) {
@@ -98,10 +98,10 @@ namespace Draridex.Commons.Logging.Impl {
         }
         private void OnNewEntry(LogEntry entry) {
             if (NewEntry != null) {
-                foreach (EventHandler<LogEntryEventArgs> e in NewEntry.GetInvocationList()) {
+                foreach (EventHandler<LogEntryEventArgs> handler in NewEntry.GetInvocationList()) {
                     // Each handler runs asynchronously, so Log does not wait for it. Handler
                     // exceptions never reach Log or the other handlers.
-                    e.BeginInvoke(this, new LogEntryEventArgs(entry), null, null);
+                    handler.BeginInvoke(this, new LogEntryEventArgs(entry), null, null);
                 }
             }
         }

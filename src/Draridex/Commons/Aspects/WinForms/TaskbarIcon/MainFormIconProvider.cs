@@ -13,8 +13,7 @@ namespace Draridex.Commons.Aspects.WinForms.TaskbarIcon {
 			// Index 0 is the first form still open; with no open form this indexer throws instead
 			// of returning null.
 			Form form = Application.OpenForms[0];
-			Icon icon = form.Icon;
-			return icon;
+			return form.Icon;
 		}
 	}
 }
