@@ -43,7 +43,7 @@ namespace Html.Downloader
          // Blocks until the main form closes; the container is disposed only after that.
          Application.Run(new MainForm(serviceContainer));
 
-         ((IDisposable)serviceContainer).Dispose();
+         serviceContainer.Dispose();
       }
    }
 }

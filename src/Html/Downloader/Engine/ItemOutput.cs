@@ -187,7 +187,7 @@ namespace Html.Downloader.Engine
 		{
 			// Unshared ranges come first, then the largest. A null Count (open end) counts as
 			// long.MaxValue, so it sorts ahead of any bounded range. Ties go to the lowest start.
-			IEnumerable<ItemOutputRange> items = (from ItemOutputRange i in this.GetFreeSpaces(size, weight)
+			IEnumerable<ItemOutputRange> items = (from i in this.GetFreeSpaces(size, weight)
 						where i != null
 						orderby i.Shared, i.Count ?? long.MaxValue descending, i.Start
 						select i);
@@ -196,9 +196,7 @@ namespace Html.Downloader.Engine
 			if ((mode == ItemOutputMode.End) && size.HasValue && size.Value > 40 * (1024L * 1024L) && !this.HasEnding(size.Value))
 				items = new ItemOutputRange[] { new ItemOutputRange(size.Value - (5 * (1024L * 1024L)), null, false, weight) };
 
-			var grs = items.ToArray();
-
-			var item = grs.FirstOrDefault();
+			var item = items.FirstOrDefault();
 			if (item == null)
 				return null;
 			// Beginning mode gives nothing unless the best range starts at 0.
@@ -253,17 +251,17 @@ namespace Html.Downloader.Engine
 		}
 		private ItemOutputRange CutRange(long start, long length, ItemOutputRange[] collisions, int weight)
 		{
-			foreach (var acc in this.parts.Where(x => x.Progress > 0L))
+			foreach (var part in this.parts.Where(x => x.Progress > 0L))
 			{
-				var offset = acc.Offset;
-				var accMax = this.GetMaximumSize(acc);
+				var offset = part.Offset;
+				var spaceAfterPart = this.GetMaximumSize(part);
 				// Stretches the length to the end of the free space that follows a part with data
 				// starting at or before start.
-				if (accMax != null && offset <= start)
+				if (spaceAfterPart != null && offset <= start)
 				{
-					if ((offset + acc.Progress + accMax) >= start)
+					if ((offset + part.Progress + spaceAfterPart) >= start)
 					{
-						length = (offset + acc.Progress + accMax.Value) - start;
+						length = (offset + part.Progress + spaceAfterPart.Value) - start;
 					}
 				}
 			}

@@ -74,10 +74,10 @@ namespace Html.Downloader.Engine
                 // Items whose type is neither Download nor Upload are stored without any
                 // subscriptions.
                 case ItemType.Download:
-                    AttachEvents((DownloadItem)(object)item);
+                    AttachEvents((DownloadItem)item);
                     break;
                 case ItemType.Upload:
-                    AttachEvents((UploadItem)(object)item);
+                    AttachEvents((UploadItem)item);
                     break;
             }
         }
@@ -103,10 +103,10 @@ namespace Html.Downloader.Engine
                     switch (item.Type)
                     {
                         case ItemType.Download:
-                            DetachEvents((DownloadItem)(object)item);
+                            DetachEvents((DownloadItem)item);
                             break;
                         case ItemType.Upload:
-                            DetachEvents((UploadItem)(object)item);
+                            DetachEvents((UploadItem)item);
                             break;
                     }
 
@@ -247,10 +247,10 @@ namespace Html.Downloader.Engine
             if (!item.IsProtected.HasValue && progress >= 128 &&
                 item.Output.CanGetBytes(128))
             {
-                PasswordDetector PasswordDetector = new PasswordDetector();
+                PasswordDetector detector = new PasswordDetector();
                 var bytes = item.Output.GetBytes(128);
-                var isRapPasswordProtected = PasswordDetector.IsProtected(bytes);
-                item.IsProtected = isRapPasswordProtected;
+                var isPasswordProtected = detector.IsProtected(bytes);
+                item.IsProtected = isPasswordProtected;
             }
         }
 
@@ -267,10 +267,10 @@ namespace Html.Downloader.Engine
             if (!item.IsSuspected.HasValue && progress >= 128 &&
                 item.Output.CanGetBytes(128))
             {
-                FakenessDetector FakenessDetector = new FakenessDetector();
+                FakenessDetector detector = new FakenessDetector();
                 var bytes = item.Output.GetBytes(128);
-                var isRarFakenessSuspected = FakenessDetector.IsSuspected(bytes, System.IO.Path.GetExtension(item.Name).ToLower());
-                item.IsSuspected = isRarFakenessSuspected;
+                var isFakenessSuspected = detector.IsSuspected(bytes, System.IO.Path.GetExtension(item.Name).ToLower());
+                item.IsSuspected = isFakenessSuspected;
             }
         }
 

@@ -234,8 +234,7 @@ namespace Html.Downloader.Engine
     {
       lock (links)
       {
-        var data = links.Where(link => link.File == file.Id && link.Point == point.Id);
-        return data.FirstOrDefault();
+        return links.FirstOrDefault(link => link.File == file.Id && link.Point == point.Id);
       }
     }
 
@@ -282,8 +281,7 @@ namespace Html.Downloader.Engine
         // The first task registered for a file and point is kept; later ones are ignored.
         if (!tasks.ContainsKey(check))
         {
-          var data = new Pair() { File = file, Point = point };
-          tasks.Add(data, task);
+          tasks.Add(check, task);
         }
       }
     }

@@ -404,11 +404,11 @@ namespace Html.Downloader.Forms
                 {
                     actions.Add(() => current.Item.SubItems[3].Text = current.Entry.Status.ToString());
 
-                    var group2 = this.lvDownload.Groups.OfType<ListViewGroup>().FirstOrDefault(x => x.Tag.Equals(current.Entry.Status));
+                    var statusGroup = this.lvDownload.Groups.OfType<ListViewGroup>().FirstOrDefault(x => x.Tag.Equals(current.Entry.Status));
 
-                    if (!object.ReferenceEquals(current.Item.Group, group2))
+                    if (!object.ReferenceEquals(current.Item.Group, statusGroup))
                     {
-                        actions.Add(() => current.Item.Group = group2);
+                        actions.Add(() => current.Item.Group = statusGroup);
                     }
                 }
 

@@ -120,7 +120,7 @@ namespace Html.Downloader.Forms
             string file = link.File.Name;
             string account = link.Point.Account.Name;
             // The status column shows the enum member's name.
-            string enableWell = Enum.GetName(typeof(UploadLinkStatus), link.Status);
+            string status = Enum.GetName(typeof(UploadLinkStatus), link.Status);
 
             // Links are grouped by host. The group key is the provider Id as a string, so one
             // group is created per provider on its first link and reused after that. InsertSorted
@@ -128,7 +128,7 @@ namespace Html.Downloader.Forms
             ListViewGroup parent = lvLinks.Groups[link.Point.Provider.Id.ToString()] ??
                 lvLinks.Groups.InsertSorted(new ListViewGroup(link.Point.Provider.Id.ToString(), link.Point.Provider.Name) { Tag = link.Point.Provider });
 
-            return new ListViewItem(new[] { name, file, account, enableWell })
+            return new ListViewItem(new[] { name, file, account, status })
              { Group = parent, Tag = link };
         }
 

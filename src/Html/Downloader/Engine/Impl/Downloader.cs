@@ -135,26 +135,26 @@ namespace Html.Downloader.Engine.Impl
         [MethodImpl(MethodImplOptions.Synchronized)]
         public DownloadEntry MergeSources(DownloadEntry source, DownloadEntry destination)
         {
-            // Sources are moved by building new ItemResource objects owned by b. The same resource
+            // Sources are moved by building new ItemResource objects owned by destinationItem. The same resource
             // instance is not shared between items.
-            var a = items.Get<DownloadItem>(source.Id);
-            var b = items.Get<DownloadItem>(destination.Id);
+            var sourceItem = items.Get<DownloadItem>(source.Id);
+            var destinationItem = items.Get<DownloadItem>(destination.Id);
 
-            // RemoveSource is called on a while its sources are enumerated. This depends on
+            // RemoveSource is called on sourceItem while its sources are enumerated. This depends on
             // GetSources returning a snapshot array, as its use with .Length elsewhere suggests.
-            foreach (var resource in a.GetSources())
+            foreach (var resource in sourceItem.GetSources())
             {
-                a.RemoveSource(resource);
-                b.AddSource(new ItemResource(b, resource.Id, resource.Provider, resource.Name, resource.Size, resource.Location, resource.Origin));
+                sourceItem.RemoveSource(resource);
+                destinationItem.AddSource(new ItemResource(destinationItem, resource.Id, resource.Provider, resource.Name, resource.Size, resource.Location, resource.Origin));
             }
 
-            // a is removed from the repository before its handlers are detached. DetachEvents then
-            // raises OnItemRemoved for a.
-            items.Remove(a.Id);
+            // sourceItem is removed from the repository before its handlers are detached. DetachEvents then
+            // raises OnItemRemoved for sourceItem.
+            items.Remove(sourceItem.Id);
             
-            DetachEvents(a);
+            DetachEvents(sourceItem);
 
-            return entryBuilder.BuildEntry(b);
+            return entryBuilder.BuildEntry(destinationItem);
         }
 
         /// <summary>
@@ -769,7 +769,7 @@ namespace Html.Downloader.Engine.Impl
 
             ITaskSchedulerAlgorithm<TaskBase>[] sortable =
             {
-                new ProvidersNominalSpeedAlgorithm(serverManager.GetAvailableProviders()) as ITaskSchedulerAlgorithm<TaskBase>,
+                new ProvidersNominalSpeedAlgorithm(serverManager.GetAvailableProviders()),
                 new ProvidersOrderAlgorithm(configuration),
                 new TaskAvailabilityAlgorithm(),
                 new TaskPriorityAlgorithm(),
@@ -901,14 +901,14 @@ namespace Html.Downloader.Engine.Impl
         void IEngineContext.Queue(ResourceQueueSpecification specification, Resource[] resources)
         {
             var origin = new ItemOrigin("Manual", string.Empty);
-            ItemOrigin sfrom = origin;
+            ItemOrigin sourceOrigin = origin;
 
             if (specification.Origin != null)
             {
                 origin = new ItemOrigin(specification.Origin.Code, specification.Origin.Description);
-                // origin gets the keywords while sfrom stays without them. sfrom is the origin
+                // origin gets the keywords while sourceOrigin stays without them. sourceOrigin is the origin
                 // stored on each source.
-                sfrom = new ItemOrigin(specification.Origin.Code, specification.Origin.Description);
+                sourceOrigin = new ItemOrigin(specification.Origin.Code, specification.Origin.Description);
 
                 foreach (string keyword in specification.Origin.Keywords)
                     origin.AddKeyword(keyword);
@@ -931,7 +931,7 @@ namespace Html.Downloader.Engine.Impl
                 var folder = specification.Folder ?? string.Empty;
                 var item = new DownloadItem(Guid.NewGuid(), name, origin) {Folder = folder};
                 var sources = from resource in resources
-                    select new ItemResource(item, Guid.NewGuid(), resource.Provider, resource.Name, resource.Size, resource.Location, sfrom);
+                    select new ItemResource(item, Guid.NewGuid(), resource.Provider, resource.Name, resource.Size, resource.Location, sourceOrigin);
 
                 foreach (var source in sources)
                     item.AddSource(source);
@@ -947,12 +947,12 @@ namespace Html.Downloader.Engine.Impl
             {
                 // The merge branch adds sources through AddSource, so OnItemSourceAdded schedules
                 // them if the item is already running.
-                var merge2 = merge.SelectMany(x=>x).FirstOrDefault();
+                var existingItem = merge.SelectMany(x=>x).FirstOrDefault();
                 var sources = from resource in resources
-                    select new ItemResource(merge2, Guid.NewGuid(), resource.Provider, resource.Name, resource.Size, resource.Location, sfrom);
+                    select new ItemResource(existingItem, Guid.NewGuid(), resource.Provider, resource.Name, resource.Size, resource.Location, sourceOrigin);
 
                 foreach (var source in sources)
-                    merge2.AddSource(source);
+                    existingItem.AddSource(source);
             }
         }
 

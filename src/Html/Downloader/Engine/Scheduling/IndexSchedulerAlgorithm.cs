@@ -32,12 +32,12 @@ namespace Html.Downloader.Engine.Scheduling
 
 		public long Calculate(TaskBase[] tasks, TaskBase task)
 		{
-			var x = task as ITagged<DownloadItem>;
+			var tagged = task as ITagged<DownloadItem>;
 			// Untagged tasks take the maximum score, 31.
-			if (x == null || x.Tag == null)
+			if (tagged == null || tagged.Tag == null)
 				return 31;
 
-			return Math.Min(31, x.Tag.Index);
+			return Math.Min(31, tagged.Tag.Index);
 		}
 	}
 }

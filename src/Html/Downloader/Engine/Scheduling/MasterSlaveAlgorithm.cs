@@ -17,16 +17,16 @@ namespace Html.Downloader.Engine.Scheduling
 		{
 			if (task is DownloadContentTask)
 			{
-				var d_task = task as DownloadContentTask;
-				Boolean isMegauploadCase = d_task.IsolationFamily == ProviderInfo.Megaupload || d_task.IsolationFamily == ProviderInfo.Uploading;
-				Boolean isRapidshareCase = d_task.IsolationFamily == ProviderInfo.Rapidshare;
+				var downloadTask = task as DownloadContentTask;
+				Boolean isMegauploadCase = downloadTask.IsolationFamily == ProviderInfo.Megaupload || downloadTask.IsolationFamily == ProviderInfo.Uploading;
+				Boolean isRapidshareCase = downloadTask.IsolationFamily == ProviderInfo.Rapidshare;
 				if (isMegauploadCase || isRapidshareCase)
 				{
-					var t = task as ITagged<DownloadItem>;
-					DownloadItem item = t.Tag;
-					Int64 ? items_size = item.Size.GetBytes();
+					var tagged = task as ITagged<DownloadItem>;
+					DownloadItem item = tagged.Tag;
+					Int64 ? itemSize = item.Size.GetBytes();
 					// Applies only to items of known size above 40 MiB (41,943,040 bytes).
-					if ((items_size != null) && (items_size > 40 * 1024 * 1024))
+					if ((itemSize != null) && (itemSize > 40 * 1024 * 1024))
 					{
 						Boolean has_free_rapidshare_resource = item.GetSources()
 							.Any(x => x.Status == ResourceStatus.Working && x.Provider == ProviderInfo.Rapidshare);
@@ -35,7 +35,7 @@ namespace Html.Downloader.Engine.Scheduling
 							// Megaupload and Uploading tasks get the special score only while an
 							// active Rapidshare source exists and the output lacks the file's
 							// ending.
-							if (has_free_rapidshare_resource && !item.Output.HasEnding(items_size.Value))
+							if (has_free_rapidshare_resource && !item.Output.HasEnding(itemSize.Value))
 							{
 								// An item already downloading scores 1 instead of 2.
 								Int32 penalty = item.IsDownloading() ? 1 : 0;
@@ -45,7 +45,7 @@ namespace Html.Downloader.Engine.Scheduling
 					}
 					// Rapidshare tasks get the special score once the output holds the ending,
 					// whatever the size.
-					if (isRapidshareCase && items_size != null && item.Output.HasEnding(items_size.Value))
+					if (isRapidshareCase && itemSize != null && item.Output.HasEnding(itemSize.Value))
 					{
 						Int32 penalty = item.IsDownloading() ? 1 : 0;
 						return 2 - penalty;

@@ -19,10 +19,10 @@ namespace Html.Downloader.Engine.Scheduling
 		{
 			// Only providers that can download are kept; a task whose provider is missing here
 			// gets the worst score.
-			var xs = providers
+			this.providers = providers
 				.Where(provider => ((provider.Operations & CreationOperation.Download) == CreationOperation.Download))
-				.OrderByDescending<IHostingInfo, long>(provider => provider.NominalSpeed.Bytes);
-			this.providers = xs.ToArray();
+				.OrderByDescending<IHostingInfo, long>(provider => provider.NominalSpeed.Bytes)
+				.ToArray();
 		}
 
 		public long Calculate(TaskBase[] tasks, TaskBase task)

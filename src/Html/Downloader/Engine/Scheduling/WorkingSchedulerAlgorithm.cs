@@ -12,11 +12,11 @@ namespace Html.Downloader.Engine.Scheduling
 	{
 		public long Calculate(TaskBase[] tasks, TaskBase task)
 		{
-			var x = task as ITagged<DownloadItem>;
-			if (x == null || x.Tag == null)
+			var tagged = task as ITagged<DownloadItem>;
+			if (tagged == null || tagged.Tag == null)
 				return 1;
 
-			return x.Tag.IsDownloading() ? 1 : 0;
+			return tagged.Tag.IsDownloading() ? 1 : 0;
 		}
 
 		public Guid Id

@@ -25,14 +25,14 @@ namespace Html.Downloader.Engine.Tasks
 		/// </summary>
 		protected override Guid GetIsolationFamily()
 		{
-			Byte[] pa = proxy.Id.ToByteArray();
-			Byte[] ha = provider.Id.ToByteArray();
-			Byte[] ga = new Byte[pa.Length];
-			for (Int32 i = 0; i < ga.Length; i++)
+			Byte[] proxyBytes = proxy.Id.ToByteArray();
+			Byte[] providerBytes = provider.Id.ToByteArray();
+			Byte[] familyBytes = new Byte[proxyBytes.Length];
+			for (Int32 i = 0; i < familyBytes.Length; i++)
 			{
-				ga[i] = (Byte)(pa[i] / 2 + ha[i] / 2);
+				familyBytes[i] = (Byte)(proxyBytes[i] / 2 + providerBytes[i] / 2);
 			}
-			return new Guid(ga);
+			return new Guid(familyBytes);
 		}
 		protected override TaskImportance GetImportance()
 		{

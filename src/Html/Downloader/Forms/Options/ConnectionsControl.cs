@@ -58,12 +58,12 @@ namespace Html.Downloader.Forms.Options {
         /// rejected.
         /// </summary>
         private void OnAddProxy(object sender, System.EventArgs e) {
-            using (var tpd = new ProxyDefinitionForm()) {
-                if (tpd.ShowDialog(this) == DialogResult.OK) {
-                    var address = tpd.GetAddress();
-                    var port = tpd.GetPort();
-                    var username = tpd.GetUsername();
-                    var password = tpd.GetPassword();
+            using (var dialog = new ProxyDefinitionForm()) {
+                if (dialog.ShowDialog(this) == DialogResult.OK) {
+                    var address = dialog.GetAddress();
+                    var port = dialog.GetPort();
+                    var username = dialog.GetUsername();
+                    var password = dialog.GetPassword();
 
                     var definition = new ConnectionsSection.ProxyDefinition(address, port, username, password);
                     lvProxies.Items.Add(BuildItem(definition));

@@ -21,22 +21,22 @@ namespace Html.Downloader.Forms.Options
 
         private void OnDestinationPlaceBrowse(object sender, EventArgs e)
         {
-            using (var ofd = new FolderBrowserDialog())
+            using (var dialog = new FolderBrowserDialog())
             {
-                ofd.Description = "Select folder where your downloaded files should be saved.";
-                ofd.ShowNewFolderButton = true;
+                dialog.Description = "Select folder where your downloaded files should be saved.";
+                dialog.ShowNewFolderButton = true;
                 // The text box is read-only, so its text comes only from Load or from this dialog.
                 // When it is empty the dialog opens at the default location instead.
-                ofd.SelectedPath = tbNewDownloadedFiles.Text;
+                dialog.SelectedPath = tbNewDownloadedFiles.Text;
 
-                if (string.IsNullOrEmpty(ofd.SelectedPath))
+                if (string.IsNullOrEmpty(dialog.SelectedPath))
                 {
-                    ofd.SelectedPath = defaultDownloadLocation;
+                    dialog.SelectedPath = defaultDownloadLocation;
                 }
 
-                if (ofd.ShowDialog(this) == DialogResult.OK)
+                if (dialog.ShowDialog(this) == DialogResult.OK)
                 {
-                    tbNewDownloadedFiles.Text = ofd.SelectedPath;
+                    tbNewDownloadedFiles.Text = dialog.SelectedPath;
                 }
             }
         }

@@ -52,17 +52,17 @@ namespace Html.Downloader.Forms.Options
             // The list is read twice: once for the overview control, once for the child sections
             // below.
             SectionDescription providersSection = root.AddChild(new SectionDescription("PROVIDERS", "Providers", new ProvidersControl(this.deployment.GetAvailableFileHostingProviders())) { IsCollapsed = true });
-            foreach (IHostingInfo prvdr in this.deployment.GetAvailableFileHostingProviders().OrderBy(x => x.Name))
+            foreach (IHostingInfo provider in this.deployment.GetAvailableFileHostingProviders().OrderBy(x => x.Name))
             {
                 // Every provider gets an entry. Those that cannot be configured get one with their
                 // Id as key and no control, so they still appear in the tree.
-                if (prvdr.Operations.IsConfigurable())
+                if (provider.Operations.IsConfigurable())
                 {
-                    providersSection.AddChild(prvdr.GetSectionDescriptor());
+                    providersSection.AddChild(provider.GetSectionDescriptor());
                 }
                 else
                 {
-                    providersSection.AddChild(new SectionDescription(prvdr.Id.ToString(), prvdr.Name, null));
+                    providersSection.AddChild(new SectionDescription(provider.Id.ToString(), provider.Name, null));
                 }
             }
             return root;

@@ -25,9 +25,7 @@ namespace Html.Engine.Serialization.Maps
             string source = context.GetAttribute(SourceKey);
             // Unlike the form and image mappings, the source is passed to the Link constructor
             // rather than to Link.Parse.
-            var src = new Link(source);
-
-            return new Frame { Name = name, Source = src };
+            return new Frame { Name = name, Source = new Link(source) };
         }
 
         public override void Process(Element element, IDeserializationContext context)

@@ -32,14 +32,14 @@ namespace Html.Downloader.Forms.Commands.Main.Menu
             if(this.item.Checked)
             {
                 // One group per DownloadStatus value, with the value's name as header.
-                var groups = from item in (DownloadStatus[])Enum.GetValues(typeof(DownloadStatus)) select new GroupDescription(item, item.ToString());
+                var groups = from status in (DownloadStatus[])Enum.GetValues(typeof(DownloadStatus)) select new GroupDescription(status, status.ToString());
                 
                 view.SetGroups(groups.ToArray());
                 
                 // Only download entries get a group; uploads are left out.
-                foreach(DownloadEntry item in this.engine.GetAllEntries(EntryDirection.Download))
+                foreach(DownloadEntry entry in this.engine.GetAllEntries(EntryDirection.Download))
                 {
-                    view.SetGroup(item, new GroupDescription(item.Status.ToString(), item.Status.ToString()));
+                    view.SetGroup(entry, new GroupDescription(entry.Status.ToString(), entry.Status.ToString()));
                 }
                 
                 return;
