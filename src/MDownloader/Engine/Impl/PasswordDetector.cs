@@ -53,17 +53,17 @@ namespace MDownloader.Engine.Impl
 		/// </summary>
 		private bool IsProtectedRarArchive(byte[] data)
 		{
-			int lower = (int)data[11];
-			int higher = (int)data[10];
-			int head_flags = lower * 256 + higher;
+			int high = data[11];
+			int low = data[10];
+			int head_flags = high * 256 + low;
 
-			lower = (int)data[13];
-			higher = (int)data[12];
-			int head_size = lower * 256 + higher;
+			high = data[13];
+			low = data[12];
+			int head_size = high * 256 + low;
 
-			int lower2 = (int)data[7 + head_size + 4];
-			int higher2 = (int)data[7 + head_size + 3];
-			int file_flags = lower2 * 256 + higher2;
+			int high2 = data[7 + head_size + 4];
+			int low2 = data[7 + head_size + 3];
+			int file_flags = high2 * 256 + low2;
 
 			// Either flag set counts as protected: 0x80 on the archive header or 0x4 on the file
 			// header.
@@ -76,9 +76,9 @@ namespace MDownloader.Engine.Impl
 		/// </summary>
 		private bool IsProtectedZipArchive(byte[] data)
 		{
-			int lower = (int)data[7];
-			int higher = (int)data[6];
-			int flags = lower * 256 + higher;
+			int high = data[7];
+			int low = data[6];
+			int flags = high * 256 + low;
 
 			bool protect = (flags & 1) > 0;
 			return protect;

@@ -69,9 +69,7 @@ namespace MDownloader.Extensibility.Modules.FilesTubeSearcher.Engine
 
         public ModuleFlags GetFlags()
         {
-            // Combined through int so the flag set is a constant expression.
-            const int flags = (int) (ModuleFlags.Configurable | ModuleFlags.ComponentProvider | ModuleFlags.IconProvider);
-            return (ModuleFlags) flags;
+            return ModuleFlags.Configurable | ModuleFlags.ComponentProvider | ModuleFlags.IconProvider;
         }
 
         #endregion

@@ -81,7 +81,7 @@ namespace MDownloader.Extensibility.Modules.LinksAdder.Forms
 			switch (m.Msg)
 			{
 				// New data copied to the clipboard.
-				case 0x0308:
+				case ClipboardMonitor.DrawClipboardMessage:
 					this.OnClipboardData();
 					// The form takes the clipboard data first, then hands the message to the
 					// monitor.
@@ -89,7 +89,7 @@ namespace MDownloader.Extensibility.Modules.LinksAdder.Forms
 					break;
 
 				// Win32 change clipboard chain message.
-				case 0x030D:
+				case ClipboardMonitor.ChangeClipboardChainMessage:
 					this.monitor.OnChangeClipboardChainMessage(m);
 					break;
 			}

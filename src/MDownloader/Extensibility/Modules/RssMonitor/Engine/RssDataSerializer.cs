@@ -190,12 +190,11 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
         }
 
         private XElement[] SerializeInfos(RssEntryInfo[] infos) {
-            var x = infos.Select(info => new XElement("Info",
+            return infos.Select(info => new XElement("Info",
                                                       new XElement("Name",
                                                                    info.Name),
                                                       new XElement("Location",
-                                                                   info.Location.ToString())));
-            return x.ToArray();
+                                                                   info.Location.ToString()))).ToArray();
         }
 
         private void Serialize(XContainer container,

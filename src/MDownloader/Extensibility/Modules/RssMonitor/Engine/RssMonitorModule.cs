@@ -27,7 +27,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
         /// <summary>
         /// This stylesheet upgrades stored data from version 0 to version 1 when it is loaded.
         /// </summary>
-        private static readonly RepositoryPointcut Queue_V0_V1 = new RepositoryPointcut("Data.V0.V1.xslt");
+        private static readonly RepositoryPointcut Data_V0_V1 = new RepositoryPointcut("Data.V0.V1.xslt");
 
         private readonly RssDataSerializer serializer;
 
@@ -52,13 +52,13 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
             AssemblyRepositoryService res = new AssemblyRepositoryService(GetType().Assembly);
 
             serializer = new RssDataSerializer(repository, pointcut);
-            serializer.AddUpdater(0, 1, new XsltUpdater(res.GetReadStream(Queue_V0_V1)));
+            serializer.AddUpdater(0, 1, new XsltUpdater(res.GetReadStream(Data_V0_V1)));
             serializer.SetDefaultVersion(0);
             serializer.SetCurrentVersion(1);
 
             // The timer is created disabled (-1) and only starts in Start, because ticks need the
             // engine context.
-            timer = new Timer(OnTick, null, -1, -1);
+            timer = new Timer(OnTick, null, Timeout.Infinite, Timeout.Infinite);
 
             Deserialize();
         }
@@ -77,7 +77,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
             // made up to shutdown are kept.
             context = null;
 
-            timer.Change(-1, -1);
+            timer.Change(Timeout.Infinite, Timeout.Infinite);
 
             Serialize();
         }
@@ -361,7 +361,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
         [ExceptionHandled]
         private void UpdateChannels(RssData[] channels)
         {
-            Dictionary<char, string> supery
+            Dictionary<char, string> htmlEntities
                 = new Dictionary<char, string>
                       {
                           {'¡', "&iexcl;"},
@@ -474,7 +474,7 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine
                     // DTD processing ignored, XmlReader would reject them, so each one in the
                     // table is swapped back to its literal character before parsing. For example,
                     // "&copy;" becomes '©'.
-                    supery.ToList().ForEach(x => data = data.Replace(x.Value, x.Key.ToString()));
+                    htmlEntities.ToList().ForEach(x => data = data.Replace(x.Value, x.Key.ToString()));
 
                     // DTDs are skipped and there is no resolver, so a feed cannot make the parser
                     // fetch external resources or expand entities declared in a DTD.

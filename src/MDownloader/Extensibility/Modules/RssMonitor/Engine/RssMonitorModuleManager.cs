@@ -95,9 +95,9 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Engine {
         /// <returns>Instance of monitor console.</returns>
         public Form Show(IWin32Window owner) {
             analytics.RegisterFeatureUsage("modules.rssmonitor");
-            var uiManager = new RssMonitorForm(module);
-            uiManager.Show(owner);
-            return uiManager;
+            var form = new RssMonitorForm(module);
+            form.Show(owner);
+            return form;
         }
 
         /// <summary>

@@ -219,9 +219,9 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms
 				
 				var reselection =
 					(
-						from cItem in selection
-						join lItem in lvEntries.GetAllItems() on cItem equals lItem.Tag
-						select lItem
+						from selected in selection
+						join row in lvEntries.GetAllItems() on selected equals row.Tag
+						select row
 					)
 					.ToArray();
 				

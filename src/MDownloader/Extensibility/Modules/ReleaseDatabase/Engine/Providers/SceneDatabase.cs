@@ -42,7 +42,7 @@ namespace MDownloader.Extensibility.Modules.ReleaseDatabase.Engine.Providers
 
             // The first table on the page is taken as the release list; a page without a table
             // makes First() throw.
-            var table = ((Element)page).GetDescendants<Table>().First();
+            var table = page.GetDescendants<Table>().First();
 
             var rows = table
                 .GetRows();
@@ -52,27 +52,27 @@ namespace MDownloader.Extensibility.Modules.ReleaseDatabase.Engine.Providers
                 // Cells are read by position: 0 is the date, 1 the category, and 4 the title text
                 // followed by its link text.
                 var cells = table.GetCells(row);
-                var dateElement = cells[0].GetChildren<Literal>().Select(x => x.Content).FirstOrDefault();
-                var categoryElement = cells[1].GetChildren<LinkElement>().SelectMany(x => x.GetChildren<Literal>()).Select(x => x.Content).FirstOrDefault();
-                var titleElement = cells[4].GetChildren<Literal>().Select(x => x.Content).FirstOrDefault();
+                var dateText = cells[0].GetChildren<Literal>().Select(x => x.Content).FirstOrDefault();
+                var categoryText = cells[1].GetChildren<LinkElement>().SelectMany(x => x.GetChildren<Literal>()).Select(x => x.Content).FirstOrDefault();
+                var titleText = cells[4].GetChildren<Literal>().Select(x => x.Content).FirstOrDefault();
                 var link = cells[4].GetChildren<LinkElement>().SelectMany(x => x.GetChildren<Literal>()).Select(x => x.Content).FirstOrDefault();
 
 
                 // A row missing the date, the title or the link text is skipped, which also drops
                 // header rows without those cells.
-                if (dateElement == null || titleElement == null || link == null)
+                if (dateText == null || titleText == null || link == null)
                 {
                     continue;
                 }
 
                 // The date must match "dd-MM-yyyy HH:mm" exactly in the invariant culture, or the
                 // whole query throws.
-                var date = DateTime.ParseExact(dateElement, "dd-MM-yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
+                var date = DateTime.ParseExact(dateText, "dd-MM-yyyy HH:mm", System.Globalization.CultureInfo.InvariantCulture);
                 // The full title is the plain text joined with the link text in cell 4; the group
                 // filter and deduplication use this joined value.
-                var title = titleElement + link;
+                var title = titleText + link;
 
-                var category = categoryElement ?? string.Empty;
+                var category = categoryText ?? string.Empty;
 
                 if (!string.IsNullOrEmpty(group))
                 {

@@ -56,9 +56,9 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms.Commands
         /// <inheritdoc/>
         protected override void OnExecute()
         {
-            var channels = view.GetSelectedValues<RssEntry>();
+            var entries = view.GetSelectedValues<RssEntry>();
 
-            foreach (var entry in channels)
+            foreach (var entry in entries)
             {
                 // Clear first, then reset Updated. DateTime.MinValue is older than any real
                 // timestamp, so the emptied entry counts as never updated and is refreshed next

@@ -50,9 +50,9 @@ namespace MDownloader.Extensibility.Modules.RssMonitor.Forms.Commands
         /// <inheritdoc/>
         protected override void OnExecute()
         {
-            var channels = view.GetSelectedValues<RssEntry>();
+            var entries = view.GetSelectedValues<RssEntry>();
 
-            foreach (var entry in channels)
+            foreach (var entry in entries)
             {
                 // Only the timestamp is reset, so existing links and files stay. MinValue makes
                 // the entry look never updated, which forces an update next time.
