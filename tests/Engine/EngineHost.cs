@@ -41,24 +41,24 @@ namespace Tests.Engine
 			WebRequest.DefaultWebProxy = new WebProxy("127.0.0.1", Site.Port);
 
 			var repository = new FolderRepositoryService(Folder);
-			var configuration = new FileBasedConfigurationService<Configuration>(repository, new RepositoryPointcut("Configuration.xml"));
+			var service = new FileBasedConfigurationService<Configuration>(repository, new RepositoryPointcut("Configuration.xml"));
 			Container = new ServiceContainer();
 			Container.RegisterService(repository);
-			Container.RegisterService(configuration);
+			Container.RegisterService(service);
 			Container.RegisterService(new InMemoryLoggingManager());
 			Container.RegisterService(new HistoryService(null, null, null));
 			Container.RegisterService(new EqatecAnalyticsService("tests"));
 			Container.RegisterService(new ClassificationService());
 			Container.RegisterService(new HostingsService(Container));
-			Container.RegisterService(new HostingProxyProvider(configuration));
+			Container.RegisterService(new HostingProxyProvider(service));
 			Container.RegisterService(new ModuleService(typeof(IEngineService).Assembly, Container));
 
-			var config = configuration.GetConfiguration();
-			config.General.SetDestinationFolder(Path.Combine(Folder, "Done"));
-			Directory.CreateDirectory(config.General.GetDestinationFolder());
+			var configuration = service.GetConfiguration();
+			configuration.General.SetDestinationFolder(Path.Combine(Folder, "Done"));
+			Directory.CreateDirectory(configuration.General.GetDestinationFolder());
 			if (configure != null)
-				configure(config);
-			configuration.Persist(config);
+				configure(configuration);
+			service.Persist(configuration);
 
 			Engine = new DownloaderFactory().Create(Container);
 			Engine.RegisterModule(this);

@@ -15,7 +15,7 @@ namespace Tests.Forms
 	[Collection("Forms")]
 	public class CaptchaTests
 	{
-		private const string M = "http://www.megaupload.com/?d=20";
+		private const string MegauploadLink = "http://www.megaupload.com/?d=20";
 
 		[Fact]
 		public void AnsweredCaptchaLetsTheDownloadFinish()
@@ -27,7 +27,7 @@ namespace Tests.Forms
 				Assert.Equal("1 captcha(s) waiting.", Field<Label>(Pane(d), "lblWaiting").Text);
 				Answer(d, Code);
 				Until(() => d.Entry(entry.Id).IsFinished());
-				Assert.Equal(Data(M), File.ReadAllBytes(d.Entry(entry.Id).Destination));
+				Assert.Equal(Data(MegauploadLink), File.ReadAllBytes(d.Entry(entry.Id).Destination));
 				Assert.Equal("No captcha is waiting.", Field<Label>(Pane(d), "lblWaiting").Text);
 			}
 		}
@@ -55,7 +55,7 @@ namespace Tests.Forms
 
 		private static DownloadEntry Start(Downloads d)
 		{
-			var entry = d.Add(M).Single();
+			var entry = d.Add(MegauploadLink).Single();
 			d.Select(entry);
 			d.Click("ctxDownloadStart");
 			Until(() => Field<PictureBox>(Pane(d), "pbCaptcha").Image != null);

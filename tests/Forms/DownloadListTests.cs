@@ -14,14 +14,14 @@ namespace Tests.Forms
 	[Collection("Forms")]
 	public class DownloadListTests
 	{
-		private const string A = "http://rapidshare.com/files/20/a.bin";
+		private const string RapidshareLink = "http://rapidshare.com/files/20/a.bin";
 
 		[Fact]
 		public void AddLinksQueuesTheRecognizedLinksAndQuickPasteStartsTheClipboardsLinks()
 		{
 			using (var d = new Downloads())
 			{
-				var added = d.Add("see " + A + " and http://example.org/x.html").Single();
+				var added = d.Add("see " + RapidshareLink + " and http://example.org/x.html").Single();
 				Assert.Equal(new[] { "a.bin", "Stopped" }, new[] { added.Name, added.Status.ToString() });
 				Assert.Equal("a.bin", d.List.Items[0].SubItems[2].Text);
 
@@ -41,7 +41,7 @@ namespace Tests.Forms
 		{
 			using (var d = new Downloads())
 			{
-				var entry = d.Add(A, "http://uploading.com/files/20/a.bin/").Single();
+				var entry = d.Add(RapidshareLink, "http://uploading.com/files/20/a.bin/").Single();
 				d.Select(entry);
 				var form = d.Window.Form;
 				Assert.Equal("Rapidshare; Uploading", Ui.Find<Label>(form, "lblAvailableProvidersValue").Text);

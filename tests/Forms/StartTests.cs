@@ -24,15 +24,15 @@ namespace Tests.Forms
 			using (var window = new Window(first: true))
 			{
 				Assert.False(window.Container.GetService<IApplicationInfoService>().IsAnotherInstanceRun());
-				var configuration = window.Container.GetService<IConfigurationService<Configuration>>();
+				var service = window.Container.GetService<IConfigurationService<Configuration>>();
 				string[] pages = null;
-				Ui.Answer(() => { window.Show(); Ui.WaitFor(() => configuration.Exists()); }, options =>
+				Ui.Answer(() => { window.Show(); Ui.WaitFor(() => service.Exists()); }, options =>
 				{
 					pages = Ui.Find<TreeView>(options, "tvCategories").Nodes.Cast<TreeNode>().Select(x => x.Text).ToArray();
 					Ui.Find<Button>(options, "btnOK").PerformClick();
 				});
 				Assert.Equal(new[] { "General", "Connections", "Scheduler", "Modules", "Providers" }, pages);
-				Assert.True(configuration.Exists());
+				Assert.True(service.Exists());
 
 				var form = window.Form;
 				// The window's own buttons, then one per custom module (FilesTube, RSS Monitor, Release Database).

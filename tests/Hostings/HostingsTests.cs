@@ -37,18 +37,18 @@ namespace Tests.Hostings
 		private readonly string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 		private readonly HistoryService history = new HistoryService(null, null, null);
 		private readonly InMemoryLoggingManager logs = new InMemoryLoggingManager();
-		private readonly FileBasedConfigurationService<Config> configuration;
+		private readonly FileBasedConfigurationService<Config> configurationService;
 		private readonly HostingsService gateway;
 		private byte[] uploaded;
 
 		public HostingsTests()
 		{
 			Directory.CreateDirectory(folder);
-			configuration = new FileBasedConfigurationService<Config>(new FolderRepositoryService(folder), new RepositoryPointcut("Configuration.xml"));
+			configurationService = new FileBasedConfigurationService<Config>(new FolderRepositoryService(folder), new RepositoryPointcut("Configuration.xml"));
 			var container = new ServiceContainer();
 			container.RegisterService<IHistoryService>(history);
 			container.RegisterService<ILoggingManager>(logs);
-			container.RegisterService(configuration);
+			container.RegisterService(configurationService);
 			gateway = new HostingsService(container);
 		}
 
@@ -112,10 +112,10 @@ namespace Tests.Hostings
 		[Fact]
 		public void UploadToAnAccountGivesItsLinksAndARefusedLoginRaises()
 		{
-			var config = configuration.GetConfiguration();
-			var section = ((IConfigurationSection)config).GetSubsections().OfType<AccountsSection>().Single(x => x.Id == ProviderInfo.Uploading);
+			var configuration = configurationService.GetConfiguration();
+			var section = ((IConfigurationSection)configuration).GetSubsections().OfType<AccountsSection>().Single(x => x.Id == ProviderInfo.Uploading);
 			section.SetAccounts(new[] { new HostingAccount(Guid.NewGuid(), "joe", "secret"), new HostingAccount(Guid.NewGuid(), "ann", "guess") });
-			configuration.Persist(config);
+			configurationService.Persist(configuration);
 			var accounts = gateway.GetAvailableAccounts(gateway.GetProviderById(ProviderInfo.Uploading));
 
 			using (var site = new Site(Answer))

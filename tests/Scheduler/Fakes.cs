@@ -131,8 +131,7 @@ namespace Tests.Scheduler
         {
             foreach (var name in new[] { "Starting", "Started", "Pausing", "Paused", "Resuming", "Resumed", "Stopping", "Stopped" })
             {
-                var kind = name;
-                GetType().GetEvent(kind).AddEventHandler(this, (EventHandler)((s, e) => Log.Add(kind)));
+                GetType().GetEvent(name).AddEventHandler(this, (EventHandler)((s, e) => Log.Add(name)));
             }
         }
 
