@@ -40,14 +40,14 @@ namespace MDownloader.Extensibility.Core.Helpers
             // are dropped.
             var textLinks = from literal in literals
                             from line in literal.Content.Split(new[] { '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries)
-                            select new { literal, line } into @as
-                            from Match match in regex.Matches(@as.line)
-                            select new { @as.literal, match } into @as
-                            where @as.match.Success
-                            from Capture capture in @as.match.Captures
-                            select new { @as, capture } into @as
-                            where Uri.TryCreate(@as.capture.Value, UriKind.Absolute, out dummy)
-                            select new Uri(@as.capture.Value);
+                            select new { literal, line } into found
+                            from Match match in regex.Matches(found.line)
+                            select new { found.literal, match } into found
+                            where found.match.Success
+                            from Capture capture in found.match.Captures
+                            select new { found, capture } into found
+                            where Uri.TryCreate(found.capture.Value, UriKind.Absolute, out dummy)
+                            select new Uri(found.capture.Value);
 
             // Distinct uses Uri equality, so an address found both as a link and in text appears
             // once.

@@ -18,11 +18,11 @@ namespace MDownloader.Extensibility.Core.Helpers
                         {
                             part,
                             result = Regex.Match(part, RegexPattern)
-                        } into @as
-                        from Capture capture in @as.result.Captures
-                        select new { @as, capture } into @as
-                        where Uri.TryCreate(@as.capture.Value, UriKind.Absolute, out dummy)
-                        select new Uri(@as.capture.Value, UriKind.Absolute);
+                        } into found
+                        from Capture capture in found.result.Captures
+                        select new { found, capture } into found
+                        where Uri.TryCreate(found.capture.Value, UriKind.Absolute, out dummy)
+                        select new Uri(found.capture.Value, UriKind.Absolute);
 
             return links.ToArray();
         }
