@@ -419,14 +419,14 @@ namespace Draridex.Commons.Downloader.Scheduler
                 var complete = _repository.GetCompleteAction(task);
                 var exception = _executor.GetFailureReason(task);
                 var success = false;
-                // Read under the lock because Complete adds to _successes from the executing side;
-                // the flag must be captured before Remove below clears it.
+                // Read and cleared under the lock because Complete adds to _successes from the
+                // executing side; the flag is captured before Remove clears it.
                 lock (_successes)
                 {
                     success = _successes.Contains(task);
+                    _successes.Remove(task);
                 }
                 _executor.Remove(task);
-                _successes.Remove(task);
                 switch (result)
                 {
                     // A Success result with the task still in the repository means it never called
