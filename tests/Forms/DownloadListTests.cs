@@ -91,7 +91,8 @@ namespace Tests.Forms
 				d.Click("High");
 				Assert.Equal(DownloadPriority.High, d.Entry(first.Id).Priority);
 
-				d.Select(second);
+				// The candidate picked from the selected entry's submenu merges into the selected one.
+				d.Select(first);
 				Assert.Equal(new[] { "a.bin (0.01 MB)" }, d.Submenu("ctxDownloadMerge"));
 				d.Click("a.bin (0.01 MB)");
 				Until(() => d.List.Items.Count == 1);

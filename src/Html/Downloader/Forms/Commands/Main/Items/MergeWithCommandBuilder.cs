@@ -46,7 +46,7 @@ namespace Html.Downloader.Forms.Commands.Main.Items
             {
                 // Tag keeps the candidate entry so the menu item can be mapped back to it.
                 ToolStripMenuItem menu = new ToolStripMenuItem(item.Name) { Tag = item.Entry };
-                owner.Bind(null, menu, new MergeWithCommand(this.owner, engine, details.Entry, item.Entry));
+                owner.Bind(null, menu, new MergeWithCommand(this.owner, engine, item.Entry, details.Entry));
                 yield return menu;
             }
         }
