@@ -26,7 +26,7 @@ namespace Html.Downloader.Forms
 
       void SetGroups(GroupDescription[] groups);
 
-      void SetGroup(DownloadEntry entry, GroupDescription group);
+      void SetGroup(UploadEntry entry, GroupDescription group);
 
       #endregion
    }

@@ -710,7 +710,7 @@ namespace Html.Downloader.Forms
 
         }
 
-        void IUploadListView.SetGroup(DownloadEntry entry, GroupDescription group)
+        void IUploadListView.SetGroup(UploadEntry entry, GroupDescription group)
         {
             
         }
