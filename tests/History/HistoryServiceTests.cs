@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Draridex.Commons.Downloader.History;
 using Xunit;
@@ -26,6 +27,14 @@ namespace Tests.History
 
             Assert.Equal(new[] { 3000000000L, 5 }, service.Get(Line, DateTime.Now.AddSeconds(-30), DateTime.Now).Select(x => x.Value));
             Assert.Empty(service.Get(Guid.NewGuid(), null, null));
+
+            // The serializer keeps a point past the 32-bit range.
+            var line = new HistoryLine(Line, "Downloads");
+            line.Add(3000000000L);
+            var stored = new MemoryStream();
+            new HistoryXmlSerializer().Serialize(stored, new[] { line });
+            var read = new HistoryXmlSerializer().Deserialize(new MemoryStream(stored.ToArray())).Single();
+            Assert.Equal(3000000000L, read.Get(x => true).Single().Value);
         }
 
         [Fact]

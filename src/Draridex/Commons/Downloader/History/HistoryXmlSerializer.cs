@@ -61,7 +61,7 @@ namespace Draridex.Commons.Downloader.History
 									 select new
 									 {
 										 Time = DateTime.Parse(point.Attribute("time").Value),
-										 Value = int.Parse(point.Attribute("value").Value),
+										 Value = long.Parse(point.Attribute("value").Value),
 										 Tags = from tag in point.Elements("Tag")
 												select new HistoryTag(new Guid(tag.Value))
 									 }
